@@ -1,0 +1,23 @@
+using AFramework;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Both buttons close the dialog before starting a purchase, each with its own pack id.
+/// </summary>
+public class BuyBoosterDialog : BaseDialog
+{
+    public void OnBuyDiamondPack()
+    {
+        DialogManager.Hide();
+        SingletonMono<ShopManager>.I.BuyAGamePack(19);
+    }
+
+    #region FORCE BOOSTER
+    public void BuyIAPBoosterPack()
+    {
+        DialogManager.Hide();
+        SingletonMono<ShopManager>.I.BuyAGamePack(38);
+    }
+    #endregion
+}

@@ -1,0 +1,42 @@
+using AFramework;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Both buy buttons start the same purchase, pack id 8; the other two buttons only close.
+/// </summary>
+public class BuyComboPack1Dialog : BaseDialog
+{
+    /// <summary>
+    /// The pack id this dialog buys; both buy methods use it.
+    /// </summary>
+    int packID = 8;
+
+    public void OnOK()
+    {
+        SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
+        DialogManager.Hide();
+    }
+
+    public void CloseDialog2()
+    {
+        SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
+        DialogManager.Hide();
+    }
+
+    public void OnBuyIAPPack()
+    {
+        SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
+        DialogManager.Hide();
+
+        SingletonMono<ShopManager>.I.BuyAGamePack(packID);
+    }
+
+    public void BuyComboPackIAP()
+    {
+        SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
+        DialogManager.Hide();
+
+        SingletonMono<ShopManager>.I.BuyAGamePack(packID);
+    }
+}

@@ -1,0 +1,136 @@
+using UnityEngine;
+
+/// <summary>
+/// Projectile that flies along its right axis, cancels enemy blasts and damages the characters it
+/// strikes.
+/// </summary>
+public class CounterKi : BaseSkill
+{
+    public float moveSpeed = 500;
+    public float lifeTime = 5;
+
+    Transform myTransform;
+    bool isHit;
+
+    HitData myHitData;
+
+    void Start()
+    {
+        myTransform = transform;
+    }
+
+    void ShowHitFx(PathologicalGames.SpawnPool pool)
+    {
+        if (isHit)
+        {
+            Transform fx = owner.effectSpam.SpawnPrefab(myHitData.hitFx);
+            fx.position = myTransform.position;
+        }
+    }
+
+    void ResetAndDespawn(PathologicalGames.SpawnPool pool)
+    {
+        isHit = false;
+        // The pool delays the despawn by lifeTime seconds.
+        pool.Despawn(transform, lifeTime);
+    }
+
+    public override void StartSkill(BaseCharacter owner_)
+    {
+        base.StartSkill(owner_);
+
+        // The hit data is fetched again on every start, so a pooled instance follows the current
+        // owner.
+        myHitData = owner.GetHitData(HitDataIndexName.COUNTER_ATK);
+    }
+
+    public override void GetDestroy()
+    {
+        owner.effectSpam.DespawnPrefab(transform);
+    }
+
+    void OnDespawn(PathologicalGames.SpawnPool pool)
+    {
+        isHit = false;
+        pool.Despawn(transform, lifeTime);
+    }
+
+    void Calculate(Vector2 amount)
+    {
+        // The ray covers only this frame's step, so a target inside that step is found before the
+        // shot moves past it.
+        RaycastHit2D hit = Physics2D.Raycast(myTransform.position, myTransform.right, amount.magnitude, targetMask);
+        if (hit)
+        {
+            // Set before despawning, so the despawn callbacks can spawn the hit effect at the
+            // impact point.
+            isHit = true;
+            // A blast hit destroys both blasts and returns early, so no damage is applied.
+            if (hit.collider.CompareTag("KI_BLAST"))
+            {
+                hit.collider.GetComponent<BaseSkill>().GetDestroy();
+                owner.effectSpam.DespawnPrefab(myTransform);
+                return;
+            }
+            HitboxArea areaE = hit.collider.GetComponent<HitboxArea>();
+            if (areaE != null)
+            {
+                areaE.parent.OnGetHit(myHitData, myTransform.position);
+            }
+            owner.effectSpam.DespawnPrefab(myTransform);
+        }
+    }
+
+    void DespawneDone(PathologicalGames.SpawnPool pool)
+    {
+        if (isHit)
+        {
+            Transform fx = owner.effectSpam.SpawnPrefab(myHitData.hitFx);
+            fx.position = myTransform.position;
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // At 500 units per second and a 0.02 second frame, the step is 10 units.
+        Vector3 amount = myTransform.right * moveSpeed * Time.deltaTime;
+        // The hit test runs before the move, so the ray starts from the position that was already
+        // checked.
+        Calculate(amount);
+        myTransform.position += amount;
+    }
+
+    void Init()
+    {
+        myTransform = transform;
+    }
+
+    void Move()
+    {
+        Vector3 amount = myTransform.right * moveSpeed * Time.deltaTime;
+        Calculate(amount);
+        myTransform.position += amount;
+    }
+
+    void OnFindATarget(Vector2 amount)
+    {
+        RaycastHit2D hit = Physics2D.Raycast(myTransform.position, myTransform.right, amount.magnitude, targetMask);
+        if (hit)
+        {
+            isHit = true;
+            if (hit.collider.CompareTag("KI_BLAST"))
+            {
+                hit.collider.GetComponent<BaseSkill>().GetDestroy();
+                owner.effectSpam.DespawnPrefab(myTransform);
+                return;
+            }
+            HitboxArea areaE = hit.collider.GetComponent<HitboxArea>();
+            if (areaE != null)
+            {
+                areaE.parent.OnGetHit(myHitData, myTransform.position);
+            }
+            owner.effectSpam.DespawnPrefab(myTransform);
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using AFramework;
+
+public class PlayerChargeState : BaseState
+{
+    private bool isActiveCharge;
+    private float waitTime ;
+    private bool isMaxKi = false;
+    public override void EnterState()
+    {
+        isMaxKi = false;
+        // At full KI and the top power level there is nothing left to charge, so IDLE plays and
+        // the aura stays off.
+        if (_parent.KI >= _parent.currentPowerData.maxKI && _parent.isMaxPowerLevel)
+        {
+            isMaxKi = true;
+            _parent.animator.Play(AnimationIndex.eAnimationIndex.IDLE, string.Empty);
+        }
+    }
+
+    public override void CheckNextState()
+    {
+        // A block press during charging switches straight to the counter state.
+        if (_parent.inputCtr.blockPress)
+            _parent.ChangeState(_parent.counterState);
+    }
+
+    public override void ExcuseState()
+    {
+        // isActiveCharge makes the shake, animation and aura start only once.
+        if (!isMaxKi && !isActiveCharge && waitTime < 0.4f)
+        {
+            isActiveCharge = true;
+            SingletonMono<CameraFxHandle>.I.ShakeShort();
+
+            _parent.animator.Play(AnimationIndex.eAnimationIndex.CHARGE, string.Empty);
+            _parent.effectSpam.ShowAuraTranform(false, Color.white);
+            _parent.effectSpam.ShowAura(true, _parent.moveHandler.isGrounded, _parent.currentPowerData.kiColor);
+            waitTime -= Time.deltaTime;
+        }
+    }
+
+    public override void ExitState()
+    {
+        // The aura is hidden on exit whatever the charge reached.
+        _parent.effectSpam.ShowAuraTranform(false, Color.white);
+        _parent.effectSpam.ShowAura(false, true, Color.white);
+    }
+}

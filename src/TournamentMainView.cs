@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+/// <summary>
+/// Empty class with no members.
+/// </summary>
+public class TournamentMainView
+{
+}
