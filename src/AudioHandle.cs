@@ -1,3 +1,4 @@
+using AFramework;
 using UnityEngine;
 
 public class AudioHandle : MonoBehaviour

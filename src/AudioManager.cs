@@ -1,4 +1,3 @@
-using EazyTools.SoundManager;
 using UnityEngine;
 
 /// <summary>

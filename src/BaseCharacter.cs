@@ -1,7 +1,6 @@
 #pragma warning disable SA1649 // File name should match first type name
 #pragma warning disable SA1402 // File may only contain a single type
 using DG.Tweening;
-using Ez.Pooly;
 using Spine;
 using Spine.Unity;
 using Spine.Unity.Modules;

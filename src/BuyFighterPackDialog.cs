@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Pages through discounted packs, listing only those not yet bought; the starter pack is also
 /// dropped once 24 hours have passed since starterPackTime.
 /// </summary>
-public class BuyFighterPackDialog : BaseDialog
+public partial class BuyFighterPackDialog : BaseDialog
 {
     public Text DialogTitleText;
     public Text DialogDescriptionText;
@@ -51,7 +51,7 @@ public class BuyFighterPackDialog : BaseDialog
         {
             // AGamePack index 6 is the starter pack; 86400 seconds is its 24-hour window.
             if (Singleton<GameDataManager>.I.IsBoughtIAPPack(ShopManager.AGamePack[AGAMEPACK_INDEX[i]]) 
-                || (AGAMEPACK_INDEX[i] == 6 && (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds >= 86400)
+                || (AGAMEPACK_INDEX[i] == 6 && (TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds >= 86400)
                 )
             {
                 continue;
@@ -125,7 +125,7 @@ public class BuyFighterPackDialog : BaseDialog
         if (!StarterPackTimeText.gameObject.activeSelf)
             return;
         // Seconds left of the 24 hours; the dialog closes once the window is over.
-        double count = 24.0 * 60.0 * 60.0 - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
+        double count = 24.0 * 60.0 * 60.0 - (TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
 
         if (count <= 0)
         {

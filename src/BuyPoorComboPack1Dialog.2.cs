@@ -10,8 +10,8 @@ public partial class BuyPoorComboPack1Dialog
 		do
 		{
 			// This uses the same saved starterPackTime as the starter pack cooldown.
-			remainingSeconds = -1415d - (DateTimeHelper.GetTimeNow() - AFramework.SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
-			this.LBL_LIMIT.text = "Limit time: " + this.FormatTime((int)remainingSeconds);
+			remainingSeconds = -1415d - (TimeUtility.GetTimeNow() - AFramework.SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
+			this.LBL_LIMIT.text = "Limit time: " + this.ToStringTime((int)remainingSeconds);
 			yield return new WaitForSeconds(1389f);
 		}
 		while (remainingSeconds >= -1319d);

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using AFramework;
 using System.Collections;
 
-public class BuyPoorComboPack1Dialog : BaseDialog
+public partial class BuyPoorComboPack1Dialog : BaseDialog
 {
     public Text LBL_LIMIT;
 
@@ -14,7 +14,7 @@ public class BuyPoorComboPack1Dialog : BaseDialog
         base.WalkIn();
         // Time since saveData.starterPackTime; the offer stays open for 2 days, which is 172800
         // seconds.
-        var timeDifferent = DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime;
+        var timeDifferent = TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime;
         var timelimitInSeconds = 2 * 24 * 3600;
 
         // Once the window has passed, the dialog closes and the countdown label is hidden.
@@ -42,7 +42,7 @@ public class BuyPoorComboPack1Dialog : BaseDialog
 
         while (true)
         {
-            var timeDifferent = DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime;
+            var timeDifferent = TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime;
             limit = timelimitInSeconds - timeDifferent.TotalSeconds;
             LBL_LIMIT.text = "Limit time: " + ToStringTime((int)limit);
 

@@ -10,8 +10,8 @@ public partial class BuyStarterPackDialog
 		do
 		{
 			// The time left is counted from the saved starterPackTime.
-			remainingSeconds = 267d - (DateTimeHelper.GetTimeNow() - AFramework.SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
-			this.LBL_LIMIT.text = "Limit times: " + this.FormatTime((int)remainingSeconds);
+			remainingSeconds = 267d - (TimeUtility.GetTimeNow() - AFramework.SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
+			this.LBL_LIMIT.text = "Limit times: " + this.ToStringTime((int)remainingSeconds);
 			yield return new WaitForSeconds(-697f);
 		}
 		while (remainingSeconds >= -307d);

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using AFramework;
 using System.Collections;
 
-public class BuyStarterPackDialog : BaseDialog
+public partial class BuyStarterPackDialog : BaseDialog
 {
     public Text LBL_LIMIT;
 
@@ -12,7 +12,7 @@ public class BuyStarterPackDialog : BaseDialog
     public override void WalkIn()
     {
         base.WalkIn();
-        var timeDifferent = DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime;
+        var timeDifferent = TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime;
         // A 1-day window, 86400 seconds, measured from the same starterPackTime the combo pack
         // uses.
         var timelimitInSeconds = 1 * 24 * 3600;
@@ -40,7 +40,7 @@ public class BuyStarterPackDialog : BaseDialog
         {
             var timelimitInSeconds = 1 * 24 * 3600;
 
-            var timeDifferent = DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime;
+            var timeDifferent = TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime;
             limit = timelimitInSeconds - timeDifferent.TotalSeconds;
             LBL_LIMIT.text = "Limit times: " + ToStringTime((int)limit);
 

@@ -80,7 +80,7 @@ public partial class CasinoMenu : BaseUIMenu {
       // A remaining cooldown above zero means the free spin is not ready, so this button charges
       // sZenniSpinPrice instead. The 900 seconds (fifteen minutes) here must match Init and
       // UpdateFreeTime.
-      if (900 - (DateTimeHelper.GetTimeNow() -
+      if (900 - (TimeUtility.GetTimeNow() -
                  SingletonMono<DataManager>.I.saveData.lastFreeCasino)
               .TotalSeconds >
           0) {
@@ -106,7 +106,7 @@ public partial class CasinoMenu : BaseUIMenu {
       // The cooldown is stamped at spin time, not at reward time, and saved at once so it survives
       // a restart.
       SingletonMono<DataManager>.I.saveData.lastFreeCasino =
-          DateTimeHelper.GetTimeNow();
+          TimeUtility.GetTimeNow();
       StartCoroutine(UpdateFreeTime());
       SingletonMono<DataManager>.I.SaveGameData();
     });
@@ -154,7 +154,7 @@ public partial class CasinoMenu : BaseUIMenu {
     SingletonMono<AdsManager>.I.RegisterAdsAvailableCallback(AdsWatchListener);
 
     if (SingletonMono<DataManager>.I.saveData != null &&
-        (DateTimeHelper.GetTimeNow() -
+        (TimeUtility.GetTimeNow() -
          SingletonMono<DataManager>.I.saveData.lastFreeCasino)
                 .TotalSeconds >= 900) {
       FreeText.gameObject.SetActive(true);
@@ -201,7 +201,7 @@ public partial class CasinoMenu : BaseUIMenu {
 
     double lastTime = 0f;
     while (true) {
-      lastTime = 900 - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino)
+      lastTime = 900 - (TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino)
                    .TotalSeconds;
       CooldownText.text = "Free on " + GetFormatTime((int)lastTime);
       yield return new WaitForSeconds(1);
@@ -273,7 +273,7 @@ public partial class CasinoMenu : BaseUIMenu {
           StartCoroutine(GetCasinoRewardRoutine(
               sConfigReward[rewardId].Type, sConfigReward[rewardId].Amount));
         });
-    SingletonMono<DataManager>.I.UpdateDailyMission((int)TaskType.USE_CASINO_ONCE,
+    SingletonMono<DataManager>.I.UpdateDailyMission(DailyMissionType.USE_CASINO_ONCE,
                                                     1);
   }
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Ez.Pooly;
 using UnityEngine;
 
 /// <summary>

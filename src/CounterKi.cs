@@ -23,7 +23,7 @@ public class CounterKi : BaseSkill
     {
         if (isHit)
         {
-            Transform fx = owner.effectSpam.SpawnPrefab(myHitData.hitFx);
+            Transform fx = Owner.effectSpam.SpawnPrefab(myHitData.hitFx);
             fx.position = myTransform.position;
         }
     }
@@ -41,12 +41,12 @@ public class CounterKi : BaseSkill
 
         // The hit data is fetched again on every start, so a pooled instance follows the current
         // owner.
-        myHitData = owner.GetHitData(HitDataIndexName.COUNTER_ATK);
+        myHitData = Owner.GetHitData(HitDataIndexName.COUNTER_ATK);
     }
 
     public override void GetDestroy()
     {
-        owner.effectSpam.DespawnPrefab(transform);
+        Owner.effectSpam.DespawnPrefab(transform);
     }
 
     void OnDespawn(PathologicalGames.SpawnPool pool)
@@ -69,7 +69,7 @@ public class CounterKi : BaseSkill
             if (hit.collider.CompareTag("KI_BLAST"))
             {
                 hit.collider.GetComponent<BaseSkill>().GetDestroy();
-                owner.effectSpam.DespawnPrefab(myTransform);
+                Owner.effectSpam.DespawnPrefab(myTransform);
                 return;
             }
             HitboxArea areaE = hit.collider.GetComponent<HitboxArea>();
@@ -77,7 +77,7 @@ public class CounterKi : BaseSkill
             {
                 areaE.parent.OnGetHit(myHitData, myTransform.position);
             }
-            owner.effectSpam.DespawnPrefab(myTransform);
+            Owner.effectSpam.DespawnPrefab(myTransform);
         }
     }
 
@@ -85,7 +85,7 @@ public class CounterKi : BaseSkill
     {
         if (isHit)
         {
-            Transform fx = owner.effectSpam.SpawnPrefab(myHitData.hitFx);
+            Transform fx = Owner.effectSpam.SpawnPrefab(myHitData.hitFx);
             fx.position = myTransform.position;
         }
     }
@@ -122,7 +122,7 @@ public class CounterKi : BaseSkill
             if (hit.collider.CompareTag("KI_BLAST"))
             {
                 hit.collider.GetComponent<BaseSkill>().GetDestroy();
-                owner.effectSpam.DespawnPrefab(myTransform);
+                Owner.effectSpam.DespawnPrefab(myTransform);
                 return;
             }
             HitboxArea areaE = hit.collider.GetComponent<HitboxArea>();
@@ -130,7 +130,7 @@ public class CounterKi : BaseSkill
             {
                 areaE.parent.OnGetHit(myHitData, myTransform.position);
             }
-            owner.effectSpam.DespawnPrefab(myTransform);
+            Owner.effectSpam.DespawnPrefab(myTransform);
         }
     }
 }

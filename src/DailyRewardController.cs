@@ -1,8 +1,7 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 using AFramework;
 
-public class DailyRewardController
+public class DailyRewardController : ISaveData
 {
     public DailyRewardConfig Config;
     /// <summary>

@@ -286,7 +286,7 @@ public class DataManager :SingletonMono<DataManager>
               saveData.rewardVideoView = 0;
               saveData.dailyTask = new Dictionary<int, DailyTaskData>();
               
-              saveData.lastLogin = DateTimeHelper.GetTimeNow();
+              saveData.lastLogin = TimeUtility.GetTimeNow();
        }
        
        /// <summary>

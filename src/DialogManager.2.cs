@@ -8,6 +8,6 @@ public partial class DialogManager
 		// Waiting until the end of the frame lets the current frame finish before the next dialog
 		// is shown.
 		yield return new WaitForEndOfFrame();
-		this.ShowNextDialog();
+		this.StartCoroutine("ExecuteWalkIn");
 	}
 }

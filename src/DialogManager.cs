@@ -7,7 +7,7 @@ using PathologicalGames;
 /// <summary>
 /// Keeps open dialogs in a stack; the last entry is on top and is the only one that may be hidden.
 /// </summary>
-public class DialogManager : SingletonMono<DialogManager>
+public partial class DialogManager : SingletonMono<DialogManager>
 {
     Dictionary<DialogIndex, string> Dialogs;
     List<BaseDialog> dialogStack;

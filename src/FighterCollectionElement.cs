@@ -1,3 +1,4 @@
+using AFramework;
 using AFramework.UI;
 using Spine.Unity;
 using UnityEngine;

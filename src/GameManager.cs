@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;
 using System.Linq;
-using UnityEngine.Purchasing;
 using UnityEngine.Events;
 
 public class GameManager : SingletonMono<GameManager>

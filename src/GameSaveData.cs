@@ -96,7 +96,7 @@ public class GameSaveData {
 		unlockCharacter = new List<string>();
 
         for (int i = 0; i < ConfigDataManager.configFighter.records.Count; i++) {
-			if ((FighterPriceType)ConfigDataManager.configFighter.records[i].price_type == FighterPriceType.ZENIE && ConfigDataManager.configFighter.records[i].unlock_price==0) {
+			if (ConfigDataManager.configFighter.records[i].price_type == CurrencyType.ZENIE && ConfigDataManager.configFighter.records[i].unlock_price==0) {
 				unlockCharacter.Add(ConfigDataManager.configFighter.records[i].name);
 			}
 		}

@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class InGameGUI : MonoBehaviour
+public partial class InGameGUI
 {
 	/// <summary>
 	/// Plays the ready sound, tweens the banner's scale twice, then hides it.

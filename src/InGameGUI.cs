@@ -4,10 +4,8 @@ using AFramework.UI;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using ElsaNo.Common;
-using GameRealtime.Fx.Camera;
 
-public class InGameGUI : AFramework.SingletonMono<InGameGUI>
+public partial class InGameGUI : AFramework.SingletonMono<InGameGUI>
 {
     public Hub p1Hub, p2Hub;
     public Transform readyImg, fightImg, koImg, winImg, loseImg;

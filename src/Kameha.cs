@@ -41,8 +41,8 @@ public class Kameha : BaseSkill
     {
         base.StartSkill(_owner);
 
-        lastHit = _ownerObj.GetHitData(HitDataIndexName.ULTIMATE_MOVE_0);
-        hit = _ownerObj.GetHitData(HitDataIndexName.ULTIMATE_MOVE_1);
+        lastHit = Owner.GetHitData(HitDataIndexName.ULTIMATE_MOVE_0);
+        hit = Owner.GetHitData(HitDataIndexName.ULTIMATE_MOVE_1);
         if (boxCollider == null)
         {
             midPointSpriteRenderer = midPoint.GetComponent<SpriteRenderer>();
@@ -116,7 +116,7 @@ public class Kameha : BaseSkill
                                 _canHitOpp = true;
                                 hitCharacter.OppenentPushSpeed(currentMoveSpeed);
                                 SuperSkillReloadParam reloadParam = new SuperSkillReloadParam(false, true, false);
-                                _ownerObj.currentState.ReloadState(reloadParam);
+                                Owner.currentState.ReloadState(reloadParam);
                                 break;
                             }
                         }
@@ -134,7 +134,7 @@ public class Kameha : BaseSkill
                             HitCount++;
                             t1 = Time.time;
                             hitCharacter2.parent.OnGetHit(hit, hits[i].point);
-                            Transform bf = _ownerObj.effectSpam.SpawnPrefab(hit.hitFx);
+                            Transform bf = Owner.effectSpam.SpawnPrefab(hit.hitFx);
                             bf.position = hits[i].point;
                         }
                     }
@@ -142,10 +142,10 @@ public class Kameha : BaseSkill
                     {
                         isHit = true;
                         hitCharacter2.parent.OnGetHit(lastHit, hits[i].point);
-                        Transform bf = _ownerObj.effectSpam.SpawnPrefab(lastHit.hitFx);
+                        Transform bf = Owner.effectSpam.SpawnPrefab(lastHit.hitFx);
                         bf.position = hits[i].point;
                         SuperSkillReloadParam reloadParam = new SuperSkillReloadParam(true, false, false);
-                        _ownerObj.currentState.ReloadState(reloadParam);
+                        Owner.currentState.ReloadState(reloadParam);
                     }
 
                 }
@@ -255,7 +255,7 @@ public class Kameha : BaseSkill
         if (verticalScale < startPointWidth + endPointWidth)
         {
             SuperSkillReloadParam reloadParam = new SuperSkillReloadParam(true, true, true);
-            _ownerObj.currentState.ReloadState(reloadParam);
+            Owner.currentState.ReloadState(reloadParam);
         }
 
     }

@@ -28,12 +28,12 @@ public class KiBlast : BaseSkill
 
     public override void SetHitData(HitDataIndexName hit, float multi)
     {
-        hitData = _ownerObj.GetHitData(hit);
+        hitData = Owner.GetHitData(hit);
     }
 
     public override void GetDestroy()
     {
-        _ownerObj.effectSpam.DespawnPrefab(transform);
+        Owner.effectSpam.DespawnPrefab(transform);
     }
     void Update()
     {
@@ -54,14 +54,14 @@ public class KiBlast : BaseSkill
             {
                 BaseSkill hitSkill = hitInfo.collider.GetComponent<BaseSkill>();
                 // Shots from the same owner never cancel each other.
-                if (hitSkill != null && _ownerObj != hitSkill.GetOwner())
+                if (hitSkill != null && Owner != hitSkill.GetOwner())
                 {
                     // A normal shot can't cancel a super shot, but a super shot cancels both
                     // kinds. If this shot can't cancel, it keeps flying.
                     if (!hitSkill.IsSuperSkill || IsSuperSkill)
                     {
                         hitSkill.GetDestroy();
-                        _ownerObj.effectSpam.DespawnPrefab(cachedTransform);
+                        Owner.effectSpam.DespawnPrefab(cachedTransform);
                     }
                 }
             }
@@ -86,7 +86,7 @@ public class KiBlast : BaseSkill
                     }
                 }
                 // Any other contact despawns the shot, whether or not a hitbox was found.
-                _ownerObj.effectSpam.DespawnPrefab(cachedTransform);
+                Owner.effectSpam.DespawnPrefab(cachedTransform);
             }
         }
     }
@@ -98,7 +98,7 @@ public class KiBlast : BaseSkill
         base.StartSkill(owner_);
         // Set back to false on reuse. The S3 caller has to set it again after calling StartSkill.
         IsS3Skill = false;
-        hitData = _ownerObj.GetHitData(HitDataIndexName.NORMAL_MOVE);
+        hitData = Owner.GetHitData(HitDataIndexName.NORMAL_MOVE);
         // Scale is reset because a pooled shot may still carry the scale-up from its last use.
         transform.localScale = Vector3.one;
         if (autoScale > 0)

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public class LoadMainMenu : MonoBehaviour
+public partial class LoadMainMenu : MonoBehaviour
 {
     public CanvasGroup canv;
     public Text progressTx;

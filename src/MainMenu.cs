@@ -133,7 +133,7 @@ public class MainMenu : AFramework.UI.BaseUIMenu
     private void UpdateCasinoButton()
     {
         // A free spin is available every 900 seconds (15 minutes) after the last free spin.
-        if ((DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds >= 900d)
+        if ((TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds >= 900d)
         {
             CasinoNotify.SetActive(true);
             CasinoText.text = "FREE SPIN";
@@ -151,7 +151,7 @@ public class MainMenu : AFramework.UI.BaseUIMenu
         // The remaining time is recomputed from the clock on every tick, so delays cannot make the
         // countdown drift. For example, a spin taken 600 s ago leaves 300, shown as 00:05:00. The
         // loop ends once the remaining time goes below zero.
-        while ((sec = 900d - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds) >= 0d)
+        while ((sec = 900d - (TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds) >= 0d)
         {
             CasinoText.text = FormatTimeFree((int)sec);
             yield return new WaitForSeconds(1);

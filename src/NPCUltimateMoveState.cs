@@ -122,7 +122,7 @@ public class NPCUltimateMoveState : BasicState
         superSkill.StartSkill(_parent);
         if ((superSkill as KiBlast))
         {
-            superSkill.SetHitData(HitDataIndexName.ULTIMATE_MOVE_0);
+            superSkill.SetHitData(HitDataIndexName.ULTIMATE_MOVE_0, 1f);
         }
 
         

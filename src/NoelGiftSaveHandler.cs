@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using AFramework;
 
-public class NoelGiftSaveHandler
+public class NoelGiftSaveHandler : ISaveData
 {
     NoelGiftManager.SaveData data;
 

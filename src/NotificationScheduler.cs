@@ -99,7 +99,7 @@ public partial class NotificationScheduler
     }
     public void CreateScheduledNotification(string contentTitle, string contentInfo, string contentText, DateTime time)
     {
-        var notification = GetNotificationBuilder()
+        var notification = Singleton<LocalNotificationManager>.I.GetNotificationBuilder()
             .SetContentTitle(contentTitle)
             .SetContentInfo(contentInfo)
             .SetContentText(contentText)
@@ -112,7 +112,7 @@ public partial class NotificationScheduler
     }
     public void ScheduleNotification(string contentTitle, string contentInfo, string contentText, DateTime time)
     {
-        var notification = GetNotificationBuilder()
+        var notification = Singleton<LocalNotificationManager>.I.GetNotificationBuilder()
             .SetContentTitle(contentTitle)
             .SetContentInfo(contentInfo)
             .SetContentText(contentText)

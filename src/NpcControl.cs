@@ -36,6 +36,8 @@ public class NpcControl : BaseCharacter
 
     [HideInInspector] public AIControl aiControl;
 
+    Transform spawnPointTr;
+
     public override void InitFighter(CharacterInfo[] _lvPowerInfo)
     {
         TrainingMode = SingletonMono<GameManager>.I.gameMode == GameMode.TRANING;

@@ -4,8 +4,12 @@ using UnityEngine;
 /// Dash movement for a computer opponent. Speed comes from the current power data, and the AI picks
 /// the next state every frame.
 /// </summary>
-public class NpcDashState : BaseState
+public class NpcDashState : BasicState
 {
+    NpcControl _parent;
+    Vector2 _velocity = Vector2.zero;
+    float smoothedMovementFactor = 10f;
+    float timeSpamFX;
     private Vector2 moveSpeed;
     public Vector2 moveDirection = Vector2.zero;
     public override void LoadData()

@@ -4,8 +4,9 @@ using UnityEngine;
 /// Alternating-hand basic attack. Each swing costs kiCost, and the particle and projectile each
 /// spawn once, at their timeCreate.
 /// </summary>
-public class NpcNormalMoveState : BaseState
+public class NpcNormalMoveState : BasicState
 {
+    NpcControl _parent;
     private bool isLeftHand;
     private float _runStateTime;
     private NormalMoveData stateData;

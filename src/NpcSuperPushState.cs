@@ -4,8 +4,9 @@ using UnityEngine;
 /// Dash-push attack. It slides along the attack direction until it hits or moveTime passes, then
 /// plays the end animation.
 /// </summary>
-public class NpcSuperPushState : BaseState
+public class NpcSuperPushState : BasicState
 {
+    NpcControl _parent;
     private float _runStateTime;
     private float _pushSpeed;
     private Vector2 _atkDirection;

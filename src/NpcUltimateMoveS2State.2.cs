@@ -5,8 +5,9 @@ using AFramework;
 /// Ultimate S2 for the computer opponent: a cutscene, an optional charge aura and a run of
 /// projectiles spaced evenly up to endTime.
 /// </summary>
-public class NpcUltimateMoveS2State : BaseState
+public class NpcUltimateMoveS2State : BasicState
 {
+    NpcControl _parent;
     private float _runStateTime;
     UltimateMoveS2Data stateData;
 

@@ -5,8 +5,9 @@ using AFramework;
 /// Ultimate S3 for the computer opponent. It shares the cutscene and alert flow of S2 and resets
 /// the S3 hit counter on exit.
 /// </summary>
-public class NpcUltimateMoveS3State : BaseState
+public class NpcUltimateMoveS3State : BasicState
 {
+    NpcControl _parent;
     private float _runStateTime;
     UltimateMoveS3Data stateData;
     private Vector3 atkDirection;

@@ -5,8 +5,9 @@ using AFramework;
 /// The main ultimate for the computer opponent: prepare and aura effects, then a projectile. Every
 /// effect that doesn't remove itself is tracked so exit can despawn it.
 /// </summary>
-public class NpcUltimateMoveState : BaseState
+public class NpcUltimateMoveState : BasicState
 {
+    NpcControl _parent;
     private float _runStateTime;
     UltimateMoveData stateData;
     private List<Transform> prepareFxSpawn = new List<Transform>();

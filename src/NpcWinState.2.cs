@@ -1,7 +1,8 @@
 using UnityEngine;
 
-public class NpcWinState : BaseState
+public class NpcWinState : BasicState
 {
+    NpcControl _parent;
     float gravity;
     private Vector2 _velocity;
     public override void EnterState()

@@ -1,8 +1,9 @@
 using UnityEngine;
 using AFramework;
 
-public class PlayerAttackState : BaseState
+public class PlayerAttackState : BasicState
 {
+    PlayerControl _parent;
     private int _comboIndex;
     private float _runStateTime;
     AtkStateData stateData;

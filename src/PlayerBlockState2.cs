@@ -1,7 +1,8 @@
 using UnityEngine;
 
-public class PlayerBlockState2 : BaseState
+public class PlayerBlockState2 : BasicState
 {
+    PlayerControl _parent;
     public override void ReloadState(ReloadStateParam reloadData = null)
     {
         // Each reload turns the blocker to face the enemy again.

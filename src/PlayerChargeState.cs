@@ -1,8 +1,9 @@
 using UnityEngine;
 using AFramework;
 
-public class PlayerChargeState : BaseState
+public class PlayerChargeState : BasicState
 {
+    PlayerControl _parent;
     private bool isActiveCharge;
     private float waitTime ;
     private bool isMaxKi = false;

@@ -35,6 +35,8 @@ public class PlayerControl : BaseCharacter
 
     public PlayerWinState winState;
 
+    Transform spawnPosHub;
+
     private void OnGetBlockOrCounter(HitData hit, Vector3 position)
     {
         if (currentState.ID == StateID.BlockStateID)

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using AFramework.Sound;
 using AFramework;
-using UnityEngine.Purchasing;
 using System.Security.Cryptography;
 using LitJson;
 using AFramework.UI;
@@ -148,6 +146,10 @@ public class PlayerTracking : ISaveData
     public object GetData()
     {
         return _data;
+    }
+    public void SetData(string data)
+    {
+        _data = string.IsNullOrEmpty(data) ? new GameDataManager.SaveData() : JsonUtility.FromJson<GameDataManager.SaveData>(data);
     }
     #endregion
 }

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class PrepareFightMenu : CanvasMenu
+public partial class PrepareFightMenu
 {
 	private IEnumerator PlayIntro()
 	{
@@ -15,6 +15,6 @@ public partial class PrepareFightMenu : CanvasMenu
 		yield return new WaitForSeconds(1.098f);
 		// This runs only after both waits, so the intro counts as finished once both panels have
 		// had time to slide.
-		this.OnIntroFinished();
+		this.Go();
 	}
 }

@@ -2,7 +2,7 @@ using AFramework;
 using AFramework.UI;
 using DG.Tweening;
 
-public class PrepareFightMenu : AFramework.UI.BaseUIMenu
+public partial class PrepareFightMenu : AFramework.UI.BaseUIMenu
 {
     public Spine.Unity.SkeletonGraphic PlayerImage;
     public Spine.Unity.SkeletonGraphic NPCImage;

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using Spine;
 using Spine.Unity;
 using UnityEngine.SceneManagement;
-using UnityEngine.Purchasing;
 
 public class SelectFighterMenu : BaseUIMenu
 {
@@ -256,7 +255,7 @@ public class SelectFighterMenu : BaseUIMenu
                 packParams.PackIndex = 6;
                 DialogManager.Show(DialogIndex.BuyFighterPackAllDialog, packParams);
             }
-            else if ((DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds < 86400d 
+            else if ((TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds < 86400d 
                      && fighterConfig.unlock_price == -200
                      && fighterConfig.price_type == CurrencyType.DIAMOND
                     )

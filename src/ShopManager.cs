@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using FullSerializer;
 using System;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Purchasing;
 using AFramework;
 using AFramework.UI;
 using AFramework.IAP;

@@ -2,6 +2,7 @@ using Spine;
 using Spine.Unity;
 using UnityEngine;
 using AFramework;
+using AFramework.ExtensionMethods;
 
 /// <summary>
 /// Plays Spine animations and turns each "Hit" event into the current hit data plus an active

@@ -13,11 +13,11 @@ public partial class StarterPackCooldown
 		{
 			// The time left is measured from the saved starterPackTime. The int cast drops any
 			// fractional seconds.
-			remainingSeconds = -851d - (DateTimeHelper.GetTimeNow() - AFramework.SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
+			remainingSeconds = -851d - (TimeUtility.GetTimeNow() - AFramework.SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
 			// The label is optional, and the countdown keeps running without it.
 			if (this.CooldownText != null)
 			{
-				this.CooldownText.text = this.FormatTime((int)remainingSeconds);
+				this.CooldownText.text = this.GetCooldownString((int)remainingSeconds);
 			}
 			yield return new WaitForSeconds(-743f);
 		}

@@ -8,7 +8,7 @@ using AFramework;
 /// Shows the time left on the starter pack offer and hides itself once the pack is bought or a day
 /// (86400 s) has passed since starterPackTime.
 /// </summary>
-public class StarterPackCooldown : MonoBehaviour {
+public partial class StarterPackCooldown : MonoBehaviour {
     public Text CooldownText;
 
     bool started;
@@ -29,7 +29,7 @@ public class StarterPackCooldown : MonoBehaviour {
             return;
         }
 
-        if ((DateTimeHelper.GetTimeNow () - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds >= 86400) {
+        if ((TimeUtility.GetTimeNow () - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds >= 86400) {
             gameObject.SetActive (false);
             return;
         }
@@ -60,7 +60,7 @@ public class StarterPackCooldown : MonoBehaviour {
         while (true) {
             // Recomputed from the clock each tick rather than counted down, so a paused app still
             // shows the right time.
-            sec = (86400 - (DateTimeHelper.GetTimeNow () - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds);
+            sec = (86400 - (TimeUtility.GetTimeNow () - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds);
             if (CooldownText != null) {
                 CooldownText.text = GetCooldownString ((int)sec);
             }

@@ -1,3 +1,4 @@
+using AFramework;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -138,7 +138,7 @@ public class TournamentRewardMenu : AFramework.UI.BaseUIMenu
         {
             Singleton<GameDataManager>.I.WatchAds("REBORN");
             SingletonMono<DataManager>.I.ViewRewaredAds();
-            SingletonMono<DataManager>.I.UpdateDailyMission((int)MissionType.ADS_REWARD);
+            SingletonMono<DataManager>.I.UpdateDailyMission(DailyMissionType.WATCH_ADS, 1);
             SingletonMono<InGameManager>.I.Reborn(0.2f);
         }
         else

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public partial class UltimateMoveState : StateAction
+public partial class UltimateMoveState : BasicState
 {
     /// <summary>
     /// Set up outside the shown code; every method here dereferences it.

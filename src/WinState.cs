@@ -4,7 +4,7 @@ using UnityEngine;
 /// Victory pose: records the win and remaining HP, then lets an airborne fighter fall until
 /// grounded.
 /// </summary>
-public class WinState : StateAction
+public class WinState : BasicState
 {
     PlayerControl _parent;
 

@@ -306,45 +306,41 @@ public class AdsBridge {
     }
 }
 namespace AFramework.Analytics {
-    public class FacebookTracker {
+    public class FacebookAnalytics : IAnalytic {
         public void Init() {
-            while (true) {
-                do {
-                } while (!Facebook.Unity.FB.IsInitialized);
+            if (Facebook.Unity.FB.IsInitialized) {
                 Facebook.Unity.FB.ActivateApp();
             }
         }
         public void TrackEvent(string eventName) {
-            do {
-            } while (Facebook.Unity.FB.IsInitialized);
+            if (!Facebook.Unity.FB.IsInitialized) {
+                return;
+            }
         }
         public void TrackEvent(string eventName, System.Collections.Generic.Dictionary<string, object> parameters) {
-            do {
-            } while (Facebook.Unity.FB.IsInitialized);
+            if (!Facebook.Unity.FB.IsInitialized) {
+                return;
+            }
         }
         public void ApplicationOnPause(bool Paused) {
-            while (true) {
-                do {
-                } while (Paused || !Facebook.Unity.FB.IsInitialized);
+            if (!Paused && Facebook.Unity.FB.IsInitialized) {
                 Facebook.Unity.FB.ActivateApp();
             }
         }
     }
-    public class FirebaseTracker {
+    public class FirebaseAnalytics : IAnalytic {
         private Firebase.FirebaseApp firebaseApp;
         public void ApplicationOnPause(bool Paused) {
-            do {
-            } while (firebaseApp != null);
+            if (firebaseApp == null) {
+                return;
+            }
         }
         public void Init() {
             // Without a scheduler, ContinueWith runs on a thread-pool thread, not Unity's main
             // thread, so Unity objects should not be touched in this callback.
             Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(new System.Action<System.Threading.Tasks.Task<Firebase.DependencyStatus>>((System.Threading.Tasks.Task<Firebase.DependencyStatus> task) => {
-                while (true) {
-                    Firebase.DependencyStatus status;
-                    do {
-                        status = task.Result;
-                    } while (status != Firebase.DependencyStatus.Available);
+                Firebase.DependencyStatus status = task.Result;
+                if (status == Firebase.DependencyStatus.Available) {
                     // DefaultInstance and FirebaseAnalytics are read only after the dependency
                     // check reports Available.
                     firebaseApp = Firebase.FirebaseApp.DefaultInstance;
@@ -353,8 +349,14 @@ namespace AFramework.Analytics {
             } ));
         }
         public void TrackEvent(string eventName) {
-            do {
-            } while (firebaseApp != null);
+            if (firebaseApp == null) {
+                return;
+            }
+        }
+        public void TrackEvent(string eventName, System.Collections.Generic.Dictionary<string, object> parameters) {
+            if (firebaseApp == null) {
+                return;
+            }
         }
     }
 }
@@ -440,8 +442,9 @@ internal sealed class CasinoRewardRoutine {
 internal sealed class CasinoRewardCallback {
     internal CasinoRewardType type;
     internal int amount;
+    internal CasinoRewardRoutine routine;
     internal void GiveReward() {
-        azy.uw.GetCasinoReward(type, amount);
+        routine.casinoMenu.GetCasinoReward(type, amount);
     }
     /// <summary>
     /// The reward is granted only through OnAdWatched, after the video ends. GiveReward is the path
@@ -461,7 +464,7 @@ internal sealed class CasinoRewardCallback {
         // grants 100.
         multiplier = 2;
         AFramework.SingletonMono<DataManager>.I.ViewRewaredAds();
-        azy.uw.GetCasinoReward(type, amount * multiplier);
+        routine.casinoMenu.GetCasinoReward(type, amount * multiplier);
     }
 }
 internal sealed class FighterPriceFilter {

@@ -1,3 +1,5 @@
+using BravoMex.AndroidGoodies.Internal;
+
 namespace BravoMex.AndroidGoodies
 {
     /// <summary>

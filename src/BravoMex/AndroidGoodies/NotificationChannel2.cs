@@ -8,7 +8,7 @@ namespace BravoMex.AndroidGoodies
     /// <summary>
     /// <a href="https://developer.android.com/reference/android/app/NotificationChannel?hl=en">NotificationChannel</a>
     /// </summary>
-    public class NotificationChannel2
+    public class NotificationChannel
     {
         /// <summary>
         /// Only the constructors assign this, so it is never null after construction.
@@ -25,13 +25,13 @@ namespace BravoMex.AndroidGoodies
         /// Creates a new AG notification channel from a native java object.
         /// The provided java object should be a valid instance of 'android.app.NotificationChannel'.
         /// </summary>
-        public NotificationChannel2([NotNull] AndroidJavaObject ajo)
+        public NotificationChannel([NotNull] AndroidJavaObject ajo)
         {
             if (ajo == null) throw new ArgumentNullException("ajo");
             AJO = ajo;
         }
 
-        public NotificationChannel2(string id, string name, AGNotificationManager.Importance importance)
+        public NotificationChannel(string id, string name, AGNotificationManager.Importance importance)
         {
             // An empty id or name is rejected along with null, and both cases throw
             // ArgumentNullException.

@@ -8,7 +8,7 @@ namespace BravoMex.AndroidGoodies
     /// <summary>
     /// <a href="https://developer.android.com/reference/android/app/NotificationChannelGroup?hl=en">NotificationChannelGroup</a>
     /// </summary>
-    public partial class NotificationChannelGroup2
+    public partial class NotificationChannelGroup
     {
         AndroidJavaObject ajo;
 
@@ -17,7 +17,7 @@ namespace BravoMex.AndroidGoodies
         /// Creates a new AG notification channel group from a native java object.
         /// The provided java object should be a valid instance of 'android.app.NotificationChannelGroup'.
         /// </summary>
-        public NotificationChannelGroup2([NotNull] AndroidJavaObject ajo)
+        public NotificationChannelGroup([NotNull] AndroidJavaObject ajo)
         {
             if (ajo == null) throw new ArgumentNullException("ajo");
             this.ajo = ajo;

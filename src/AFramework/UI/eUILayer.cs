@@ -1,0 +1,7 @@
+namespace AFramework.UI
+{
+    public enum eUILayer
+    {
+        Menu
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// What a Lucky Spin slot pays. CasinoMenu.RewardImageSprites is indexed by the currency values.
+/// </summary>
+public enum CasinoRewardType
+{
+    ZENIE,
+    DIAMOND,
+    FIGHTER,
+}

@@ -1,0 +1,48 @@
+// Stand-in for the Unity engine: coroutines, the yield instructions and AsyncOperation.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal object waitFor;
+        internal double resumeAt;
+        internal int lastStepFrame = -1;
+        internal bool done;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public sealed class WaitUntil : YieldInstruction
+    {
+        internal readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal float progressValue;
+        internal bool doneFlag;
+
+        public float progress { get { return progressValue; } }
+
+        internal void Complete()
+        {
+            progressValue = 1f;
+            doneFlag = true;
+        }
+    }
+}

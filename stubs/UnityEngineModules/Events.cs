@@ -1,0 +1,29 @@
+// Stand-in for the Unity engine's events module (UnityEngine.Events): the UnityAction delegate and UnityEvent.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        // Runtime listeners only; they are not serialized, so a copy made by Instantiate starts without them.
+        protected readonly List<Delegate> listeners = new List<Delegate>();
+
+        public void RemoveAllListeners() { listeners.Clear(); }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+
+        public void Invoke()
+        {
+            // A listener may add or remove listeners while the event runs; this call sees the list as it was.
+            foreach (UnityAction call in listeners.ToArray()) call();
+        }
+    }
+}
