@@ -55,7 +55,11 @@ public static class Program
 
     static void Click(string name)
     {
-        var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.isActiveAndEnabled && b.interactable && Matches(b, name));
+        // NAME#k: the k-th of the active buttons of that name, as the screen numbers them.
+        int hash = name.LastIndexOf('#'), k = hash > 0 ? int.Parse(name.Substring(hash + 1)) : 0;
+        if (hash > 0) name = name.Substring(0, hash);
+        var button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && (hash > 0 || b.interactable) && Matches(b, name)).Skip(k).FirstOrDefault();
+        if (button != null && !button.interactable) button = null;
         if (button == null) { Console.WriteLine("! no active button " + name); return; }
         Console.WriteLine("> click " + PathOf(button.transform));
         button.onClick.Invoke();
@@ -84,12 +88,28 @@ public static class Program
     static void Screen()
     {
         Console.WriteLine("== screen, frame " + Time.frameCount + ", scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-        // Later work adds here: the top menu and the open dialog, both fighters' HP, KI and state in a match, and the
-        // device's notifications.
+        var topMenu = AFramework.UI.CanvasManager.GetTopMenu(AFramework.UI.eUILayer.Menu);
+        if (topMenu != null && topMenu.isActiveAndEnabled) Console.WriteLine("menu   " + topMenu.name);
+        if (UnityEngine.Object.FindObjectOfType<DialogManager>() != null && DialogManager.CurrentDialog() != null) Console.WriteLine("dialog " + DialogManager.CurrentDialog().dialogID);
+        if (IronSource.BannerVisible) Console.WriteLine("ad     banner shown");
+        // In a match: both fighters' HP (and the hub's bar), KI and state.
+        foreach (var f in UnityEngine.Object.FindObjectsOfType<BaseCharacter>().Where(x => x.isActiveAndEnabled && x.hub != null))
+            Console.WriteLine("fighter " + f.name + ": HP " + f.HP + " (" + Mathf.RoundToInt(f.hub.IMG_HP.fillAmount * 100) + "%) KI " + (int)f.KI + " state " + f.currentState.GetType().Name);
+        var gui = UnityEngine.Object.FindObjectOfType<InGameGUI>();
+        if (gui != null)
+            foreach (var banner in new[] { gui.readyImg, gui.fightImg, gui.koImg, gui.winImg, gui.loseImg, gui.pushBtn.transform }.Where(b => b.gameObject.activeInHierarchy))
+                Console.WriteLine("banner " + banner.name);
         foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(x => x.isActiveAndEnabled))
             Console.WriteLine("text   " + PathOf(text.transform) + ": " + text.text);
-        foreach (var button in UnityEngine.Object.FindObjectsOfType<Button>().Where(x => x.isActiveAndEnabled))
-            Console.WriteLine("button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)"));
+        var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(x => x.isActiveAndEnabled).ToList();
+        foreach (var button in buttons)
+        {
+            // Buttons of one name are told apart by their number (click NAME#k) and the pictures on them.
+            var same = buttons.Where(b => PathOf(b.transform) == PathOf(button.transform)).ToList();
+            var pictures = button.GetComponentsInChildren<Image>(false).Where(i => i.gameObject != button.gameObject && i.sprite != null && i.sprite.name != "m_Sprite").Select(i => i.sprite.name);
+            Console.WriteLine("button " + PathOf(button.transform) + (same.Count > 1 ? "#" + same.IndexOf(button) : "") + (pictures.Any() ? " [" + string.Join(",", pictures) + "]" : "") + (button.interactable ? "" : " (not interactable)"));
+        }
+        foreach (var line in AndroidDevice.Device.Lines()) Console.WriteLine("device " + line);
         Console.WriteLine("==");
     }
 }

@@ -131,6 +131,8 @@ public class BaseCharacter : MonoBehaviour
     {
         HP = (int)(hp * this.MaxHp);
         IsDying = false;
+        // OnDead turned the hurtbox off; a revived fighter can be hit again.
+        HurtboxTransform.GetComponent<BoxCollider2D>().enabled = true;
     }
 
     public StateID stateID

@@ -261,7 +261,7 @@ public class BoosterDialog : BaseDialog
 
     public void BuyBoosterPack()
     {
-        SingletonMono<ShopManager>.I.BuyAGamePack(42);
+        SingletonMono<ShopManager>.I.BuyAGamePack(19);
     }
 
     /// <summary>

@@ -49,7 +49,7 @@ public class CounterKi : BaseSkill
         Owner.effectSpam.DespawnPrefab(transform);
     }
 
-    void OnDespawn(PathologicalGames.SpawnPool pool)
+    void OnSpawned(PathologicalGames.SpawnPool pool)
     {
         isHit = false;
         pool.Despawn(transform, lifeTime);
@@ -81,7 +81,7 @@ public class CounterKi : BaseSkill
         }
     }
 
-    void DespawneDone(PathologicalGames.SpawnPool pool)
+    void OnDespawned(PathologicalGames.SpawnPool pool)
     {
         if (isHit)
         {

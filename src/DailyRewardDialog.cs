@@ -45,7 +45,9 @@ public class DailyRewardDialog : BaseDialog
 
     public override void Setup(DialogParams dialogParams)
     {
-        // Hide runs before ClaimReward, then the view is redrawn with the new claimed day.
+        // Hide runs before ClaimReward, then the view is redrawn with the new claimed day. The pooled
+        // dialog is set up on every show, so the listener of the last show goes first.
+        ClaimButton.onClick.RemoveAllListeners();
         ClaimButton.onClick.AddListener(() =>
         {
             SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);

@@ -19,6 +19,16 @@ public class HitData
     public bool canBreakBlock;
     public Transform hitFx;
     public SoundIndex hitSound;
+
+    /// <summary>
+    /// A copy that deals multi of the damage, e.g. 0.5 of 30 gives 15.
+    /// </summary>
+    public HitData Share(float multi)
+    {
+        HitData share = (HitData)MemberwiseClone();
+        share.dame = (int)(dame * multi);
+        return share;
+    }
 }
 
 /// <summary>

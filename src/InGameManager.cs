@@ -162,13 +162,13 @@ public class InGameManager : SingletonMono<InGameManager>
         // The old character stays for about a second while the new one is already linked as
         // opponent.
         yield return new WaitForSeconds(1f);
+        // Camera targets are reset before the old player2 transform is destroyed.
+        SingletonMono<CameraFxHandle>.I.SetP(player1.transform, player2.transform);
         DestroyImmediate(previousCharacter.gameObject);
         player2.PlaySound(SoundIndex.TELEPORT);
         player2.PlayAnimation(AnimationIndex.eAnimationIndex.SHOW_UP);
         yield return new WaitForSeconds(3f);
         player2.StartFight();
-        // Camera targets are reset since the old player2 transform has been destroyed.
-        SingletonMono<CameraFxHandle>.I.SetP(player1.transform, player2.transform);
     }
 
     IEnumerator StartFightCoroutine()

@@ -37,6 +37,12 @@ public class Kameha : BaseSkill
         _transController = transform;
     }
 
+    void OnSpawned(SpawnPool pool)
+    {
+        // Held still until StartSkill, which the S1 ultimates call at timeCreate, after the spawn.
+        isHit = true;
+    }
+
     public override void StartSkill(BaseCharacter _owner)
     {
         base.StartSkill(_owner);

@@ -28,7 +28,8 @@ public class KiBlast : BaseSkill
 
     public override void SetHitData(HitDataIndexName hit, float multi)
     {
-        hitData = Owner.GetHitData(hit);
+        // Each shot deals its share of the hit; the level's HitData is shared, so a copy is scaled.
+        hitData = Owner.GetHitData(hit).Share(multi);
     }
 
     public override void GetDestroy()

@@ -215,6 +215,7 @@ public class NpcControl : BaseCharacter
             SuperKiThreshold = currentPowerData.maxKI;
 
             KI = KI;
+            int previousMaxHp = MaxHp;
             MaxHp = currentPowerData.maxHP;
 
             if(SingletonMono<DataManager>.I.saveData.gameDifficult == GameDifficult.HELL)
@@ -228,7 +229,7 @@ public class NpcControl : BaseCharacter
             }
             // Any rise in max HP is added to current HP. For example, if the previous maxHP was
             // 1000, the new one is 1500 and HP is 600, HP becomes 1100.
-            HP = HP + (MaxHp - previousPowerData.maxHP);
+            HP = HP + (MaxHp - previousMaxHp);
             
 
             ComboCounter = currentPowerData.def;

@@ -181,14 +181,15 @@ public class PlayerControl : BaseCharacter
                 ChangeSkin(currentPowerData.animatorController);
             }
             SuperKiThreshold = currentPowerData.maxKI;
+            int previousMaxHp = MaxHp;
             MaxHp = (int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1.0f));
             if ((int)DataManager.I.saveData.gameDifficult == 0)
             {
                 MaxHp = (int)(MaxHp * 1.2f);
             }
-            // Only the growth in max HP is added, so damage already taken carries over. Example
-            // without the boost and off difficulty 0: old maxHP 1000, new 1200, so HP gains 200.
-            HP += MaxHp - (int)(previousPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1.0f));
+            // Only the growth in max HP is added, so damage already taken carries over. Example:
+            // old max HP 1000, new 1200, so HP gains 200.
+            HP += MaxHp - previousMaxHp;
             ComboCounter = currentPowerData.def;
             if (currentPowerData.ultimateCustom == "S1")
             {

@@ -16,6 +16,8 @@ namespace Facebook.Unity
 
         public static void ActivateApp() { Log("fb_mobile_activate_app"); }
 
+        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null) { Log(logEvent); }
+
         static void Log(string eventName)
         {
             lock (LoggedEvents) LoggedEvents.Add(eventName);

@@ -84,8 +84,9 @@ namespace UnityEngine
         public T GetComponent<T>() { foreach (var c in components) if (c is T t && !c.destroyed) return t; return default(T); }
         public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
 
-        public T GetComponentInChildren<T>() { return Descendants(false).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null); }
-        public Component GetComponentInChildren(Type type) { return Descendants(false).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null); }
+        // The object itself is searched even when inactive, as in the engine.
+        public T GetComponentInChildren<T>() { return (activeInHierarchy ? Descendants(false) : new[] { this }).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null); }
+        public Component GetComponentInChildren(Type type) { return (activeInHierarchy ? Descendants(false) : new[] { this }).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Descendants(includeInactive).SelectMany(g => g.components.Where(c => !c.destroyed).OfType<T>()).ToArray(); }
         public T GetComponentInParent<T>() { return Ancestors().Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null); }
 

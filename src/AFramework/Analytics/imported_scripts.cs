@@ -313,13 +313,13 @@ namespace AFramework.Analytics {
             }
         }
         public void TrackEvent(string eventName) {
-            if (!Facebook.Unity.FB.IsInitialized) {
-                return;
+            if (Facebook.Unity.FB.IsInitialized) {
+                Facebook.Unity.FB.LogAppEvent(eventName);
             }
         }
         public void TrackEvent(string eventName, System.Collections.Generic.Dictionary<string, object> parameters) {
-            if (!Facebook.Unity.FB.IsInitialized) {
-                return;
+            if (Facebook.Unity.FB.IsInitialized) {
+                Facebook.Unity.FB.LogAppEvent(eventName, null, parameters);
             }
         }
         public void ApplicationOnPause(bool Paused) {
@@ -349,13 +349,13 @@ namespace AFramework.Analytics {
             } ));
         }
         public void TrackEvent(string eventName) {
-            if (firebaseApp == null) {
-                return;
+            if (firebaseApp != null) {
+                Firebase.Analytics.FirebaseAnalytics.LogEvent(eventName);
             }
         }
         public void TrackEvent(string eventName, System.Collections.Generic.Dictionary<string, object> parameters) {
-            if (firebaseApp == null) {
-                return;
+            if (firebaseApp != null) {
+                Firebase.Analytics.FirebaseAnalytics.LogEvent(eventName);
             }
         }
     }
