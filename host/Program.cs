@@ -1,6 +1,6 @@
 // The host: does the engine player's part. Loads the scene table (Scenes/<buildIndex>.json), boots build index 0
 // and runs the frame loop at 30 frames a second as typed commands ask (one a line on standard input):
-//   frames N | wait S | click NAME | call Type.Method [args] | hold B | release B | tap B | axis A V | screen | quit
+//   frames N | wait S | click NAME | type NAME TEXT | call Type.Method [args] | hold B | release B | tap B | axis A V | screen | quit
 // Option: --seed N seeds UnityEngine.Random.
 using System;
 using System.IO;
@@ -39,6 +39,7 @@ public static class Program
             case "wait": EnginePlayer.RunSeconds(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "click": Click(w[1]); break;
             case "call": Call(w[1], w.Skip(2).ToArray()); break;
+            case "type": Type(w[1], string.Join(" ", w.Skip(2))); break;
             case "hold": CF2Input.Hold(w[1]); break;
             case "release": CF2Input.Release(w[1]); break;
             case "tap": CF2Input.Tap(w[1]); break;
@@ -63,6 +64,13 @@ public static class Program
         if (button == null) { Console.WriteLine("! no active button " + name); return; }
         Console.WriteLine("> click " + PathOf(button.transform));
         button.onClick.Invoke();
+    }
+
+    static void Type(string name, string text)
+    {
+        var field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.isActiveAndEnabled && Matches(f, name));
+        if (field == null) { Console.WriteLine("! no active input field " + name); return; }
+        field.text = text;
     }
 
     static void Call(string target, string[] args)
@@ -92,7 +100,7 @@ public static class Program
         if (topMenu != null && topMenu.isActiveAndEnabled) Console.WriteLine("menu   " + topMenu.name);
         if (UnityEngine.Object.FindObjectOfType<DialogManager>() != null && DialogManager.CurrentDialog() != null) Console.WriteLine("dialog " + DialogManager.CurrentDialog().dialogID);
         if (IronSource.BannerVisible) Console.WriteLine("ad     banner shown");
-        // In a match: both fighters' HP (and the hub's bar), KI and state.
+        // In a match: both fighters' HP (and the hub's bar), KI and state, and the banners shown.
         foreach (var f in UnityEngine.Object.FindObjectsOfType<BaseCharacter>().Where(x => x.isActiveAndEnabled && x.hub != null))
             Console.WriteLine("fighter " + f.name + ": HP " + f.HP + " (" + Mathf.RoundToInt(f.hub.IMG_HP.fillAmount * 100) + "%) KI " + (int)f.KI + " state " + f.currentState.GetType().Name);
         var gui = UnityEngine.Object.FindObjectOfType<InGameGUI>();

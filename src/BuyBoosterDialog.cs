@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Both buttons close the dialog before starting a purchase, each with its own pack id.
+/// Both buttons close the dialog before starting a purchase of the booster pack.
 /// </summary>
 public class BuyBoosterDialog : BaseDialog
 {
@@ -17,7 +17,7 @@ public class BuyBoosterDialog : BaseDialog
     public void BuyIAPBoosterPack()
     {
         DialogManager.Hide();
-        SingletonMono<ShopManager>.I.BuyAGamePack(38);
+        SingletonMono<ShopManager>.I.BuyAGamePack(19);
     }
     #endregion
 }

@@ -51,18 +51,13 @@ public class GameDataManager : Singleton<GameDataManager>, ISaveData
         {
             mSaveData = JsonUtility.FromJson<SaveData>(data);
         }
-        // Merges the purchases DataManager already recorded. The loop stops at the first key
-        // already present, so later keys are not checked.
+        // Merges the purchases DataManager already recorded; keys already present are skipped.
         var oldIAPData = DataManager.I.saveData.iapPurchased;
         foreach (var iap in oldIAPData)
         {
             if (!mSaveData.BoughtIAPPacks.Contains(iap.Key))
             {
                 mSaveData.BoughtIAPPacks.Add(iap.Key);
-            }
-            else
-            {
-                break;
             }
         }
 

@@ -162,10 +162,10 @@ public class SelectModeMenu : BaseUIMenu
         }
         else if (mCurrentGameMode == GameMode.TOURNAMENT)
         {
-            // Above MEDIUM the tournament pays diamonds, and at MEDIUM or below it pays zeni; only
-            // one reward panel is shown.
-            DiamondRewardText.transform.parent.gameObject.SetActive(mCurrentDifficult > GameDifficult.MEDIUM);
-            ZenniRewardText.transform.parent.gameObject.SetActive(mCurrentDifficult <= GameDifficult.MEDIUM);
+            // Above EASY the tournament pays diamonds, and at EASY it pays zeni, as the bracket's
+            // claim does; only one reward panel is shown.
+            DiamondRewardText.transform.parent.gameObject.SetActive(mCurrentDifficult > GameDifficult.EASY);
+            ZenniRewardText.transform.parent.gameObject.SetActive(mCurrentDifficult <= GameDifficult.EASY);
 
             FighterReward.SetActive(false);
             DiamondRewardText.text = string.Format("x {0}", Singleton<TournamentManager>.I.GetDiamondReward(mCurrentDifficult));
