@@ -1,6 +1,6 @@
 /// <summary>
-/// The dialogs DialogManager shows; each dialog view names its own in BaseDialog.dialogID. None
-/// stands for no dialog.
+/// The dialogs DialogManager shows; DialogManager stamps it on BaseDialog.dialogID when it shows
+/// a dialog. None stands for no dialog.
 /// </summary>
 public enum DialogIndex
 {

@@ -110,6 +110,12 @@ public class PlayerUltimateMoveS1State : PlayerUltimateMoveState
             mIsStartSkill = true;
             superSkill.StartSkill(_parent);
         }
+
+        // While the beams clash, each tap on the screen pushes this beam.
+        if (hitUltimateMove && _parent.inputCtr.screenTab)
+        {
+            superSkill.OwnerPushSpeed(stateData.pushSpeed);
+        }
         
         _runStateTime += Time.deltaTime;
     }

@@ -72,33 +72,37 @@ public class MatchRulesTests
     // ---- hit resolution ----
 
     [Theory]
-    [InlineData(true, HitDataIndexName.ATK_COMBO_1, StateID.IdleStateID, true, StateID.HitNormalStateID)]
-    [InlineData(true, HitDataIndexName.ATK_COMBO_4, StateID.IdleStateID, true, StateID.HitHardStateID)]
-    [InlineData(true, HitDataIndexName.SUPER_ATK_PUSH, StateID.IdleStateID, true, StateID.HitNormalStateID)]
-    [InlineData(true, HitDataIndexName.ATK_COMBO_1, StateID.BlockStateID, false, StateID.BlockStateID)]
-    [InlineData(true, HitDataIndexName.ULTIMATE_MOVE_0, StateID.BlockStateID, false, StateID.BlockStateID)]
-    [InlineData(true, HitDataIndexName.SUPER_ATK_PUSH, StateID.BlockStateID, true, StateID.HitNormalStateID)]
-    [InlineData(true, HitDataIndexName.ATK_COMBO_1, StateID.CounterStateID, false, StateID.CounterStateID)]
-    [InlineData(true, HitDataIndexName.NORMAL_MOVE, StateID.CounterStateID, true, StateID.HitNormalStateID)]
-    [InlineData(false, HitDataIndexName.ATK_COMBO_1, StateID.IdleStateID, true, StateID.HitNormalStateID)]
-    [InlineData(false, HitDataIndexName.ATK_COMBO_4, StateID.IdleStateID, true, StateID.HitHardStateID)]
-    [InlineData(false, HitDataIndexName.SUPER_ATK_PUSH, StateID.IdleStateID, true, StateID.HitNormalStateID)]
-    [InlineData(false, HitDataIndexName.ATK_COMBO_1, StateID.BlockStateID, false, StateID.BlockStateID)]
-    [InlineData(false, HitDataIndexName.ULTIMATE_MOVE_0, StateID.BlockStateID, false, StateID.BlockStateID)]
-    [InlineData(false, HitDataIndexName.SUPER_ATK_PUSH, StateID.BlockStateID, true, StateID.HitNormalStateID)]
-    [InlineData(false, HitDataIndexName.ATK_COMBO_1, StateID.CounterStateID, false, StateID.CounterStateID)]
-    [InlineData(false, HitDataIndexName.NORMAL_MOVE, StateID.CounterStateID, true, StateID.HitNormalStateID)]
-    public void AHitHurtsUnlessBlockedOrCounteredByItsKind(bool playerIsHit, HitDataIndexName move, StateID state, bool hurts, StateID after)
+    [InlineData(true, HitType.Normal, true, StateID.IdleStateID, true, StateID.HitNormalStateID)]
+    [InlineData(true, HitType.Hard, true, StateID.IdleStateID, true, StateID.HitHardStateID)]
+    [InlineData(true, HitType.Broken, false, StateID.IdleStateID, true, StateID.HitNormalStateID)]
+    [InlineData(true, HitType.Normal, true, StateID.BlockStateID, false, StateID.BlockStateID)]
+    [InlineData(true, HitType.Hard, true, StateID.BlockStateID, false, StateID.BlockStateID)]
+    [InlineData(true, HitType.Broken, false, StateID.BlockStateID, true, StateID.HitNormalStateID)]
+    [InlineData(true, HitType.Normal, true, StateID.CounterStateID, false, StateID.CounterStateID)]
+    [InlineData(true, HitType.Hard, true, StateID.CounterStateID, false, StateID.CounterStateID)]
+    [InlineData(true, HitType.Normal, false, StateID.CounterStateID, true, StateID.HitNormalStateID)]
+    [InlineData(true, HitType.Broken, true, StateID.CounterStateID, true, StateID.HitNormalStateID)]
+    [InlineData(false, HitType.Normal, true, StateID.IdleStateID, true, StateID.HitNormalStateID)]
+    [InlineData(false, HitType.Hard, true, StateID.IdleStateID, true, StateID.HitHardStateID)]
+    [InlineData(false, HitType.Broken, false, StateID.IdleStateID, true, StateID.HitNormalStateID)]
+    [InlineData(false, HitType.Normal, true, StateID.BlockStateID, false, StateID.BlockStateID)]
+    [InlineData(false, HitType.Hard, true, StateID.BlockStateID, false, StateID.BlockStateID)]
+    [InlineData(false, HitType.Broken, false, StateID.BlockStateID, true, StateID.HitNormalStateID)]
+    [InlineData(false, HitType.Normal, true, StateID.CounterStateID, false, StateID.CounterStateID)]
+    [InlineData(false, HitType.Hard, true, StateID.CounterStateID, false, StateID.CounterStateID)]
+    [InlineData(false, HitType.Normal, false, StateID.CounterStateID, true, StateID.HitNormalStateID)]
+    [InlineData(false, HitType.Broken, true, StateID.CounterStateID, true, StateID.HitNormalStateID)]
+    public void AHitHurtsUnlessBlockedOrCounteredByItsKind(bool playerIsHit, HitType kind, bool canCounter, StateID state, bool hurts, StateID after)
     {
         StartMatch();
         BaseCharacter target = playerIsHit ? (BaseCharacter)p1 : p2, attacker = target._oppenent;
         Enter(target, state);
         int hp = target.HP, attackerHp = attacker.HP;
-        HitData hit = attacker.GetHitData(move);
+        HitData hit = new HitData { hitType = kind, canCounter = canCounter, hitDirection = HitDirection.None, dame = 40 };
 
         target.OnGetHit(hit, target.transform.position);
 
-        Assert.Equal(hurts ? hp - hit.dame : hp, target.HP);
+        Assert.Equal(hurts ? hp - 40 : hp, target.HP);
         Assert.Equal(after, target.stateID);
         // A counter sends the fighter's own COUNTER hit back to the attacker.
         bool countered = state == StateID.CounterStateID && !hurts;
@@ -453,6 +457,32 @@ public class MatchRulesTests
 
         Assert.True(p2.HP < hp);
         Assert.DoesNotContain(EnginePlayer.Errors, e => e.Contains("Kameha"));
+    }
+
+    [Fact]
+    public void TheS1BeamIsPushedInAClashByTappingTheScreen()
+    {
+        StartMatch(player: 1, npc: 0);
+        p1.PowerUpLevel();
+        p1.KI = 100;
+        p2.KI = 100;
+        p2.enabled = true;
+
+        p1.ChangeState(p1.ultimateMoveState);
+        p2.ChangeState(p2.ultimateMoveState);
+        for (int i = 0; i < 90 && !InGameGUI.I.pushBtn.activeSelf; i++) EnginePlayer.RunFrames(1);
+        Assert.True(InGameGUI.I.pushBtn.activeSelf);
+        var beam = UnityEngine.Object.FindObjectsOfType<Kameha>().Single(k => k.GetOwner() == p1);
+        float reach = beam.endPoint.position.x;
+
+        for (int i = 0; i < 5; i++)
+        {
+            CF2Input.Tap("SCREEN_TAB");
+            EnginePlayer.RunFrames(2);
+        }
+
+        // The player's beam, on the left, gains ground on the opponent's.
+        Assert.True(beam.endPoint.position.x > reach + 20);
     }
 
     [Fact]

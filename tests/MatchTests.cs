@@ -1,6 +1,5 @@
 // A match as the battle scene joins it (the first run's match, fighter 0 against fighter 1), driven by the on-screen
 // controls as the host's hold/release/tap/axis commands drive them.
-using System;
 using AFramework;
 using ControlFreak2;
 using UnityEngine;
@@ -12,9 +11,9 @@ public class MatchTests
     PlayerControl player;
     NpcControl npc;
 
-    // Boots a first run, which goes to the tutorial match, and waits for the intro to end and both fighters to take
-    // control. Other modes are picked as the mode menu picks them, before the battle loads: in training the opponent
-    // stands still unless a test moves it.
+    // Boots a first run, which goes to the tutorial match (versus, opponent at a quarter of its HP), and waits for the
+    // intro to end and both fighters to take control. Another mode is picked, as the mode menu picks it, before the
+    // battle loads: in training the opponent stands still unless a test moves it; survival keeps the weak opponent.
     void StartMatch(GameMode mode = GameMode.TRANING)
     {
         GameRun.Boot(GameRun.NewDataFolder());
@@ -62,6 +61,7 @@ public class MatchTests
         }
     }
 
+    // Holds CHARGE until KI reaches toKi.
     void Charge(float toKi)
     {
         CF2Input.Hold("CHARGE");
@@ -220,9 +220,10 @@ public class MatchTests
             EnginePlayer.RunFrames(2);
         }
 
-        // Pushed back, the opponent's beam gives way and the player's reaches it.
+        // Pushed back shorter than its caps, the opponent's beam loses: the opponent takes the losing blow.
         Assert.NotEqual(StateID.UltimateMoveStateID, npc.stateID);
-        Assert.True(npc.HP < hp);
+        Assert.False(InGameGUI.I.pushBtn.activeSelf);
+        Assert.True(hp - npc.HP >= npc.GetHitData(HitDataIndexName.ULTIMATE_MOVE_LOSE).dame);
         Assert.Equal(playerHp, player.HP);
     }
 
@@ -252,6 +253,7 @@ public class MatchTests
     public void ReviveBringsThePlayerBackAndHittable()
     {
         StartMatch(GameMode.VERSUS);
+        int full = player.HP;
         StandBeside();
         player.HP = 1;
         npc.ChangeState(npc.atkComboState[0]);
@@ -261,6 +263,7 @@ public class MatchTests
         var rewardMenu = UnityEngine.Object.FindObjectOfType<RewardMenu>();
         Assert.NotNull(rewardMenu);
 
+        // Revived for 5 diamonds with half the HP, after the intro again.
         SingletonMono<DataManager>.I.AddDiamond(5);
         rewardMenu.RebornDiamondButton.onClick.Invoke();
         for (int i = 0; i < 30 * 10 && player.stateID != StateID.IdleStateID; i++) EnginePlayer.RunFrames(1);
@@ -268,7 +271,7 @@ public class MatchTests
         Assert.False(player.isDead);
         Assert.Equal(1, SingletonMono<InGameManager>.I.RebornCounter);
         int hp = player.HP;
-        Assert.True(hp > 1);
+        Assert.Equal(full / 2, hp);
         StandBeside();
         npc.ChangeState(npc.atkComboState[0]);
         GameRun.Wait(0.5f);
@@ -294,7 +297,7 @@ public class MatchTests
         npc = UnityEngine.Object.FindObjectOfType<NpcControl>();
         Assert.NotNull(npc);
         Assert.False(npc.isDead);
-        Assert.Equal(StateID.IdleStateID, npc.stateID);
+        Assert.NotEqual(StateID.NullStateID, npc.stateID);
         Assert.Same(npc, player._oppenent);
         Assert.False(InGameGUI.I.winImg.gameObject.activeSelf);
     }

@@ -1,3 +1,4 @@
+using System.Threading;
 // The service jobs of the menus (issue 10, jobs 8-17), played as the host plays them: the boot scene and frame loop,
 // taps on the buttons a player sees, text typed into fields, and the inspector-wired methods the host's `call` reaches.
 // Dates are moved in the saved data, not on the clock.
@@ -7,6 +8,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using AFramework;
 using AFramework.UI;
 using Newtonsoft.Json;
@@ -622,6 +624,8 @@ public class ServiceJobsTests
         // A run that sends no event of its own at start: the first one sent is a tap's.
         Restart(BootToMainMenu());
         Assert.Contains("fb_mobile_activate_app", FB.LoggedEvents);
+        // Firebase is ready once its dependency check, answered on a worker thread, has logged the login.
+        Assert.True(SpinWait.SpinUntil(() => { lock (FirebaseLog.LoggedEvents) return FirebaseLog.LoggedEvents.Contains("login"); }, 5000));
         Click("RemoveAdsButton");
         Click("CollectionButton");
         GameRun.Wait(1);

@@ -20,10 +20,6 @@ namespace AFramework
 
         public void Load(bool saveData, bool saveMission)
         {
-            if (!saveData)
-            {
-                return;
-            }
             foreach (var pair in mMandatoryData)
             {
                 pair.Value.SetData(PlayerPrefs.GetString(pair.Key, string.Empty));
@@ -32,10 +28,6 @@ namespace AFramework
 
         public void Save(bool saveData, bool saveMission)
         {
-            if (!saveData)
-            {
-                return;
-            }
             foreach (var pair in mMandatoryData)
             {
                 PlayerPrefs.SetString(pair.Key, JsonUtility.ToJson(pair.Value.GetData()));

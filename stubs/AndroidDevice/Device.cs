@@ -223,7 +223,7 @@ namespace AndroidDevice
         }
 
         // Setters and getters of plain values: setX(v) / enableX(v) / addX(v) keep a value under X, getX() / isX() /
-        // canX() / hasX() read it back; any other one-argument call (bigText, bigPicture, ...) keeps its value under
+        // canX() read it back; any other one-argument call (bigText, bigPicture, ...) keeps its value under
         // its own name. Setters return the object itself, as Java builders do.
         static object Bean(AndroidJavaObject obj, string method, object[] args)
         {
@@ -231,7 +231,7 @@ namespace AndroidDevice
             {
                 if (method == "toString") return Describe(obj);
                 if (method == "hashCode") return RuntimeHelpers.GetHashCode(obj);
-                foreach (var prefix in new[] { "get", "is", "can", "has" })
+                foreach (var prefix in new[] { "get", "is", "can" })
                     if (IsVerb(method, prefix)) return Field(obj, method.Substring(prefix.Length));
                 return Field(obj, method);
             }
@@ -305,35 +305,11 @@ namespace AndroidDevice
             switch (method)
             {
                 case "createNotificationChannelGroup":
-                {
-                    var group = (AndroidJavaObject)args[0];
-                    var existing = Find(channelGroups, group);
-                    if (existing == null)
-                        channelGroups.Add(Copy(group));
-                    else
-                    {
-                        // Creating a group that exists renames it.
-                        existing.fields["Name"] = group.fields["Name"];
-                        existing.fields["Description"] = Field(group, "Description");
-                    }
+                    Create(channelGroups, (AndroidJavaObject)args[0]);
                     return null;
-                }
                 case "createNotificationChannel":
-                {
-                    var channel = (AndroidJavaObject)args[0];
-                    var existing = Find(channels, channel);
-                    if (existing == null)
-                        channels.Add(Copy(channel));
-                    else
-                    {
-                        // Android keeps an existing channel's settings; only its name, description and an unset
-                        // group are updated.
-                        existing.fields["Name"] = channel.fields["Name"];
-                        existing.fields["Description"] = Field(channel, "Description");
-                        if (Field(existing, "Group") == null) existing.fields["Group"] = Field(channel, "Group");
-                    }
+                    Create(channels, (AndroidJavaObject)args[0]);
                     return null;
-                }
                 case "getNotificationChannel":
                 {
                     var channel = channels.FirstOrDefault(c => Equals(c.fields["Id"], args[0]));
@@ -347,9 +323,6 @@ namespace AndroidDevice
                     copy.fields["Channels"] = channels.Where(c => Equals(Field(c, "Group"), args[0])).Select(Copy).ToList();
                     return copy;
                 }
-                case "notify":
-                    Put(posted, new DeviceNotification(Convert.ToInt32(args[0]), DateTime.Now, (AndroidJavaObject)args[1]));
-                    return null;
                 case "cancelAll":
                     posted.Clear();
                     return null;
@@ -357,9 +330,19 @@ namespace AndroidDevice
             throw new AndroidJavaException("java.lang.NoSuchMethodError: android.app.NotificationManager." + method);
         }
 
-        static AndroidJavaObject Find(List<AndroidJavaObject> list, AndroidJavaObject obj)
+        // Creating a channel or group that exists keeps its settings, as Android does: only its name, description and
+        // (a channel's) unset group are updated.
+        static void Create(List<AndroidJavaObject> list, AndroidJavaObject obj)
         {
-            return list.FirstOrDefault(x => Equals(x.fields["Id"], obj.fields["Id"]));
+            var existing = list.FirstOrDefault(x => Equals(x.fields["Id"], obj.fields["Id"]));
+            if (existing == null)
+            {
+                list.Add(Copy(obj));
+                return;
+            }
+            existing.fields["Name"] = obj.fields["Name"];
+            existing.fields["Description"] = Field(obj, "Description");
+            if (list == channels && Field(existing, "Group") == null) existing.fields["Group"] = Field(obj, "Group");
         }
 
         // The device keeps its own copy, as Android does: later changes to the app's object do not reach it.
@@ -386,7 +369,6 @@ namespace AndroidDevice
                 case UriClass + ".fromFile":
                     return NewUri("file://" + ((AndroidJavaObject)args[0]).fields["Path"]);
                 case "android.app.PendingIntent.getActivity":
-                case "android.app.PendingIntent.getBroadcast":
                 {
                     var pending = new AndroidJavaObject("android.app.PendingIntent", (Dictionary<string, object>)null);
                     pending.fields["RequestCode"] = args[1];

@@ -34,7 +34,7 @@ namespace BravoMex.AndroidGoodies.Internal
             return Activity.CallAJO("getPackageManager").CallBool("hasSystemFeature", feature);
         }
 
-        // Starts the activity; when no app handles the intent, runs the fallback instead.
+        // Starts the activity; when no app handles the intent, logs a warning (the callers give no fallback).
         public static void StartActivity(AndroidJavaObject intent, Action fallback)
         {
             try
@@ -43,8 +43,7 @@ namespace BravoMex.AndroidGoodies.Internal
             }
             catch (AndroidJavaException e)
             {
-                if (fallback != null) fallback();
-                else Debug.LogWarning(e.Message);
+                Debug.LogWarning(e.Message);
             }
         }
 

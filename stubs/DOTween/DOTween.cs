@@ -12,7 +12,7 @@ namespace DG.Tweening
 
     public enum LoopType { Restart, Yoyo }
 
-    public enum RotateMode { Fast, FastBeyond360 }
+    public enum RotateMode { FastBeyond360 }
 
     public enum LogBehaviour { ErrorsOnly }
 
@@ -32,19 +32,10 @@ namespace DG.Tweening
             driver = go.AddComponent<DOTweenComponent>();
         }
 
-        // With complete, each tween first jumps to its end and calls its OnComplete.
-        public static int Kill(object targetOrId, bool complete = false)
+        public static void Kill(object targetOrId)
         {
-            int n = 0;
-            foreach (var t in tweens.ToArray())
-            {
-                if (!t.active || !Equals(t.target, targetOrId)) continue;
-                if (complete && t.loops >= 0) t.Step(float.MaxValue);
-                t.active = false;
-                n++;
-            }
+            foreach (var t in tweens) if (Equals(t.target, targetOrId)) t.active = false;
             tweens.RemoveAll(t => !t.active);
-            return n;
         }
 
         internal static void Add(Tween t)
@@ -56,7 +47,7 @@ namespace DG.Tweening
         internal static void Update()
         {
             foreach (var t in tweens.ToArray())
-                if (t.active) t.Step(t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
+                if (t.active) t.Step(Time.deltaTime);
             tweens.RemoveAll(t => !t.active);
         }
     }
@@ -74,7 +65,7 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool isIndependentUpdate, started, active = true;
+        internal bool started, active = true;
         internal TweenCallback onComplete;
 
         internal abstract void Startup();
@@ -87,14 +78,14 @@ namespace DG.Tweening
             if (delay > 0f)
             {
                 if (dt < delay) { delay -= dt; return; }
-                dt = dt == float.MaxValue ? dt : dt - delay;
+                dt -= delay;
                 delay = 0f;
             }
             if (!started) { started = true; Startup(); }
-            elapsed = dt == float.MaxValue ? float.MaxValue : elapsed + dt;
-            int done = duration <= 0f ? int.MaxValue : (int)Math.Min((double)elapsed / duration, int.MaxValue);
-            bool finished = loops >= 0 && done >= loops;
-            int loop = finished ? Math.Max(loops, 1) - 1 : done;
+            elapsed += dt;
+            int done = duration <= 0f ? int.MaxValue : (int)(elapsed / duration);
+            bool finished = done >= loops;
+            int loop = finished ? loops - 1 : done;
             float p = finished ? 1f : (elapsed - done * duration) / duration;
             if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1f - p;
             Apply(Evaluate(ease, p));

@@ -1,5 +1,4 @@
 // Stand-in for DOTween's shortcuts and settings (DG.Tweening): the DO* extensions the game calls and the chained settings.
-using System;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
@@ -13,8 +12,6 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
-        // true: the tween runs on unscaled time, so it moves while Time.timeScale is 0.
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.isIndependentUpdate = isIndependentUpdate; return t; }
     }
 
     static class Lerp
@@ -22,22 +19,16 @@ namespace DG.Tweening
         internal static float Float(float a, float b, float p) { return a + (b - a) * p; }
         internal static Vector2 Vector2(Vector2 a, Vector2 b, float p) { return a + (b - a) * p; }
         internal static Vector3 Vector3(Vector3 a, Vector3 b, float p) { return a + (b - a) * p; }
-        // The shortest way round on each axis.
-        internal static Vector3 Angles(Vector3 a, Vector3 b, float p)
-        {
-            Func<float, float> wrap = d => ((d % 360f) + 540f) % 360f - 180f;
-            return a + new Vector3(wrap(b.x - a.x), wrap(b.y - a.y), wrap(b.z - a.z)) * p;
-        }
     }
 
     public static class ShortcutExtensions
     {
-        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
+        public static void DOKill(this Component target, bool complete = false) { DOTween.Kill(target); }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        // FastBeyond360: the angles move straight to the end values, going past 360 as they need.
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            return new TweenerCore<Vector3, Vector3, VectorOptions>(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration,
-                mode == RotateMode.Fast ? (Func<Vector3, Vector3, float, Vector3>)Lerp.Angles : Lerp.Vector3);
+            return new TweenerCore<Vector3, Vector3, VectorOptions>(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration, Lerp.Vector3);
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, float endValue, float duration)
@@ -82,7 +73,7 @@ namespace DG.Tweening
         public static TweenerCore<float, float, FloatOptions> DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
             return new TweenerCore<float, float, FloatOptions>(target, () => target.anchoredPosition.x,
-                v => { var p = target.anchoredPosition; p.x = snapping ? Mathf.Round(v) : v; target.anchoredPosition = p; }, endValue, duration, Lerp.Float);
+                v => { var p = target.anchoredPosition; p.x = v; target.anchoredPosition = p; }, endValue, duration, Lerp.Float);
         }
     }
 

@@ -41,8 +41,9 @@ public class IronSource
 
     public static IronSource Agent { get { return agent; } }
 
+    static bool bannerLoaded;
+
     // What the host and the tests can see.
-    public static bool BannerLoaded { get; private set; }
     public static bool BannerVisible { get; private set; }
     public static int InterstitialsShown { get; private set; }
     public static int RewardedVideosShown { get; private set; }
@@ -53,7 +54,7 @@ public class IronSource
     {
         EnginePlayer.OnReset += () =>
         {
-            BannerLoaded = BannerVisible = false;
+            bannerLoaded = BannerVisible = false;
             InterstitialsShown = RewardedVideosShown = 0;
             InitializedAdUnits = new string[0];
         };
@@ -91,9 +92,9 @@ public class IronSource
     }
 
     // The banner loads over a frame and shows once displayBanner is called.
-    public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position) { IronSourceEvents.LoadBanner(() => BannerLoaded = true); }
+    public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position) { IronSourceEvents.LoadBanner(() => bannerLoaded = true); }
 
-    public void displayBanner() { if (BannerLoaded) BannerVisible = true; }
+    public void displayBanner() { if (bannerLoaded) BannerVisible = true; }
 
     public void hideBanner() { BannerVisible = false; }
 }

@@ -128,7 +128,7 @@ namespace PathologicalGames
 
         Transform NewInstance(PrefabPool prefabPool)
         {
-            var inst = (Transform)Instantiate(prefabPool.prefab, transform);
+            var inst = Instantiate(prefabPool.prefab, transform);
             inst.name += (prefabPool.spawned.Count + prefabPool.despawned.Count + 1).ToString("000");
             return inst;
         }

@@ -10,14 +10,17 @@ namespace Spine
     public class Skeleton
     {
         readonly SkeletonDataAsset data;
-        string skin;
 
-        internal Skeleton(SkeletonDataAsset data) { this.data = data; }
+        internal Skeleton(SkeletonDataAsset data, string initialSkinName)
+        {
+            this.data = data;
+            if (!string.IsNullOrEmpty(initialSkinName) && initialSkinName != "default") SetSkin(initialSkinName);
+        }
 
+        // The stand-in draws nothing, so a skin only has to exist.
         public void SetSkin(string skinName)
         {
             if (data.skins == null || !data.skins.Contains(skinName)) throw new ArgumentException("Skin not found: " + skinName, "skinName");
-            skin = skinName;
         }
 
         // The stand-in holds no slots or attachments, so there is no pose to reset.

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace Spine.Unity
 {
-    // Skeleton data: the animations (name, duration, timed events) and the skin names, loaded as an asset (FORMAT.md).
+    // Skeleton data: the animations (name, duration, timed events) and the skin names, loaded as an asset (README.md).
     public class SkeletonDataAsset : ScriptableObject
     {
         public AnimationData[] animations;
@@ -43,8 +43,7 @@ namespace Spine.Unity
                 Debug.LogError("Missing SkeletonData asset.");
                 return;
             }
-            skeleton = new Skeleton(skeletonDataAsset);
-            if (!string.IsNullOrEmpty(initialSkinName) && initialSkinName != "default") skeleton.SetSkin(initialSkinName);
+            skeleton = new Skeleton(skeletonDataAsset, initialSkinName);
         }
     }
 
@@ -84,8 +83,7 @@ namespace Spine.Unity
                 Debug.LogError("Missing SkeletonData asset.");
                 return;
             }
-            Skeleton = new Skeleton(skeletonDataAsset);
-            if (!string.IsNullOrEmpty(initialSkinName) && initialSkinName != "default") Skeleton.SetSkin(initialSkinName);
+            Skeleton = new Skeleton(skeletonDataAsset, initialSkinName);
             AnimationState = new AnimationState(skeletonDataAsset);
         }
 

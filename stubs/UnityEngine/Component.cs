@@ -46,8 +46,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName)
         {
@@ -61,6 +59,5 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: coroutines, the yield instructions and AsyncOperation.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,7 +10,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal double resumeAt;
         internal int lastStepFrame = -1;
@@ -35,14 +33,9 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal float progressValue;
-        internal bool doneFlag;
 
         public float progress { get { return progressValue; } }
 
-        internal void Complete()
-        {
-            progressValue = 1f;
-            doneFlag = true;
-        }
+        internal void Complete() { progressValue = 1f; }
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     internal static class Engine
     {
-        internal const float FrameTime = 1f / 30f;
+        internal const float FrameTime = 1f / EnginePlayer.FramesPerSecond;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
@@ -63,13 +63,12 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToList(); }
         internal static IEnumerable<GameObject> Roots() { return objects.Where(g => !g.destroyed && g.transform.parent == null).ToList(); }
 
-        // Components (or objects) of a type on the scene's active objects, as FindObjectsOfType sees them.
+        // Components of a type on the scene's active objects, as FindObjectsOfType sees them.
         internal static IEnumerable<Object> FindObjects(Type type)
         {
             foreach (var go in objects.ToList())
             {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) yield return go;
                 foreach (var c in go.components.ToList())
                     if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
             }
@@ -146,25 +145,22 @@ namespace UnityEngine
             return m;
         }
 
-        internal static object Send(object target, string message, params object[] args)
+        internal static void Send(object target, string message)
         {
-            var m = FindMethod(target.GetType(), message, args.Length);
-            if (m == null) return null;
+            var m = FindMethod(target.GetType(), message, 0);
+            if (m == null) return;
             try
             {
-                var result = m.Invoke(target, args.Length == 0 ? null : args);
+                var result = m.Invoke(target, null);
                 if (result is IEnumerator e && target is MonoBehaviour mb && message == "Start")
                     StartCoroutine(mb, e);
-                return result;
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-            return null;
         }
 
-        internal static bool SendMessageTo(GameObject go, string methodName, object value)
+        internal static void SendMessageTo(GameObject go, string methodName, object value)
         {
-            if (!go.activeInHierarchy) return false;
-            bool any = false;
+            if (!go.activeInHierarchy) return;
             foreach (var c in go.components.ToArray())
             {
                 if (!(c is MonoBehaviour) || c.destroyed) continue;
@@ -173,17 +169,15 @@ namespace UnityEngine
                 object[] args = m != null ? new[] { value } : null;
                 if (m == null) m = FindMethod(c.GetType(), methodName, 0);
                 if (m == null) continue;
-                any = true;
                 try { m.Invoke(c, args); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             }
-            return any;
         }
 
-        internal static void Broadcast(string message, params object[] args)
+        internal static void Broadcast(string message)
         {
             foreach (var b in behaviours.ToArray())
-                if (!b.destroyed && b.gameObject.activeInHierarchy) Send(b, message, args);
+                if (!b.destroyed && b.gameObject.activeInHierarchy) Send(b, message);
         }
 
         internal static void AwakeAsset(ScriptableObject so)
@@ -203,7 +197,6 @@ namespace UnityEngine
                 return null;
             }
             var c = new Coroutine { owner = owner, routine = routine };
-            c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
             return c;
@@ -213,33 +206,22 @@ namespace UnityEngine
         {
             c.lastStepFrame = Time.frameCount;
             c.waitFor = null;
-            while (!c.done)
-            {
-                if (c.stack.Count == 0) { c.done = true; return; }
-                var top = c.stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); c.done = true; return; }
-                if (c.done) return;
-                if (!moved) { c.stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
-                c.waitFor = y;
-                if (y is WaitForSeconds w) c.resumeAt = Time.timeExact + w.seconds;
-                return;
-            }
+            bool moved;
+            try { moved = c.routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); c.done = true; return; }
+            if (c.done) return;
+            if (!moved) { c.done = true; return; }
+            c.waitFor = c.routine.Current;
+            if (c.waitFor is WaitForSeconds w) c.resumeAt = Time.timeExact + w.seconds;
         }
 
         static bool Ready(Coroutine c)
         {
             switch (c.waitFor)
             {
-                case null: return c.lastStepFrame < Time.frameCount;
                 case WaitForSeconds _: return Time.timeExact + 1e-6 >= c.resumeAt;
                 case WaitForEndOfFrame _: return false;
                 case WaitUntil w: return w.predicate();
-                case AsyncOperation op: return op.doneFlag;
-                case Coroutine other: return other.done;
                 default: return c.lastStepFrame < Time.frameCount;
             }
         }
@@ -275,7 +257,7 @@ namespace UnityEngine
                 Debug.LogError("Destroying assets is not permitted to avoid data loss.");
                 return;
             }
-            pendingDestroy.Add(new KeyValuePair<Object, double>(obj, t <= 0f ? double.MinValue : Time.timeExact + t));
+            pendingDestroy.Add(new KeyValuePair<Object, double>(obj, Time.timeExact + t));
         }
 
         internal static void DestroyNow(Object obj)
@@ -375,7 +357,6 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.frameCountValue++;
-            Time.unscaledDeltaTimeValue = FrameTime;
             Time.deltaTimeValue = FrameTime * Time.timeScaleValue;
             Time.timeExact += Time.deltaTimeValue;
 
@@ -405,7 +386,7 @@ namespace UnityEngine
             sceneOps.Clear();
             Time.timeExact = 0;
             Time.frameCountValue = 0;
-            Time.deltaTimeValue = Time.unscaledDeltaTimeValue = 0f;
+            Time.deltaTimeValue = 0f;
             Time.timeScaleValue = 1f;
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the player's controls, for the host and the tests (not engine API).
-// Scene table, boot, frames, pause/quit, reset, random seed, and what the stand-in records (errors, opened URL).
+// Scene table, boot, frames, quit, reset, random seed, and what the stand-in records (errors, opened URL).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,32 +13,20 @@ namespace UnityEngine
 
         static readonly Dictionary<int, string> scenes = new Dictionary<int, string>();
 
-        // Where Resources.Load reads from; default <output>/Resources.
-        public static string ResourcesFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
-        // Debug.Log* lines go to standard output while this is true.
-        public static bool LogToConsole { get; set; } = true;
         // Every Debug.LogError/LogException line since the last Reset.
         public static readonly List<string> Errors = new List<string>();
         // The last Application.OpenURL.
         public static string LastOpenedUrl { get; set; }
-        // What Application.internetReachability answers.
-        public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         // Set once Quit ran (Application.Quit or the host's quit).
         public static bool HasQuit { get; private set; }
         // Raised by Reset, for other stand-ins that keep state.
         public static event Action OnReset;
 
-        // The scene table: build index -> {"roots": [...]} as JSON text or the path of a JSON file.
-        public static void SetScene(int buildIndex, string jsonOrPath)
-        {
-            scenes[buildIndex] = jsonOrPath.TrimStart().StartsWith("{") ? jsonOrPath : File.ReadAllText(jsonOrPath);
-        }
-
-        // Every <buildIndex>.json in a folder.
+        // The scene table: every <buildIndex>.json in a folder, each {"roots": [...]}.
         public static void SetSceneFolder(string folder)
         {
             foreach (var f in Directory.GetFiles(folder, "*.json"))
-                if (int.TryParse(Path.GetFileNameWithoutExtension(f), out int i)) SetScene(i, f);
+                if (int.TryParse(Path.GetFileNameWithoutExtension(f), out int i)) scenes[i] = File.ReadAllText(f);
         }
 
         internal static string SceneJson(int buildIndex) { return scenes.TryGetValue(buildIndex, out var j) ? j : null; }
@@ -53,9 +41,6 @@ namespace UnityEngine
 
         public static void RunSeconds(float seconds) { RunFrames((int)Math.Ceiling(seconds * FramesPerSecond - 1e-4)); }
 
-        public static void Pause(bool paused) { Engine.Broadcast("OnApplicationPause", paused); }
-        public static void Focus(bool focused) { Engine.Broadcast("OnApplicationFocus", focused); }
-
         public static void Quit()
         {
             if (HasQuit) return;
@@ -68,7 +53,7 @@ namespace UnityEngine
 
         // Forgets every object, coroutine, pending destroy and scene load, loaded resource, the time, the sceneLoaded
         // handlers and the unsaved PlayerPrefs (next use reads the file again), so a test can Boot afresh. The scene
-        // table and ResourcesFolder stay.
+        // table stays.
         public static void Reset()
         {
             Engine.Clear();
@@ -77,7 +62,6 @@ namespace UnityEngine
             PlayerPrefs.Forget();
             Errors.Clear();
             LastOpenedUrl = null;
-            Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             HasQuit = false;
             Application.targetFrameRate = -1;
             Random.InitState(0);

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+    public enum SendMessageOptions { DontRequireReceiver = 1 }
 
     public sealed class GameObject : Object
     {
@@ -107,10 +107,7 @@ namespace UnityEngine
 
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
-            bool any = false;
-            foreach (var g in Descendants(false).ToList()) any |= Engine.SendMessageTo(g, methodName, parameter);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+            foreach (var g in Descendants(false).ToList()) Engine.SendMessageTo(g, methodName, parameter);
         }
 
         // Lookups over the scene's active objects.

@@ -15,10 +15,8 @@ namespace UnityEngine
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
-        public static int Min(int a, int b) { return a < b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static int Min(params int[] values) { int m = values.Length > 0 ? values[0] : 0; foreach (var v in values) if (v < m) m = v; return m; }
-        public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
@@ -37,7 +35,6 @@ namespace UnityEngine
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
         public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
-
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
         public Vector2 normalized { get { var v = this; v.Normalize(); return v; } }
@@ -47,7 +44,6 @@ namespace UnityEngine
             float m = magnitude;
             if (m > 1E-05f) { x /= m; y /= m; } else { x = 0f; y = 0f; }
         }
-        public void Set(float newX, float newY) { x = newX; y = newY; }
 
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
@@ -57,10 +53,7 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-        public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 
@@ -83,16 +76,13 @@ namespace UnityEngine
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 
-
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-        public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public Vector3 normalized { get { var v = this; v.Normalize(); return v; } }
         public void Normalize()
         {
             float m = magnitude;
             if (m > 1E-05f) { x /= m; y /= m; z /= m; } else { x = 0f; y = 0f; z = 0f; }
         }
-        public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -108,10 +98,7 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-        public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-        public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 
         public bool Equals(Vector3 o) { return x == o.x && y == o.y && z == o.z; }
         public override bool Equals(object o) { return o is Vector3 v && Equals(v); }
@@ -166,7 +153,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
             }
-            set { this = Euler(value); }
         }
 
         static float Degrees(double radians)
@@ -220,8 +206,6 @@ namespace UnityEngine
                 (xz - wy) * p.x + (yz + wx) * p.y + (1f - (xx + yy)) * p.z);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
         public bool Equals(Quaternion o) { return x == o.x && y == o.y && z == o.z && w == o.w; }
         public override bool Equals(object o) { return o is Quaternion q && Equals(q); }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
@@ -246,8 +230,6 @@ namespace UnityEngine
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
 
-        public static bool operator ==(Color x, Color y) { return x.Equals(y); }
-        public static bool operator !=(Color x, Color y) { return !x.Equals(y); }
         public bool Equals(Color o) { return r == o.r && g == o.g && b == o.b && a == o.a; }
         public override bool Equals(object o) { return o is Color c && Equals(c); }
         public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
@@ -264,7 +246,7 @@ namespace UnityEngine
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-        public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+        public Vector2 size { get { return new Vector2(width, height); } }
         public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
     }
 
@@ -293,8 +275,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         [SerializeField] int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }

@@ -35,11 +35,9 @@ namespace UnityEngine
 
         // Instantiate: copies the hierarchy and the component fields (references inside the copy point into the copy).
         public static Object Instantiate(Object original) { return Serial.Instantiate(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Serial.Instantiate(original, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Serial.Instantiate(original, parent); }
 
-        public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 

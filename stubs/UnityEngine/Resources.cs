@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resources (JSON assets and views under <output>/Resources, see FORMAT.md) and
+// Stand-in for the Unity engine: Resources (JSON assets and views under <output>/Resources, see README.md) and
 // JsonUtility.
 using System;
 using System.Collections.Generic;
@@ -41,7 +41,7 @@ namespace UnityEngine
         static Object LoadFile(string path)
         {
             if (cache.TryGetValue(path, out var cached) && cached) return cached;
-            string file = Path.Combine(EnginePlayer.ResourcesFolder, path + ".json");
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
             if (!File.Exists(file)) return null;
             JObject j;
             try { j = JObject.Parse(File.ReadAllText(file)); }

@@ -13,10 +13,9 @@ namespace UnityEngine
         internal static double timeExact;
         internal static float timeScaleValue = 1f;
         internal static int frameCountValue;
-        internal static float deltaTimeValue, unscaledDeltaTimeValue;
+        internal static float deltaTimeValue;
 
         public static float deltaTime { get { return deltaTimeValue; } }
-        public static float unscaledDeltaTime { get { return unscaledDeltaTimeValue; } }
         public static float time { get { return (float)timeExact; } }
         public static int frameCount { get { return frameCountValue; } }
         public static float timeScale
@@ -38,12 +37,12 @@ namespace UnityEngine
         {
             string text = "[" + level + "] " + (message == null ? "Null" : message.ToString());
             if (level == "Error" || level == "Exception") EnginePlayer.Errors.Add(text);
-            if (EnginePlayer.LogToConsole) Console.WriteLine(text);
+            Console.WriteLine(text);
         }
     }
 
     public enum RuntimePlatform { Android = 11 }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -53,7 +52,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string identifier { get { return "com.game.standin"; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static NetworkReachability internetReachability { get { return EnginePlayer.Reachability; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static string persistentDataPath
         {
             get

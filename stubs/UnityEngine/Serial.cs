@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: its serializer. Serialized fields (public or [SerializeField]), views and assets
-// read from JSON (see FORMAT.md), blank placeholders for empty engine-object fields, and the copy Instantiate makes.
+// read from JSON (see README.md), blank placeholders for empty engine-object fields, and the copy Instantiate makes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -150,7 +150,7 @@ namespace UnityEngine
             if (type == typeof(string)) return tok.Type == JTokenType.String ? (string)tok : tok.ToString();
             if (type.IsEnum)
                 return tok.Type == JTokenType.String ? Enum.Parse(type, (string)tok, true) : Enum.ToObject(type, tok.Value<long>());
-            if (type.IsPrimitive || type == typeof(decimal))
+            if (type.IsPrimitive)
                 return Convert.ChangeType(((JValue)tok).Value, type, CultureInfo.InvariantCulture);
             if (tok is JArray a)
             {
@@ -158,7 +158,6 @@ namespace UnityEngine
                 if (type == typeof(Vector3)) return new Vector3(F(a[0]), F(a[1]), a.Count > 2 ? F(a[2]) : 0f);
                 if (type == typeof(Color)) return new Color(F(a[0]), F(a[1]), F(a[2]), a.Count > 3 ? F(a[3]) : 1f);
                 if (type == typeof(Rect)) return new Rect(F(a[0]), F(a[1]), F(a[2]), F(a[3]));
-                if (type == typeof(Quaternion)) return a.Count == 4 ? new Quaternion(F(a[0]), F(a[1]), F(a[2]), F(a[3])) : Quaternion.Euler(F(a[0]), F(a[1]), F(a[2]));
                 if (type.IsArray)
                 {
                     var arr = Array.CreateInstance(type.GetElementType(), a.Count);
@@ -383,7 +382,7 @@ namespace UnityEngine
             if (v is Object) return JValue.CreateNull();
             var t = v.GetType();
             if (t.IsEnum) return new JValue(Convert.ToInt64(v));
-            if (v is string || t.IsPrimitive || v is decimal) return new JValue(v);
+            if (v is string || t.IsPrimitive) return new JValue(v);
             if (v is IEnumerable e) return new JArray(e.Cast<object>().Select(x => ToJson(x, depth + 1)));
             var obj = new JObject();
             if (depth > 10) return obj;
@@ -458,7 +457,7 @@ namespace UnityEngine
         {
             if (t.IsArray) t = t.GetElementType();
             else if (IsList(t)) t = t.GetGenericArguments()[0];
-            return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || typeof(Object).IsAssignableFrom(t)
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
                 || t.IsValueType && (t.Assembly == engineAssembly || t.IsDefined(typeof(SerializableAttribute), false))
                 || IsSerializableClass(t);
         }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { World = 0 }
 
     public class Transform : Component
     {
@@ -14,11 +14,7 @@ namespace UnityEngine
         internal Quaternion localRotationValue = Quaternion.identity;
         internal Vector3 localScaleValue = Vector3.one;
 
-        public Transform parent
-        {
-            get { return parentRef; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent { get { return parentRef; } }
         public int childCount { get { return children.Count; } }
 
         public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; } }
@@ -48,10 +44,7 @@ namespace UnityEngine
             return new Vector3(s.x != 0 ? v.x / s.x : 0f, s.y != 0 ? v.y / s.y : 0f, s.z != 0 ? v.z / s.z : 0f);
         }
 
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : rotation * translation;
-        }
+        public void Translate(Vector3 translation, Space relativeTo) { position += translation; }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)

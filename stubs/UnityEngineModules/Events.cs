@@ -7,23 +7,18 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
 
     [Serializable]
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
         // Runtime listeners only; they are not serialized, so a copy made by Instantiate starts without them.
-        protected readonly List<Delegate> listeners = new List<Delegate>();
+        readonly List<UnityAction> listeners = new List<UnityAction>();
 
-        public void RemoveAllListeners() { listeners.Clear(); }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
         public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke()
         {
             // A listener may add or remove listeners while the event runs; this call sees the list as it was.
-            foreach (UnityAction call in listeners.ToArray()) call();
+            foreach (var call in listeners.ToArray()) call();
         }
     }
 }

@@ -12,8 +12,8 @@ namespace UnityEngine
 
     public sealed class GUISkin : ScriptableObject
     {
-        public GUIStyle box { get; set; } = new GUIStyle();
-        public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
+        public GUIStyle box { get; } = new GUIStyle();
+        public GUIStyle verticalScrollbar { get; } = new GUIStyle();
     }
 
     public class GUI
@@ -23,7 +23,6 @@ namespace UnityEngine
         public static GUISkin skin
         {
             get { if (s_Skin == null) s_Skin = ScriptableObject.CreateInstance<GUISkin>(); return s_Skin; }
-            set { s_Skin = value; }
         }
     }
 

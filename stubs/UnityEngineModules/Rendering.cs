@@ -65,7 +65,7 @@ namespace UnityEngine
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] bool m_FlipX;
 
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public Sprite sprite { get { return m_Sprite; } }
         public Color color { get { return m_Color; } set { m_Color = value; } }
         public bool flipX { get { return m_FlipX; } set { m_FlipX = value; } }
     }

@@ -51,19 +51,10 @@ namespace UnityEngine.UI
     public class Selectable : MonoBehaviour
     {
         [SerializeField] bool m_Interactable = true;
-        Graphic m_TargetGraphic;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        // The target graphic is the graphic on the selectable's own object unless one is set.
-        public Image image
-        {
-            get
-            {
-                if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();
-                return m_TargetGraphic as Image;
-            }
-            set { m_TargetGraphic = value; }
-        }
+        // The target graphic is the graphic on the selectable's own object.
+        public Image image { get { return GetComponent<Graphic>() as Image; } }
     }
 
     public class Button : Selectable
@@ -73,7 +64,7 @@ namespace UnityEngine.UI
 
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        public ButtonClickedEvent onClick { get { return m_OnClick; } }
     }
 
     public class InputField : Selectable

@@ -20,15 +20,11 @@ namespace UnityEngine.Networking
         readonly string url;
         Task task;
 
-        UnityWebRequest(string url)
-        {
-            this.url = url;
-            downloadHandler = new DownloadHandler();
-        }
+        UnityWebRequest(string url) { this.url = url; }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
 
-        public DownloadHandler downloadHandler { get; set; }
+        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         // True once the request has finished, whether it succeeded or not; it completes on its own, without frames.
