@@ -33,3 +33,42 @@ public static class GameRun
 
     public static void Wait(float seconds) { EnginePlayer.RunSeconds(seconds); }
 }
+
+// What the game tests share: the player's taps (as the host's click) and the menu and dialog on top.
+public abstract class GameTest
+{
+    protected static DataManager Data { get { return AFramework.SingletonMono<DataManager>.I; } }
+
+    protected static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+    // A tap on the active, interactable button whose path ends with the name, as the host's click.
+    protected static void Click(string name)
+    {
+        UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>().First(b => b.isActiveAndEnabled && b.interactable && (PathOf(b.transform) == name || PathOf(b.transform).EndsWith("/" + name))).onClick.Invoke();
+    }
+
+    protected static string TopMenu { get { return AFramework.UI.CanvasManager.GetTopMenu(AFramework.UI.eUILayer.Menu).name; } }
+    protected static DialogIndex OpenDialog { get { return AFramework.SingletonMono<DialogManager>.I.GetCurrentDialog(); } }
+    protected static T Dialog<T>() where T : BaseDialog { return (T)DialogManager.CurrentDialog(); }
+
+    // A returning player: a first run that saved the controls tutorial as seen, quit and started again on the same
+    // data, up to the main menu.
+    protected static string BootToMainMenu()
+    {
+        string data = GameRun.NewDataFolder();
+        GameRun.Boot(data);
+        GameRun.Wait(1);
+        AFramework.Singleton<GameDataManager>.I.ShowControlTutorial = true;
+        AFramework.Singleton<AFramework.SaveGameManager>.I.Save(true, true);
+        Restart(data);
+        return data;
+    }
+
+    // Quit (PlayerPrefs written) and start again on the same data, up to the main menu.
+    protected static void Restart(string data)
+    {
+        EnginePlayer.Quit();
+        GameRun.Boot(data);
+        GameRun.Wait(3);
+    }
+}

@@ -1,4 +1,3 @@
-using System.Threading;
 // The service jobs of the menus (issue 10, jobs 8-17), played as the host plays them: the boot scene and frame loop,
 // taps on the buttons a player sees, text typed into fields, and the inspector-wired methods the host's `call` reaches.
 // Dates are moved in the saved data, not on the clock.
@@ -20,45 +19,11 @@ using FB = Facebook.Unity.FB;
 using FirebaseLog = Firebase.Analytics.FirebaseAnalytics;
 using Object = UnityEngine.Object;
 
-public class ServiceJobsTests
+public class ServiceJobsTests : GameTest
 {
-    static DataManager Data { get { return SingletonMono<DataManager>.I; } }
-
-    static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
-
-    // A tap on the active, interactable button whose path ends with the name, as the host's click.
-    static void Click(string name)
-    {
-        Object.FindObjectsOfType<Button>().First(b => b.isActiveAndEnabled && b.interactable && (PathOf(b.transform) == name || PathOf(b.transform).EndsWith("/" + name))).onClick.Invoke();
-    }
-
     static Button ButtonAt(string name)
     {
         return Object.FindObjectsOfType<Button>().First(b => b.isActiveAndEnabled && PathOf(b.transform).EndsWith("/" + name));
-    }
-
-    static string TopMenu { get { return CanvasManager.GetTopMenu(eUILayer.Menu).name; } }
-    static DialogIndex OpenDialog { get { return SingletonMono<DialogManager>.I.GetCurrentDialog(); } }
-    static T Dialog<T>() where T : BaseDialog { return (T)DialogManager.CurrentDialog(); }
-
-    // A returning player: a first run that saved the controls tutorial as seen, booted again on the same data.
-    static string BootToMainMenu()
-    {
-        string data = GameRun.NewDataFolder();
-        GameRun.Boot(data);
-        GameRun.Wait(1);
-        Singleton<GameDataManager>.I.ShowControlTutorial = true;
-        Singleton<SaveGameManager>.I.Save(true, true);
-        Restart(data);
-        return data;
-    }
-
-    // Quit (PlayerPrefs written) and start again on the same data, up to the main menu.
-    static void Restart(string data)
-    {
-        EnginePlayer.Quit();
-        GameRun.Boot(data);
-        GameRun.Wait(3);
     }
 
     // Changes one saved entry (a JSON string in PlayerPrefs) while the game is not running.
@@ -621,8 +586,7 @@ public class ServiceJobsTests
     [Fact]
     public void TheEventsTheJobsSendReachBothAnalyticsServices()
     {
-        // A run that sends no event of its own at start: the first one sent is a tap's.
-        Restart(BootToMainMenu());
+        BootToMainMenu();
         Assert.Contains("fb_mobile_activate_app", FB.LoggedEvents);
         // Firebase is ready once its dependency check, answered on a worker thread, has logged the login.
         Assert.True(SpinWait.SpinUntil(() => { lock (FirebaseLog.LoggedEvents) return FirebaseLog.LoggedEvents.Contains("login"); }, 5000));

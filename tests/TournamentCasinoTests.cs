@@ -9,34 +9,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class TournamentCasinoTests
+public class TournamentCasinoTests : GameTest
 {
-    static DataManager Data { get { return SingletonMono<DataManager>.I; } }
     static TournamentManager Tournament { get { return Singleton<TournamentManager>.I; } }
 
-    static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
-
-    static void Click(string name)
-    {
-        Object.FindObjectsOfType<Button>().First(b => b.isActiveAndEnabled && b.interactable && (PathOf(b.transform) == name || PathOf(b.transform).EndsWith("/" + name))).onClick.Invoke();
-    }
-
-    static string TopMenu { get { return CanvasManager.GetTopMenu(eUILayer.Menu).name; } }
-    static T Dialog<T>() where T : BaseDialog { return (T)DialogManager.CurrentDialog(); }
     static int IndexOf(string fighter) { return ConfigDataManager.configFighter.records.FindIndex(x => x.name == fighter); }
-
-    // A returning player (the controls tutorial seen) on the main menu.
-    static string BootToMainMenu()
-    {
-        string data = GameRun.NewDataFolder();
-        GameRun.Boot(data);
-        GameRun.Wait(1);
-        Singleton<GameDataManager>.I.ShowControlTutorial = true;
-        Singleton<SaveGameManager>.I.Save(true, true);
-        GameRun.Boot(data);
-        GameRun.Wait(2);
-        return data;
-    }
 
     // Main menu → mode TOURNAMENT → Continue: fighter selection, or the bracket of a running tournament.
     static void ToTournament()
@@ -161,6 +138,7 @@ public class TournamentCasinoTests
         Tournament.JoinTournament("Fighter1");
         Tournament.PlayerStartNewGame();
         Tournament.PlayerEndGame(true);
+        // A second result for the same match counts for nothing.
         Tournament.PlayerEndGame(false);
         var rounds = new[] { Tournament.GetFighterListAtRound(0).ToList(), Tournament.GetFighterListAtRound(1).ToList() };
         Assert.Equal(1, Tournament.GetRound());
