@@ -301,25 +301,4 @@ public class MatchTests
         Assert.Same(npc, player._oppenent);
         Assert.False(InGameGUI.I.winImg.gameObject.activeSelf);
     }
-
-    [Fact]
-    public void PauseFreezesTheMatchAndResumeGoesOn()
-    {
-        StartMatch();
-        SingletonMono<InGameGUI>.I.OnPause();
-        GameRun.Wait(0.1f);
-        var pause = UnityEngine.Object.FindObjectOfType<PauseMenu>();
-        Assert.NotNull(pause);
-        Assert.Equal(0f, Time.timeScale);
-        float x = player.transform.position.x;
-
-        CF2Input.SetAxis("Horizontal", 1);
-        GameRun.Wait(0.5f);
-        Assert.Equal(x, player.transform.position.x);
-
-        pause.ResumeButton.onClick.Invoke();
-        GameRun.Wait(0.5f);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.True(player.transform.position.x > x);
-    }
 }

@@ -8,18 +8,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuJobsTests
+public class MenuJobsTests : GameTest
 {
-    static DataManager Data { get { return SingletonMono<DataManager>.I; } }
     static GameManager Game { get { return SingletonMono<GameManager>.I; } }
-
-    static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
-
-    // A tap on the active button whose path ends with the name, as the host's click.
-    static void Click(string name)
-    {
-        Object.FindObjectsOfType<Button>().First(b => b.isActiveAndEnabled && b.interactable && (PathOf(b.transform) == name || PathOf(b.transform).EndsWith("/" + name))).onClick.Invoke();
-    }
 
     static void ClickFighterTile(int fighterIndex)
     {
@@ -29,23 +20,6 @@ public class MenuJobsTests
     static FighterCollectionElement Card(string displayName)
     {
         return Object.FindObjectsOfType<FighterCollectionElement>().First(e => e.FighterNameText.text == displayName);
-    }
-
-    static string TopMenu { get { return CanvasManager.GetTopMenu(eUILayer.Menu).name; } }
-    static DialogIndex OpenDialog { get { return SingletonMono<DialogManager>.I.GetCurrentDialog(); } }
-    static T Dialog<T>() where T : BaseDialog { return (T)DialogManager.CurrentDialog(); }
-
-    // A returning player: a first run that saved the controls tutorial as seen, booted again on the same data.
-    static string BootToMainMenu()
-    {
-        string data = GameRun.NewDataFolder();
-        GameRun.Boot(data);
-        GameRun.Wait(1);
-        Singleton<GameDataManager>.I.ShowControlTutorial = true;
-        Singleton<SaveGameManager>.I.Save(true, true);
-        GameRun.Boot(data);
-        GameRun.Wait(2);
-        return data;
     }
 
     static void ToFighterSelection(string modeButton = "VersusButton")
@@ -84,6 +58,10 @@ public class MenuJobsTests
         GameRun.Boot(GameRun.NewDataFolder());
         GameRun.Wait(8);
         Assert.True(Game.IsTutorialMatch);
+        Assert.Equal(0, Game.player);
+        Assert.Equal(1, Game.npc);
+        Assert.Equal(SceneIndex.Battle, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal("EmptyMenu", TopMenu);
         Assert.True(Singleton<GameDataManager>.I.ShowControlTutorial);
 
         KnockOut(Object.FindObjectOfType<NpcControl>());
