@@ -238,12 +238,13 @@ public class ServiceJobsTests : GameTest
         Dialog<BuyZenniPackDialog>().OnBuyZenniPack();
         Object.FindObjectsOfType<FighterCollectionElement>().First(c => c.FighterNameText.text == "Fighter 4").UnlockButton.onClick.Invoke();
         Dialog<BuyDiamondPackDialog>().OnBuyDiamondPack();
+        Object.FindObjectsOfType<FighterCollectionElement>().First(c => c.FighterNameText.text == "Fighter 16").UnlockButton.onClick.Invoke();
         Click("IAPStoreButton");
         GameRun.Wait(1);
         for (int i = 0; i < ShopManager.AGamePack.Length; i++)
             Object.FindObjectOfType<IAPStoreMenu>().OnButtonBuyPack(i);
 
-        Assert.Equal(6 + ShopManager.AGamePack.Length, FB.LoggedEvents.Count(e => e == "CLICK_IAP"));
+        Assert.Equal(7 + ShopManager.AGamePack.Length, FB.LoggedEvents.Count(e => e == "CLICK_IAP"));
         Assert.Equal(0, Data.zeni);
         Assert.Equal(0, Data.diamond);
         Assert.Equal(fighters, Data.GetNumUnlockedCharacter());
@@ -290,9 +291,9 @@ public class ServiceJobsTests : GameTest
             store.OnButtonBuyPack(20);
             Assert.True(SingletonMono<AdsManager>.I.IsBoughtRemoveAds());
             Assert.False(IronSource.BannerVisible);
-            SingletonMono<ShopManager>.I.CurrentFighterWannaBuy = ConfigDataManager.configFighter.records.FindIndex(r => r.name == "Fighter13");
+            SingletonMono<ShopManager>.I.CurrentFighterWannaBuy = ConfigDataManager.configFighter.records.FindIndex(r => r.name == "Fighter16");
             store.OnButtonBuyPack(21);
-            Assert.True(Data.IsUnlockCharacter("Fighter13"));
+            Assert.True(Data.IsUnlockCharacter("Fighter16"));
             Assert.Equal(-1, SingletonMono<ShopManager>.I.CurrentFighterWannaBuy);
             store.OnButtonBuyPack(22);
             store.OnButtonBuyPack(23);
