@@ -460,6 +460,23 @@ public class MatchRulesTests
     }
 
     [Fact]
+    public void AnS1BeamIsGoneOnceItHasLandedSoTheNextOneHitsToo()
+    {
+        StartMatch(player: 1, npc: 0);
+        p1.PowerUpLevel();
+        for (int use = 0; use < 2; use++)
+        {
+            int hp = p2.HP;
+            p1.KI = 100;
+            p1.ChangeState(p1.ultimateMoveState);
+            GameRun.Wait(6f);
+            Assert.True(p2.HP < hp);
+            Assert.Equal(StateID.IdleStateID, p1.stateID);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<Kameha>());
+        }
+    }
+
+    [Fact]
     public void TheS1BeamIsPushedInAClashByTappingTheScreen()
     {
         StartMatch(player: 1, npc: 0);
