@@ -1,6 +1,6 @@
 // The host: does the engine player's part. Loads the scene table (Scenes/<buildIndex>.json), boots build index 0
 // and runs the frame loop at 30 frames a second as typed commands ask (one a line on standard input):
-//   frames N | wait S | click NAME | type NAME TEXT | call Type.Method [args] | hold B | release B | tap B | axis A V | screen | quit
+//   frames N | wait S | click NAME | type NAME TEXT | hold B | release B | tap B | axis A V | screen | quit
 // Option: --seed N seeds UnityEngine.Random.
 using System;
 using System.IO;
@@ -38,7 +38,6 @@ public static class Program
             case "frames": EnginePlayer.RunFrames(int.Parse(w[1])); break;
             case "wait": EnginePlayer.RunSeconds(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "click": Click(w[1]); break;
-            case "call": Call(w[1], w.Skip(2).ToArray()); break;
             case "type": Type(w[1], string.Join(" ", w.Skip(2))); break;
             case "hold": CF2Input.Hold(w[1]); break;
             case "release": CF2Input.Release(w[1]); break;
@@ -54,16 +53,29 @@ public static class Program
 
     static bool Matches(Component c, string name) { string p = PathOf(c.transform); return p == name || p.EndsWith("/" + name); }
 
-    static void Click(string name)
+    static bool Under(Transform t, Transform root) { return t != null && (t == root || Under(t.parent, root)); }
+
+    // The phone's full-screen blockers: while a loading overlay (menu or scene) is up no button takes a tap; while a
+    // dialog is open, only that dialog's buttons do.
+    static bool Reachable(Button b)
+    {
+        if (UnityEngine.Object.FindObjectOfType<LoadUIView>() != null || UnityEngine.Object.FindObjectOfType<LoadMainMenu>() != null) return false;
+        var dialog = UnityEngine.Object.FindObjectOfType<DialogManager>() != null ? DialogManager.CurrentDialog() : null;
+        return dialog == null || Under(b.transform, dialog.transform);
+    }
+
+    // A tap; false when no active, interactable and reachable button has that name.
+    public static bool Click(string name)
     {
         // NAME#k: the k-th of the active buttons of that name, as the screen numbers them.
         int hash = name.LastIndexOf('#'), k = hash > 0 ? int.Parse(name.Substring(hash + 1)) : 0;
         if (hash > 0) name = name.Substring(0, hash);
-        var button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && (hash > 0 || b.interactable) && Matches(b, name)).Skip(k).FirstOrDefault();
-        if (button != null && !button.interactable) button = null;
-        if (button == null) { Console.WriteLine("! no active button " + name); return; }
+        var button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && (hash > 0 || b.interactable && Reachable(b)) && Matches(b, name)).Skip(k).FirstOrDefault();
+        if (button != null && (!button.interactable || !Reachable(button))) button = null;
+        if (button == null) { Console.WriteLine("! no active button " + name); return false; }
         Console.WriteLine("> click " + PathOf(button.transform));
         button.onClick.Invoke();
+        return true;
     }
 
     static void Type(string name, string text)
@@ -71,26 +83,6 @@ public static class Program
         var field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.isActiveAndEnabled && Matches(f, name));
         if (field == null) { Console.WriteLine("! no active input field " + name); return; }
         field.text = text;
-    }
-
-    static void Call(string target, string[] args)
-    {
-        int dot = target.LastIndexOf('.');
-        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-        var component = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.isActiveAndEnabled && c.GetType().Name == typeName);
-        if (component == null) { Console.WriteLine("! no active " + typeName); return; }
-        var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
-        if (method == null) { Console.WriteLine("! no method " + target + " taking " + args.Length + " argument(s)"); return; }
-        var values = method.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-        object result = method.Invoke(method.IsStatic ? null : component, values);
-        if (method.ReturnType != typeof(void)) Console.WriteLine("= " + result);
-    }
-
-    static object Convert(string s, Type t)
-    {
-        if (t.IsEnum) return Enum.Parse(t, s, true);
-        return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     static void Screen()
@@ -107,6 +99,10 @@ public static class Program
         if (gui != null)
             foreach (var banner in new[] { gui.readyImg, gui.fightImg, gui.koImg, gui.winImg, gui.loseImg, gui.pushBtn.transform }.Where(b => b.gameObject.activeInHierarchy))
                 Console.WriteLine("banner " + banner.name);
+        // The pictures the code sets outside buttons (a view's own blank shows as m_Sprite): bracket slots, avatars.
+        var globalGUI = UnityEngine.Object.FindObjectOfType<GlobalGUI>();
+        foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.sprite != null && i.sprite.name != "m_Sprite" && i.GetComponentInParent<Button>() == null))
+            Console.WriteLine("picture " + PathOf(image.transform) + ": " + image.sprite.name + (globalGUI != null && image.material == globalGUI.GrayscaleMaterial ? " (greyed)" : ""));
         foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(x => x.isActiveAndEnabled))
             Console.WriteLine("text   " + PathOf(text.transform) + ": " + text.text);
         var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(x => x.isActiveAndEnabled).ToList();

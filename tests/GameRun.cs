@@ -41,10 +41,11 @@ public abstract class GameTest
 
     protected static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-    // A tap on the active, interactable button whose path ends with the name, as the host's click.
+    // The host's click: a tap on the active, interactable button whose path ends with the name, if a dialog or the
+    // loading overlay leaves it reachable.
     protected static void Click(string name)
     {
-        UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>().First(b => b.isActiveAndEnabled && b.interactable && (PathOf(b.transform) == name || PathOf(b.transform).EndsWith("/" + name))).onClick.Invoke();
+        Assert.True(Program.Click(name), "no reachable button " + name);
     }
 
     protected static string TopMenu { get { return AFramework.UI.CanvasManager.GetTopMenu(AFramework.UI.eUILayer.Menu).name; } }

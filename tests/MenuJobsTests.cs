@@ -38,17 +38,17 @@ public class MenuJobsTests : GameTest
         ToFighterSelection();
         Click("ChooseButton");
         Click("FightButton");
-        Dialog<BoosterDialog>().OnNext();
+        Click("NextButton");
         GameRun.Wait(6);
-        Dialog<HelpDialog>().OnBack();
-        GameRun.Wait(3);
+        Click("CloseButton");
+        GameRun.Wait(4);
     }
 
     // A KO through the fighter's own HP setter (the path every hit takes), then the end-of-fight camera shots.
     static void KnockOut(BaseCharacter fighter)
     {
         fighter.HP = 0;
-        GameRun.Wait(7);
+        GameRun.Wait(8);
     }
 
     // Job 1
@@ -160,7 +160,7 @@ public class MenuJobsTests : GameTest
         ClickFighterTile(0);
         Click("FightButton");
         Assert.Equal(0, Game.npc);
-        Dialog<BoosterDialog>().OnNext();
+        Click("NextButton");
         Assert.False(Singleton<GameDataManager>.I.IsTrialAvailable());
         GameRun.Wait(6);
         Assert.Equal(SceneIndex.Battle, SceneManager.GetActiveScene().buildIndex);
@@ -205,7 +205,7 @@ public class MenuJobsTests : GameTest
         Card("Fighter 2").UnlockButton.onClick.Invoke();
         Assert.Equal(DialogIndex.BuyZenniPackDialog, OpenDialog);
         Assert.False(Data.IsUnlockCharacter("Fighter2"));
-        Dialog<BuyZenniPackDialog>().OnBack();
+        Click("CloseButton");
 
         Data.AddZeni(350);
         Card("Fighter 2").UnlockButton.onClick.Invoke();
@@ -226,7 +226,7 @@ public class MenuJobsTests : GameTest
         Card("Fighter 4").UnlockButton.onClick.Invoke();
         Assert.Equal(DialogIndex.BuyDiamondPackDialog, OpenDialog);
         Assert.Equal(49, Data.diamond);
-        Dialog<BuyDiamondPackDialog>().OnBack();
+        Click("CloseButton");
 
         Data.AddDiamond(1);
         Card("Fighter 4").UnlockButton.onClick.Invoke();
@@ -264,12 +264,12 @@ public class MenuJobsTests : GameTest
         ClickFighterTile(3);
         var dialog = Dialog<BuyFighterDialog>();
         Assert.Equal("600", dialog.PriceText.text);
-        dialog.OnBuyFighter();
+        Click("BuyButton");
         Assert.Equal(DialogIndex.BuyZenniPackDialog, OpenDialog);
-        Dialog<BuyZenniPackDialog>().OnBack();
+        Click("CloseButton");
 
         Data.AddZeni(1);
-        dialog.OnBuyFighter();
+        Click("BuyButton");
         Assert.True(Data.IsUnlockCharacter("Fighter3"));
         Assert.Equal(0, Data.zeni);
         Assert.Equal(DialogIndex.None, OpenDialog);
@@ -285,15 +285,15 @@ public class MenuJobsTests : GameTest
         Click("FightButton");
         var booster = Dialog<BoosterDialog>();
 
-        booster.AdsBoost(1);
+        Click("BoosterHp/AdsBoostButton");
         Click("optionButton");
         GameRun.Wait(2);
         Assert.Equal(3, Data.saveData.boostHp);
         Assert.Equal("USE", booster.BoosterUseText[1].text);
-        booster.AdsBoost(1);
+        Click("BoosterHp/AdsBoostButton");
         Assert.Equal("USED", booster.BoosterUseText[1].text);
 
-        booster.OnNext();
+        Click("NextButton");
         Assert.Equal(2, Data.saveData.boostHp);
         Assert.True(Game.BoostHp);
         Assert.False(Game.BoostPower);
@@ -312,15 +312,15 @@ public class MenuJobsTests : GameTest
         Click("ChooseButton");
         Click("FightButton");
 
-        Dialog<BoosterDialog>().BuyBoosterPack();
+        Click("BuyButton");
         Assert.False(Singleton<GameDataManager>.I.IsBoughtIAPPack(ShopManager.AGame_Unlock_Booster));
-        Dialog<BoosterDialog>().OnBack();
+        Click("BackButton");
 
         Billing.Store.Approve = true;
         try
         {
             Click("FightButton");
-            Dialog<BoosterDialog>().BuyBoosterPack();
+            Click("BuyButton");
         }
         finally { Billing.Store.Approve = false; }
         Assert.True(Singleton<GameDataManager>.I.IsBoughtIAPPack(ShopManager.AGame_Unlock_Booster));
@@ -328,7 +328,7 @@ public class MenuJobsTests : GameTest
         DialogManager.Hide();
 
         Click("FightButton");
-        Dialog<BoosterDialogAfterBuyIAP>().OnNext();
+        Click("PlayButton");
         Assert.True(Game.BoostPower && Game.BoostHp && Game.BoostKi);
         Assert.Equal(0, Data.saveData.boostPower + Data.saveData.boostHp + Data.saveData.boostKi);
     }
@@ -338,20 +338,20 @@ public class MenuJobsTests : GameTest
     public void AMatchPausesShowsHelpResumesAndQuitsToTheModeMenu()
     {
         PlayVersus();
-        Object.FindObjectOfType<InGameGUI>().OnPause();
+        Click("MenuBtn");
         Assert.Equal("PauseMenu", TopMenu);
         Assert.Equal(0, Time.timeScale);
         Assert.True(IronSource.BannerVisible);
 
         Click("HelpButton");
         Assert.Equal(DialogIndex.HelpDialog, OpenDialog);
-        Dialog<HelpDialog>().OnBack();
+        Click("CloseButton");
         Click("ResumeButton");
         Assert.Equal("EmptyMenu", TopMenu);
         Assert.Equal(1, Time.timeScale);
         Assert.False(IronSource.BannerVisible);
 
-        Object.FindObjectOfType<InGameGUI>().OnPause();
+        Click("MenuBtn");
         int interstitials = IronSource.InterstitialsShown;
         Click("ExitButton");
         GameRun.Wait(3);
@@ -370,6 +370,8 @@ public class MenuJobsTests : GameTest
         Assert.Equal("YOU WIN", Object.FindObjectOfType<RewardMenu>().TitleText.text);
         Assert.Equal("x50", Object.FindObjectOfType<RewardMenu>().RewardAmountText.text);
 
+        // The first win asks for a rating first.
+        Click("NoButton");
         Click("ClaimButton");
         Click("optionButton");
         GameRun.Wait(4);
@@ -386,8 +388,11 @@ public class MenuJobsTests : GameTest
         Data.saveData.buffgold = true;
         KnockOut(Object.FindObjectOfType<NpcControl>());
         Assert.Equal("x100", Object.FindObjectOfType<RewardMenu>().RewardAmountText.text);
+        Click("NoButton");
         Click("ClaimButton");
-        Dialog<MessageWithOptionDialog>().OnBack();
+        Click("OkButton");
+        // The loading overlay takes the taps while the next menu loads: no second claim.
+        Assert.False(Program.Click("ClaimButton"));
         GameRun.Wait(3);
         Assert.Equal(100, Data.zeni);
         Assert.Equal("SelectModeMenu", TopMenu);
@@ -404,7 +409,7 @@ public class MenuJobsTests : GameTest
 
         Click("RebornDiamondButton");
         Assert.Equal(DialogIndex.MessageDialog, OpenDialog);
-        Dialog<MessageDialog>().OnBack();
+        Click("OkButton");
         Data.AddDiamond(5);
         Click("RebornDiamondButton");
         Assert.Equal(0, Data.diamond);

@@ -76,7 +76,7 @@ public class ServiceJobsTests : GameTest
             manager.CheckReward();
             Assert.Equal(DialogIndex.DailyRewardDialog, OpenDialog);
             Click("ClaimButton");
-            Dialog<MessageDialog>().OnBack();
+            Click("OkButton");
             Assert.Equal(day + 1, manager.GetClaimedDay());
         }
 
@@ -111,7 +111,7 @@ public class ServiceJobsTests : GameTest
         Assert.False(panel.dailyTaskList[0].BTN_CLAIM.interactable);
         Assert.Equal(1, Data.GetDailyMission(5).number);
 
-        panel.DoubleReward();
+        Click("BTN_DAILY_TASK_X2");
         GameRun.Wait(2);
         Assert.Equal("x200", panel.dailyTaskList[1].LBL_REWARD.text);
         Assert.False(panel.BTN_DAILY_TASK_X2.interactable);
@@ -140,7 +140,7 @@ public class ServiceJobsTests : GameTest
         Assert.Equal(5 + 5 + 10, Data.diamond);
         Assert.True(panel.BTN_DAILY_TASK_REFRESH.interactable);
 
-        panel.RefreshTask();
+        Click("BTN_DAILY_TASK_REFRESH");
         GameRun.Wait(2);
         Assert.Equal("PROGRESS: 0/3", panel.dailyTaskList[0].LBL_TASK_PROGRESS.text);
         Assert.Equal("CLAIM", panel.dailyTaskList[0].LBL_CLAIM.text);
@@ -229,15 +229,15 @@ public class ServiceJobsTests : GameTest
         Click("FighterPackAll");
         Click("BuyButton");
         Click("BoosterButton");
-        Dialog<BuyBoosterDialog>().BuyIAPBoosterPack();
+        Click("BuyButton");
         Click("BoosterButton");
-        Dialog<BuyBoosterDialog>().OnBuyDiamondPack();
+        Click("BuyButton");
         Click("CollectionButton");
         GameRun.Wait(1);
         Object.FindObjectsOfType<FighterCollectionElement>().First(c => c.FighterNameText.text == "Fighter 3").UnlockButton.onClick.Invoke();
-        Dialog<BuyZenniPackDialog>().OnBuyZenniPack();
+        Click("BuyButton");
         Object.FindObjectsOfType<FighterCollectionElement>().First(c => c.FighterNameText.text == "Fighter 4").UnlockButton.onClick.Invoke();
-        Dialog<BuyDiamondPackDialog>().OnBuyDiamondPack();
+        Click("BuyButton");
         Object.FindObjectsOfType<FighterCollectionElement>().First(c => c.FighterNameText.text == "Fighter 16").UnlockButton.onClick.Invoke();
         Click("IAPStoreButton");
         GameRun.Wait(1);
@@ -339,15 +339,15 @@ public class ServiceJobsTests : GameTest
         GameRun.Wait(1);
         var store = Object.FindObjectOfType<IAPStoreMenu>();
 
-        store.OnWatchAdsDiamond();
+        Click("WatchAdsDiamondButton");
         Assert.Equal("Watch short video to get 5 Diamond", Dialog<MessageWithOptionDialog>().msg.text);
         Click("optionButton");
         GameRun.Wait(2);
         Assert.Equal(5, Data.diamond);
         Assert.Equal("5", store.DiamondText.text);
-        Dialog<MessageDialog>().OnBack();
+        Click("OkButton");
 
-        store.OnWatchAdsCoin();
+        Click("WatchAdsCoinButton");
         Click("optionButton");
         GameRun.Wait(2);
         Assert.Equal(20, Data.zeni);
@@ -355,8 +355,9 @@ public class ServiceJobsTests : GameTest
         Assert.Equal(2, IronSource.RewardedVideosShown);
 
         // Backing out shows no ad and pays nothing.
-        store.OnWatchAdsCoin();
-        Dialog<MessageWithOptionDialog>().OnBack();
+        Click("OkButton");
+        Click("WatchAdsCoinButton");
+        Click("OkButton");
         GameRun.Wait(2);
         Assert.Equal(20, Data.zeni);
         Assert.Equal(2, IronSource.RewardedVideosShown);
@@ -431,30 +432,30 @@ public class ServiceJobsTests : GameTest
             foreach (string code in new[] { "", "ABC" })
             {
                 dialog.GiftCodeField.text = code;
-                dialog.OnUse();
+                Click("UseButton");
                 Assert.Equal("Giftcode error: Invalid_GiftCode!!", Dialog<MessageDialog>().msg.text);
-                Dialog<MessageDialog>().OnBack();
+                Click("OkButton");
             }
             Assert.Equal(0, served);
 
             dialog.GiftCodeField.text = "OTHER123";
-            dialog.OnUse();
+            Click("UseButton");
             Assert.Equal("Giftcode error: WrongUDID!!", Dialog<MessageDialog>().msg.text);
-            Dialog<MessageDialog>().OnBack();
+            Click("OkButton");
             Assert.Equal(0, Data.diamond);
 
             dialog.GiftCodeField.text = "GIFT2026";
-            dialog.OnUse();
+            Click("UseButton");
             Assert.Equal("Receive gift success!! 50 Diamond and anwsome fighters!!", Dialog<MessageDialog>().msg.text);
             Assert.Equal(50, Data.diamond);
             Assert.True(Data.IsUnlockCharacter("Fighter2") && Data.IsUnlockCharacter("Fighter3"));
             Assert.Equal(string.Empty, dialog.GiftCodeField.text);
-            Dialog<MessageDialog>().OnBack();
+            Click("OkButton");
             Assert.Equal(DialogIndex.None, OpenDialog);
 
             Click("GiftCodeButton");
             Dialog<GiftCodeDialog>().GiftCodeField.text = "GIFT2026";
-            Dialog<GiftCodeDialog>().OnUse();
+            Click("UseButton");
             Assert.Equal("Giftcode error: UsedGiftCode!!", Dialog<MessageDialog>().msg.text);
             Assert.Equal(50, Data.diamond);
             Assert.Equal(2, served);
@@ -485,7 +486,7 @@ public class ServiceJobsTests : GameTest
         GameRun.Wait(0.5f);
         Assert.Equal(DialogIndex.HelpDialog, OpenDialog);
         Assert.Null(Object.FindObjectOfType<InGameManager>());
-        Dialog<HelpDialog>().OnBack();
+        Click("CloseButton");
         GameRun.Wait(0.5f);
         Assert.Equal(DialogIndex.None, OpenDialog);
 
@@ -511,9 +512,9 @@ public class ServiceJobsTests : GameTest
         GameRun.Wait(1);
         Click("ChooseButton");
         Click("FightButton");
-        Dialog<BoosterDialog>().OnNext();
+        Click("NextButton");
         GameRun.Wait(6);
-        if (OpenDialog == DialogIndex.HelpDialog) Dialog<HelpDialog>().OnBack();
+        if (OpenDialog == DialogIndex.HelpDialog) Click("CloseButton");
         GameRun.Wait(3);
         Object.FindObjectOfType<NpcControl>().HP = 0;
         GameRun.Wait(7);
@@ -528,7 +529,7 @@ public class ServiceJobsTests : GameTest
         Assert.Equal(DialogIndex.RatingDialog, OpenDialog);
         Assert.Equal(1, Data.saveData.ratingCounter);
 
-        Dialog<RatingDialog>().OnYes();
+        Click("YesButton");
         Assert.Equal(12, Data.saveData.ratingCounter);
         Assert.Contains("play.google.com", EnginePlayer.LastOpenedUrl);
         Assert.Contains("RATING", FB.LoggedEvents);

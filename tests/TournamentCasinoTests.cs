@@ -31,7 +31,7 @@ public class TournamentCasinoTests : GameTest
         Click("TournamentMainMenu/FightButton");
         GameRun.Wait(9);
         if (DialogManager.CurrentDialog() is HelpDialog)
-            Dialog<HelpDialog>().OnBack();
+            Click("CloseButton");
         GameRun.Wait(3);
     }
 
@@ -123,7 +123,9 @@ public class TournamentCasinoTests : GameTest
         Assert.Equal(zeni, Data.zeni);
         Assert.Equal(diamond, Data.diamond);
         Assert.Equal(fighter, Data.IsUnlockCharacter(TournamentManager.sFighterRewardName));
-        Dialog<MessageDialog>().OnBack();
+        // The prize's message takes the taps: the claim under it can't be tapped again.
+        Assert.False(Program.Click("TournamentMainMenu/FightButton"));
+        Click("OkButton");
         GameRun.Wait(1);
         Assert.False(Tournament.IsOnTournament());
         Assert.Equal("SelectModeMenu", TopMenu);
@@ -179,7 +181,7 @@ public class TournamentCasinoTests : GameTest
         int slot = Mathf.RoundToInt(casino.RotateGroup.eulerAngles.z / 45f) % 8;
         var entry = Entries().ElementAt(slot);
         Assert.Equal(entry.amount.ToString(), casino.Reward[slot].GetComponentInChildren<Text>().text);
-        Dialog<MessageWithOptionDialog>().OnBack();
+        Click("OkButton");
         Assert.Equal(entry.type == CasinoRewardType.ZENIE ? entry.amount : 0, Data.zeni);
         Assert.Equal(entry.type == CasinoRewardType.DIAMOND ? entry.amount : 0, Data.diamond);
         Assert.True(casino.FreeButton.interactable);
