@@ -1,6 +1,6 @@
 /// <summary>
 /// Daily mission ids, the same as the ids of the ConfigDailyMission records. Id 5 counts claimed
-/// tasks (DailyTaskPanel).
+/// tasks (DailyTaskPanel). PLAY_MAPMODE has no record, as no match is played in GameMode.MAP.
 /// </summary>
 public static class DailyMissionType
 {

@@ -103,7 +103,7 @@ public class NPCUltimateMoveS2State : NPCUltimateMoveState
 	}
 	public override void CheckNextState ()
 	{    
-		if (_runStateTime > stateData.endTime)
+		if (_runStateTime > stateData.endTime && mNumSpawnedProjectile >= stateData.numProjectile)
 		{
 			_parent.ChangeState (_parent.idleState);
 		}

@@ -128,7 +128,7 @@ public class PlayerUltimateMoveS2State : PlayerUltimateMoveState
     public override void CheckNextState()
     {
     
-        if (_runStateTime > stateData.endTime)
+        if (_runStateTime > stateData.endTime && mNumSpawnedProjectile >= stateData.numProjectile)
         {
             _parent.ChangeState(_parent.idleState);
         }

@@ -247,8 +247,15 @@ public class SelectModeMenu : BaseUIMenu
     private void SelectMode()
     {
         SingletonMono<GameManager>.I.gameMode = mCurrentGameMode;
-        // Training always runs on MEDIUM, whatever difficulty is displayed.
+        // Training always runs on MEDIUM, whatever difficulty is displayed. The fighters read the
+        // save's copy, so both hold the difficulty fought.
         SingletonMono<GameManager>.I.gameDifficult = mCurrentGameMode == GameMode.TRANING ? GameDifficult.MEDIUM : mCurrentDifficult;
+        SingletonMono<DataManager>.I.saveData.gameDifficult = SingletonMono<GameManager>.I.gameDifficult;
+        // Only a booster dialog sets boosts, so Training and Tournament start without those of an
+        // earlier match.
+        SingletonMono<GameManager>.I.BoostPower = false;
+        SingletonMono<GameManager>.I.BoostHp = false;
+        SingletonMono<GameManager>.I.BoostKi = false;
         if(mCurrentGameMode == GameMode.TOURNAMENT)
         {
             // Continuing a running tournament at a different difficulty asks first; confirming

@@ -72,7 +72,7 @@ public class DataRulesTests
     {
         Boot();
         var dm = SingletonMono<DataManager>.I;
-        int[] ids = { DailyMissionType.PLAY_VERSUS, DailyMissionType.PLAY_SURVIVAL, DailyMissionType.WATCH_ADS, DailyMissionType.USE_CASINO_ONCE, 5, DailyMissionType.PLAY_MAPMODE };
+        int[] ids = { DailyMissionType.PLAY_VERSUS, DailyMissionType.PLAY_SURVIVAL, DailyMissionType.WATCH_ADS, DailyMissionType.USE_CASINO_ONCE, 5 };
         Assert.Equal(ids.OrderBy(x => x), ConfigDataManager.configDailyMission.records.Select(r => r.id).OrderBy(x => x));
 
         foreach (int id in ids)

@@ -441,6 +441,20 @@ public class MatchRulesTests
     }
 
     [Fact]
+    public void TheS2BarrageLandsItsLastShot()
+    {
+        StartMatch(player: 2);
+        p1.PowerUpLevel();
+        p1.KI = 100;
+        int hp = p2.HP;
+
+        p1.ChangeState(p1.ultimateMoveState);
+        GameRun.Wait(3);
+
+        Assert.Equal(hp - p1.GetHitData(HitDataIndexName.ULTIMATE_MOVE_0).dame, p2.HP);
+    }
+
+    [Fact]
     public void TheS1BeamWaitsForItsStartAndThenHits()
     {
         StartMatch(player: 1, npc: 0);

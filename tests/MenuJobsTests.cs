@@ -140,6 +140,34 @@ public class MenuJobsTests : GameTest
         Assert.Equal(GameDifficult.MEDIUM, Game.gameDifficult);
     }
 
+    [Fact]
+    public void TheMatchIsFoughtAtTheDifficultyTheModeMenuShows()
+    {
+        BootToMainMenu();
+        Click("StartGameButton");
+        GameRun.Wait(1);
+        for (int i = 0; i < 3; i++) Click("DifficultyButton");
+        Click("ArcadeButton");
+        Click("ContinueButton");
+        GameRun.Wait(1);
+        Click("FightButton");
+        Dialog<BoosterDialog>().OnNext();
+        GameRun.Wait(6);
+        // Fighter 0 on EASY: max HP 1000 x 1.2.
+        Assert.Equal(1200, Object.FindObjectOfType<PlayerControl>().HP);
+    }
+
+    [Fact]
+    public void ATrainingMatchStartsWithoutTheBoostsOfAnEarlierMatch()
+    {
+        BootToMainMenu();
+        Game.BoostHp = Game.BoostKi = true;
+        ToFighterSelection("TrainingButton");
+        Click("ChooseButton");
+        Click("FightButton");
+        Assert.False(Game.BoostHp || Game.BoostKi);
+    }
+
     // Job 3
     [Fact]
     public void ALockedFighterIsTriedOnceThroughARewardedAd()

@@ -104,7 +104,7 @@ public class ServiceJobsTests : GameTest
         Click("DailyTaskButton");
         Assert.True(panel.IsOpen);
         Assert.Equal("PROGRESS: 3/3", panel.dailyTaskList[0].LBL_TASK_PROGRESS.text);
-        Assert.False(panel.dailyTaskList[5].BTN_CLAIM.interactable);
+        Assert.False(panel.dailyTaskList[4].BTN_CLAIM.interactable);
         Click("Task0/BTN_CLAIM");
         Assert.Equal(100, Data.zeni);
         Assert.Equal("CLAIMED", panel.dailyTaskList[0].LBL_CLAIM.text);
@@ -123,6 +123,15 @@ public class ServiceJobsTests : GameTest
     }
 
     [Fact]
+    public void ThePanelShowsOnlyTasksThatPlayCounts()
+    {
+        BootToMainMenu();
+        var panel = Object.FindObjectOfType<DailyTaskPanel>();
+        Assert.Equal(new[] { "Play 3 Versus matches", "Play 2 Survival matches", "Revive once by watching a video", "Spin the Lucky Spin once", "Claim 3 daily tasks" },
+            panel.dailyTaskList.Select(t => t.LBL_TASK_DESCRIPTION.text));
+    }
+
+    [Fact]
     public void TasksRefreshThroughAnAdOnlyOnceAllAreClaimedAndOnlyOnceADay()
     {
         string data = BootToMainMenu();
@@ -136,7 +145,7 @@ public class ServiceJobsTests : GameTest
             Assert.False(panel.BTN_DAILY_TASK_REFRESH.interactable);
             Click("Task" + i + "/BTN_CLAIM");
         }
-        Assert.Equal(100 + 100 + 100, Data.zeni);
+        Assert.Equal(100 + 100, Data.zeni);
         Assert.Equal(5 + 5 + 10, Data.diamond);
         Assert.True(panel.BTN_DAILY_TASK_REFRESH.interactable);
 

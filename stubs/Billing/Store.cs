@@ -1,5 +1,6 @@
-// Stand-in for the platform's billing store (namespace Billing): every purchase answers unpaid unless a test sets Approve.
+// Stand-in for the platform's billing store (namespace Billing): every purchase answers unpaid unless a test sets Approve; each answer is logged.
 using System;
+using UnityEngine;
 
 namespace Billing
 {
@@ -10,6 +11,7 @@ namespace Billing
 
         public static void Purchase(string productId, Action<bool, string> onResult)
         {
+            Debug.Log("[Billing] " + productId + (Approve ? " paid" : " unpaid"));
             onResult(Approve, productId);
         }
     }
