@@ -151,7 +151,7 @@ public class MenuJobsTests : GameTest
         Click("ContinueButton");
         GameRun.Wait(1);
         Click("FightButton");
-        Dialog<BoosterDialog>().OnNext();
+        Click("NextButton");
         GameRun.Wait(6);
         // Fighter 0 on EASY: max HP 1000 x 1.2.
         Assert.Equal(1200, Object.FindObjectOfType<PlayerControl>().HP);

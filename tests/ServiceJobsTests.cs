@@ -277,7 +277,7 @@ public class ServiceJobsTests : GameTest
         try
         {
             // The first diamond pack bought carries the first-purchase bonus of half again.
-            store.OnButtonBuyPack(0);
+            Click("DiamondPack1");
             Assert.Equal(37, Data.diamond);
             Assert.Equal(DialogIndex.BuyDiamondDialog, OpenDialog);
             Assert.False(store.FirstPurchase[0].activeSelf);
@@ -300,6 +300,8 @@ public class ServiceJobsTests : GameTest
             store.OnButtonBuyPack(20);
             Assert.True(SingletonMono<AdsManager>.I.IsBoughtRemoveAds());
             Assert.False(IronSource.BannerVisible);
+            // The store's one-time entry goes once bought.
+            Assert.False(store.transform.Find("RemoveAds").gameObject.activeSelf);
             SingletonMono<ShopManager>.I.CurrentFighterWannaBuy = ConfigDataManager.configFighter.records.FindIndex(r => r.name == "Fighter16");
             store.OnButtonBuyPack(21);
             Assert.True(Data.IsUnlockCharacter("Fighter16"));
