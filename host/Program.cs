@@ -55,11 +55,11 @@ public static class Program
 
     static bool Under(Transform t, Transform root) { return t != null && (t == root || Under(t.parent, root)); }
 
-    // The phone's full-screen blockers: while a loading overlay (menu or scene) is up no button takes a tap; while a
-    // dialog is open, only that dialog's buttons do.
+    // The phone's full-screen blockers: while a loading overlay (menu or scene) is up or a shown ad plays no button
+    // takes a tap; while a dialog is open, only that dialog's buttons do.
     static bool Reachable(Button b)
     {
-        if (UnityEngine.Object.FindObjectOfType<LoadUIView>() != null || UnityEngine.Object.FindObjectOfType<LoadMainMenu>() != null) return false;
+        if (UnityEngine.Object.FindObjectOfType<LoadUIView>() != null || UnityEngine.Object.FindObjectOfType<LoadMainMenu>() != null || IronSource.AdOnScreen != null) return false;
         var dialog = UnityEngine.Object.FindObjectOfType<DialogManager>() != null ? DialogManager.CurrentDialog() : null;
         return dialog == null || Under(b.transform, dialog.transform);
     }
@@ -92,6 +92,7 @@ public static class Program
         if (topMenu != null && topMenu.isActiveAndEnabled) Console.WriteLine("menu   " + topMenu.name);
         if (UnityEngine.Object.FindObjectOfType<DialogManager>() != null && DialogManager.CurrentDialog() != null) Console.WriteLine("dialog " + DialogManager.CurrentDialog().dialogID);
         if (IronSource.BannerVisible) Console.WriteLine("ad     banner shown");
+        if (IronSource.AdOnScreen != null) Console.WriteLine("ad     " + IronSource.AdOnScreen + " playing");
         // In a match: both fighters' HP (and the hub's bar), KI and state, and the banners shown.
         foreach (var f in UnityEngine.Object.FindObjectsOfType<BaseCharacter>().Where(x => x.isActiveAndEnabled && x.hub != null))
             Console.WriteLine("fighter " + f.name + ": HP " + f.HP + " (" + Mathf.RoundToInt(f.hub.IMG_HP.fillAmount * 100) + "%) KI " + (int)f.KI + " state " + f.currentState.GetType().Name);

@@ -402,6 +402,9 @@ public class MenuJobsTests : GameTest
         Click("NoButton");
         Click("ClaimButton");
         Click("optionButton");
+        // The video covers the screen: a second claim under it is refused.
+        EnginePlayer.RunFrames(5);
+        Assert.False(Program.Click("ClaimButton"));
         GameRun.Wait(4);
         Assert.Equal(100, Data.zeni);
         Assert.Equal(1, Data.GetDailyMission(DailyMissionType.PLAY_VERSUS).number);

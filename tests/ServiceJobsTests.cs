@@ -383,6 +383,7 @@ public class ServiceJobsTests : GameTest
         Assert.True(IronSource.BannerVisible);
         Assert.True(ads.ShowInterstitial());
         Assert.Equal(shown + 1, IronSource.InterstitialsShown);
+        GameRun.Wait(2);
 
         Billing.Store.Approve = true;
         try { Click("RemoveAdsButton"); }

@@ -47,6 +47,8 @@ public class IronSource
     public static bool BannerVisible { get; private set; }
     public static int InterstitialsShown { get; private set; }
     public static int RewardedVideosShown { get; private set; }
+    // The full-screen ad on screen, from its show until its closed event: "rewarded video", "interstitial" or null.
+    public static string AdOnScreen { get; internal set; }
     // The ad units of the last init, empty before it.
     public static string[] InitializedAdUnits { get; private set; } = new string[0];
 
@@ -56,6 +58,7 @@ public class IronSource
         {
             bannerLoaded = BannerVisible = false;
             InterstitialsShown = RewardedVideosShown = 0;
+            AdOnScreen = null;
             InitializedAdUnits = new string[0];
         };
     }
@@ -80,6 +83,7 @@ public class IronSource
     public void showRewardedVideo()
     {
         RewardedVideosShown++;
+        AdOnScreen = "rewarded video";
         Debug.Log("[IronSource] rewarded video shown");
         IronSourceEvents.PlayRewardedVideo(AdFrames);
     }
@@ -87,6 +91,7 @@ public class IronSource
     public void showInterstitial()
     {
         InterstitialsShown++;
+        AdOnScreen = "interstitial";
         Debug.Log("[IronSource] interstitial shown");
         IronSourceEvents.PlayInterstitial(AdFrames);
     }
@@ -136,13 +141,13 @@ public class IronSourceEvents : MonoBehaviour
     {
         Later(1, () => { Raise(onRewardedVideoAdOpenedEvent); Raise(onRewardedVideoAdStartedEvent); });
         Later(frames, () => { Raise(onRewardedVideoAdEndedEvent); Raise(onRewardedVideoAdRewardedEvent, new IronSourcePlacement("DefaultRewardedVideo")); });
-        Later(frames + 1, () => Raise(onRewardedVideoAdClosedEvent));
+        Later(frames + 1, () => { IronSource.AdOnScreen = null; Raise(onRewardedVideoAdClosedEvent); });
     }
 
     internal static void PlayInterstitial(int frames)
     {
         Later(1, () => { Raise(onInterstitialAdOpenedEvent); Raise(onInterstitialAdShowSucceededEvent); });
-        Later(frames, () => Raise(onInterstitialAdClosedEvent));
+        Later(frames, () => { IronSource.AdOnScreen = null; Raise(onInterstitialAdClosedEvent); });
     }
 
     internal static void LoadBanner(Action loaded) { Later(1, () => { loaded(); Raise(onBannerAdLoadedEvent); }); }
