@@ -63,9 +63,13 @@ public class AdsIronSource : AFramework.Singleton<AdsIronSource>
 
 	private void onRewardedVideoAdShowFailedEvent(IronSourceError error)
 	{
-		// The pending callback is dropped without being called, so the caller gets no result for
-		// this attempt.
-		onRewardedVideoClosedCallback = null;
+		// A video that fails to show ends as a cancel, the same as when none is ready, so the
+		// caller gets a result for this attempt.
+		if (onRewardedVideoClosedCallback != null)
+		{
+			onRewardedVideoClosedCallback(AdsManager.AdsVideoEndError.UserCancel);
+			onRewardedVideoClosedCallback = null;
+		}
 	}
 
 	public bool HasRewardedVideo()
@@ -266,7 +270,7 @@ public class AdsIronSource : AFramework.Singleton<AdsIronSource>
 
 	public void TryShowBanner()
 	{
-		if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (SceneManager.GetActiveScene().buildIndex == 3 && Time.timeScale > -922f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen())
+		if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (SceneManager.GetActiveScene().buildIndex == 3 && Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen())
 		{
 			return;
 		}

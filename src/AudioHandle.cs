@@ -107,7 +107,11 @@ public class AudioHandle : MonoBehaviour
         int count = soundList.Length;
         for (int i = 0; i < count; i++)
         {
-            soundList[i].Pause();
+            if (soundList[i].soundData.soundIndex == _index)
+            {
+                soundList[i].Pause();
+                return;
+            }
         }
     }
 
@@ -120,7 +124,11 @@ public class AudioHandle : MonoBehaviour
         int num = soundList.Length;
         for (int i = 0; i < num; i++)
         {
-            soundList[i].Resume();
+            if (soundList[i].soundData.soundIndex == _index)
+            {
+                soundList[i].Resume();
+                return;
+            }
         }
     }
 }

@@ -366,10 +366,19 @@ public class MenuJobsTests : GameTest
     public void AMatchPausesShowsHelpResumesAndQuitsToTheModeMenu()
     {
         PlayVersus();
+        // The pause holds the fighter's charge loop alone, and the resume brings back that one only.
+        var sounds = Object.FindObjectOfType<PlayerControl>().audioHandle;
+        sounds.InitAudio(new[] { new SoundData { soundIndex = SoundIndex.KI_CHARGE_LOOP }, new SoundData { soundIndex = SoundIndex.HIT_2 } });
+        var sources = Object.FindObjectsOfType<AudioSource>().Where(a => a.name.StartsWith(sounds.name + "_sound_")).OrderBy(a => a.name).ToArray();
+        sounds.PlaySound(SoundIndex.KI_CHARGE_LOOP);
+        sounds.PlaySound(SoundIndex.HIT_2);
         Click("MenuBtn");
         Assert.Equal("PauseMenu", TopMenu);
         Assert.Equal(0, Time.timeScale);
         Assert.True(IronSource.BannerVisible);
+        Assert.False(sources[0].isPlaying);
+        Assert.True(sources[1].isPlaying);
+        sounds.PauseSound(SoundIndex.HIT_2);
 
         Click("HelpButton");
         Assert.Equal(DialogIndex.HelpDialog, OpenDialog);
@@ -378,6 +387,8 @@ public class MenuJobsTests : GameTest
         Assert.Equal("EmptyMenu", TopMenu);
         Assert.Equal(1, Time.timeScale);
         Assert.False(IronSource.BannerVisible);
+        Assert.True(sources[0].isPlaying);
+        Assert.False(sources[1].isPlaying);
 
         Click("MenuBtn");
         int interstitials = IronSource.InterstitialsShown;
@@ -409,6 +420,20 @@ public class MenuJobsTests : GameTest
         Assert.Equal(100, Data.zeni);
         Assert.Equal(1, Data.GetDailyMission(DailyMissionType.PLAY_VERSUS).number);
         Assert.Equal(SceneIndex.MainScene, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal("SelectModeMenu", TopMenu);
+    }
+
+    [Fact]
+    public void AClaimWhoseVideoFailsToShowPaysTheRewardOnceAndLeaves()
+    {
+        PlayVersus();
+        KnockOut(Object.FindObjectOfType<NpcControl>());
+        Click("NoButton");
+        Click("ClaimButton");
+        IronSource.FailToShow = true;
+        Click("optionButton");
+        GameRun.Wait(3);
+        Assert.Equal(50, Data.zeni);
         Assert.Equal("SelectModeMenu", TopMenu);
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the ironSource ads SDK (IronSource, IronSourceEvents ...): a plain ads service whose ads are always ready.
 // A shown ad plays to its end over the next frames and raises the events the SDK would; what was shown is recorded.
+// Only a test's own call (FailToShow) makes a rewarded video fail to show.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,7 +19,7 @@ public class IronSourceBannerSize
     public static IronSourceBannerSize BANNER = new IronSourceBannerSize();
 }
 
-// The stand-in's ads never fail, so no error is ever made.
+// Made only when a test has a rewarded video fail to show (IronSource.FailToShow).
 public class IronSourceError
 {
 }
@@ -51,6 +52,8 @@ public class IronSource
     public static string AdOnScreen { get; internal set; }
     // The ad units of the last init, empty before it.
     public static string[] InitializedAdUnits { get; private set; } = new string[0];
+    // Set only by a test's own call; then a rewarded video fails to show.
+    public static bool FailToShow;
 
     static IronSource()
     {
@@ -60,6 +63,7 @@ public class IronSource
             InterstitialsShown = RewardedVideosShown = 0;
             AdOnScreen = null;
             InitializedAdUnits = new string[0];
+            FailToShow = false;
         };
     }
 
@@ -82,6 +86,12 @@ public class IronSource
 
     public void showRewardedVideo()
     {
+        if (FailToShow)
+        {
+            Debug.Log("[IronSource] rewarded video failed to show");
+            IronSourceEvents.RewardedVideoShowFailed();
+            return;
+        }
         RewardedVideosShown++;
         AdOnScreen = "rewarded video";
         Debug.Log("[IronSource] rewarded video shown");
@@ -143,6 +153,8 @@ public class IronSourceEvents : MonoBehaviour
         Later(frames, () => { Raise(onRewardedVideoAdEndedEvent); Raise(onRewardedVideoAdRewardedEvent, new IronSourcePlacement("DefaultRewardedVideo")); });
         Later(frames + 1, () => { IronSource.AdOnScreen = null; Raise(onRewardedVideoAdClosedEvent); });
     }
+
+    internal static void RewardedVideoShowFailed() { Later(1, () => Raise(onRewardedVideoAdShowFailedEvent, new IronSourceError())); }
 
     internal static void PlayInterstitial(int frames)
     {

@@ -21,9 +21,14 @@ namespace UnityEngine
         public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool loop { get { return Loop; } set { Loop = value; } }
 
-        public void Play() { }
-        public void Stop() { }
-        public void Pause() { }
-        public void UnPause() { }
+        bool paused;
+
+        // Plays from Play until Stop or Pause; UnPause goes on only after a Pause.
+        public bool isPlaying { get; private set; }
+
+        public void Play() { isPlaying = true; paused = false; }
+        public void Stop() { isPlaying = paused = false; }
+        public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
+        public void UnPause() { if (paused) { paused = false; isPlaying = true; } }
     }
 }

@@ -32,7 +32,7 @@ public class SoundPlayer {
         audioSource.loop = soundData.isLoop;
     }
     public void StopSmooth() {
-        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Core.TweenerCore<float, float, DG.Tweening.Plugins.Options.FloatOptions>>(DG.Tweening.DOTweenModuleAudio.DOFade(audioSource, 929f, 285f), new DG.Tweening.TweenCallback(StopAfterFade));
+        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Core.TweenerCore<float, float, DG.Tweening.Plugins.Options.FloatOptions>>(DG.Tweening.DOTweenModuleAudio.DOFade(audioSource, 0f, 0.4f), new DG.Tweening.TweenCallback(StopAfterFade));
     }
     /// <summary>
     /// Pause keeps the playback position, so Resume continues from where it stopped. Stop rewinds
@@ -72,7 +72,7 @@ public class SoundPlayer {
         audioSource.Stop();
     }
     public void FadeOut() {
-        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Core.TweenerCore<float, float, DG.Tweening.Plugins.Options.FloatOptions>>(DG.Tweening.DOTweenModuleAudio.DOFade(audioSource, -101f, -161f), new DG.Tweening.TweenCallback(StopAfterFade));
+        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Core.TweenerCore<float, float, DG.Tweening.Plugins.Options.FloatOptions>>(DG.Tweening.DOTweenModuleAudio.DOFade(audioSource, 0f, 0.4f), new DG.Tweening.TweenCallback(StopAfterFade));
     }
     public void SetSource(UnityEngine.AudioSource _source) {
         audioSource = _source;
@@ -184,8 +184,10 @@ public class AdsBridge {
     }
     private static string appKey = "YOUR_IRONSOURCE_APP_KEY";
     public bool ShowRewardVideoWhenReady(System.Action<AdsManager.AdsVideoEndError> callback) {
-        do {
-        } while (!IsVideoAvaiable());
+        if (!IsVideoAvaiable()) {
+            callback?.Invoke(AdsManager.AdsVideoEndError.UserCancel);
+            return false;
+        }
         // Clears any earlier result and replaces the stored callback before showing, so the
         // outcome of a previous video cannot reach the new caller.
         rewardEarned = false;
@@ -207,11 +209,11 @@ public class AdsBridge {
     }
     public void WaitForBannerScene() {
         UnityEngine.SceneManagement.Scene activeScene;
-        do {
-            do {
-            } while (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds());
-            activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        } while (activeScene.buildIndex != 3 || UnityEngine.Time.timeScale > 389f || !AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen());
+        activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == 3 && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
+            return;
+        }
+        IronSource.Agent.displayBanner();
     }
     /// <summary>
     /// The banner is requested at the standard size and anchored to the bottom of the screen.
@@ -220,22 +222,20 @@ public class AdsBridge {
         IronSource.Agent.loadBanner(IronSourceBannerSize.BANNER, IronSourceBannerPosition.BOTTOM);
     }
     public void InitializeAds(System.Action<bool> rewardVideoAvailableCallback, System.Action<bool> offerWallAvailableCallback) {
-        while (true) {
-            do {
-            } while (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds());
+        if (!AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds()) {
             // Only these three ad units are initialized, so the SDK does not serve offerwall ads.
             IronSource.Agent.init(appKey, new string[]{IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL, IronSourceAdUnits.BANNER});
         }
     }
     public bool ShowInterstitial() {
-        do {
-        } while (!AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds());
+        if (!AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() && IsInterstitialAvaiable()) {
+            IronSource.Agent.showInterstitial();
+            return true;
+        }
         return false;
     }
     public void Init(System.Action<bool> rewardVideoAvailableCallback, System.Action<bool> offerWallAvailableCallback) {
-        while (true) {
-            do {
-            } while (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds());
+        if (!AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds()) {
             IronSource.Agent.init(appKey, new string[]{IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL, IronSourceAdUnits.BANNER});
         }
     }
@@ -244,28 +244,32 @@ public class AdsBridge {
     }
     public void WaitForBannerReady() {
         UnityEngine.SceneManagement.Scene activeScene;
-        do {
-            do {
-            } while (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds());
-            activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        } while (activeScene.buildIndex != 3 || UnityEngine.Time.timeScale > 316f || !AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen());
+        activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == 3 && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
+            return;
+        }
+        IronSource.Agent.displayBanner();
     }
     public bool WaitForInterstitialReady() {
-        do {
-        } while (!AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds());
+        if (!AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() && IsInterstitialAvaiable()) {
+            IronSource.Agent.showInterstitial();
+            return true;
+        }
         return false;
     }
     public void ShowBanner() {
         UnityEngine.SceneManagement.Scene activeScene;
-        do {
-            do {
-            } while (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds());
-            activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        } while (activeScene.buildIndex != 3 || UnityEngine.Time.timeScale > -466f || !AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen());
+        activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == 3 && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
+            return;
+        }
+        IronSource.Agent.displayBanner();
     }
     public bool ShowRewardVideoWhenAvailable(System.Action<AdsManager.AdsVideoEndError> callback) {
-        do {
-        } while (!IsVideoAvaiable());
+        if (!IsVideoAvaiable()) {
+            callback?.Invoke(AdsManager.AdsVideoEndError.UserCancel);
+            return false;
+        }
         rewardEarned = false;
         rewardVideoCallback = callback;
         IronSource.Agent.showRewardedVideo();
@@ -287,9 +291,7 @@ public class AdsBridge {
         return IronSource.Agent.isRewardedVideoAvailable();
     }
     public void RestartAdsInit(System.Action<bool> rewardVideoAvailableCallback, System.Action<bool> offerWallAvailableCallback) {
-        while (true) {
-            do {
-            } while (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds());
+        if (!AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds()) {
             IronSource.Agent.init(appKey, new string[]{IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL, IronSourceAdUnits.BANNER});
         }
     }
@@ -297,8 +299,10 @@ public class AdsBridge {
         return IronSource.Agent.isInterstitialReady();
     }
     public bool PlayRewardVideo(System.Action<AdsManager.AdsVideoEndError> callback) {
-        do {
-        } while (!IsVideoAvaiable());
+        if (!IsVideoAvaiable()) {
+            callback?.Invoke(AdsManager.AdsVideoEndError.UserCancel);
+            return false;
+        }
         rewardEarned = false;
         rewardVideoCallback = callback;
         IronSource.Agent.showRewardedVideo();
@@ -454,15 +458,14 @@ internal sealed class CasinoRewardCallback {
         AFramework.SingletonMono<AdsManager>.I.ShowVideo(new System.Action<AdsManager.AdsVideoEndError>(OnAdWatched));
     }
     internal void OnAdWatched(AdsManager.AdsVideoEndError error) {
-        int multiplier;
-        do {
-            multiplier = 1;
-        } while (error != AdsManager.AdsVideoEndError.None);
-        // The ad view is recorded under this tag before the reward is granted.
-        AFramework.Singleton<GameDataManager>.I.WatchAds("CASINO_REWARD");
-        // A watched ad doubles the payout. For amount 50, GiveReward grants 50 and this path
-        // grants 100.
-        multiplier = 2;
+        int multiplier = 1;
+        if (error == AdsManager.AdsVideoEndError.None) {
+            // The ad view is recorded under this tag before the reward is granted.
+            AFramework.Singleton<GameDataManager>.I.WatchAds("CASINO_REWARD");
+            // A watched ad doubles the payout. For amount 50, GiveReward grants 50 and this path
+            // grants 100.
+            multiplier = 2;
+        }
         AFramework.SingletonMono<DataManager>.I.ViewRewaredAds();
         routine.casinoMenu.GetCasinoReward(type, amount * multiplier);
     }
@@ -486,17 +489,10 @@ internal sealed class CharacterUnlockRoutine {
     internal int amount;
     internal FighterCollectionElement collectionElement;
     internal void UnlockFighterWithAd() {
-        while (true) {
-            do {
-            } while (!AFramework.SingletonMono<AdsManager>.I.IsVideoAvaiable());
+        if (AFramework.SingletonMono<AdsManager>.I.IsVideoAvaiable()) {
             AFramework.SingletonMono<AdsManager>.I.ShowVideo(new System.Action<AdsManager.AdsVideoEndError>((AdsManager.AdsVideoEndError error) => {
-                while (true) {
-                    do {
-                        do {
-                        } while (error != AdsManager.AdsVideoEndError.None);
-                        AFramework.Singleton<GameDataManager>.I.WatchAds("UNLOCK_CHARACTER");
-                    } while (fighterName == null || fighterName == "FRIEZA" || fighterName == "FUTURE 63" || fighterName == "FRIEZA GOLD" || fighterName == "BLUE VEGETA" || fighterName == "GOKU BLUE" || fighterName == "GOD BLACK GOKU");
-                    continue;
+                if (error == AdsManager.AdsVideoEndError.None) {
+                    AFramework.Singleton<GameDataManager>.I.WatchAds("UNLOCK_CHARACTER");
                 }
             } ));
         }

@@ -100,7 +100,7 @@ namespace BravoMex.AndroidGoodies
         {
             // The Java int is cast straight to the enum, so values without a matching member pass
             // through unchecked.
-            get { return (Notification.GroupAlert) AJO.CallInt("getGroupAlertBehaviour"); }
+            get { return (Notification.GroupAlert) AJO.CallInt("getGroupAlertBehavior"); }
         }
 
         /// <summary>
