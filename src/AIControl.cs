@@ -405,6 +405,7 @@ public class AIControl: MonoBehaviour
         {
             StopCoroutine(aiCoroutine);
             hasTask = false;
+            compareTime = -1;
         }
     }
 

@@ -97,7 +97,8 @@ public class Kameha : BaseSkill
                 {
                     BaseSkill hitCharacter = hits[i].collider.GetComponent<BaseSkill>();
                     PowerOrb powerOrb = hitCharacter as PowerOrb;
-                    if (hitCharacter != null && powerOrb == null)
+                    // Beams from the same owner never clash.
+                    if (hitCharacter != null && powerOrb == null && hitCharacter.GetOwner() != Owner)
                     {
                         // The clash is decided only on the first beam contact. After that,
                         // push-back goes on only if that first check passed.
@@ -152,6 +153,7 @@ public class Kameha : BaseSkill
                         bf.position = hits[i].point;
                         SuperSkillReloadParam reloadParam = new SuperSkillReloadParam(true, false, false);
                         Owner.currentState.ReloadState(reloadParam);
+                        break;
                     }
 
                 }
@@ -252,6 +254,7 @@ public class Kameha : BaseSkill
         midPointSpriteRenderer.material.mainTextureScale = textureScale;
 
         textureOffset.x = Time.time * -5;
+        midPointSpriteRenderer.material.mainTextureOffset = textureOffset;
 
         // The push only lasts one frame. The opposing beam has to send it again every frame, or it
         // stops counting.

@@ -100,7 +100,9 @@ public class KiBlast : BaseSkill
         // Set back to false on reuse. The S3 caller has to set it again after calling StartSkill.
         IsS3Skill = false;
         hitData = Owner.GetHitData(HitDataIndexName.NORMAL_MOVE);
-        // Scale is reset because a pooled shot may still carry the scale-up from its last use.
+        // Scale is reset because a pooled shot may still carry the scale-up from its last use,
+        // and its tween may still run.
+        transform.DOKill();
         transform.localScale = Vector3.one;
         if (autoScale > 0)
             transform.DOScale(autoScale, lifeTime).SetDelay(AutoScaleDelayTime);

@@ -57,7 +57,7 @@ public class NPCDeadState : BasicState
             }
             else
             {
-                _velocity.x = 0;
+                _velocity.x = Mathf.Min(0, _velocity.x + friction * Time.deltaTime);
             }
             _parent.moveHandler.move(_velocity * Time.deltaTime);
             // Takes the velocity back from the move handler so collisions are reflected.

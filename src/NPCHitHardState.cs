@@ -38,6 +38,7 @@ public class NPCHitHardState : BasicState
     /// </summary>
     public override void ReloadState(ReloadStateParam reloadData = null)
     {
+        _parent.canBeDashAtk = true;
         _parent.ForceFacingEnemy();
         _parent.SkeletonGhostFX.ghostingEnabled = true;
         _parent.animator.Play(AnimationIndex.eAnimationIndex.HIT_HARD, string.Empty);

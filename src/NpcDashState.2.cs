@@ -74,7 +74,7 @@ public class NpcDashState : BasicState
             // character faces left.
             if (moveDirection.x > 0 && _parent.isFacingRight)
             {
-                _parent.animator.Play(AnimationIndex.eAnimationIndex.SUPER_ATK_DASH, string.Empty);
+                _parent.animator.Play(AnimationIndex.eAnimationIndex.RUN_FORWARD, string.Empty);
                 SpawmMoveForwardFX(false);
             }
                 
@@ -105,7 +105,7 @@ public class NpcDashState : BasicState
         {
             if (moveDirection.x > 0 && _parent.isFacingRight)
             {
-                _parent.animator.Play(AnimationIndex.eAnimationIndex.SUPER_ATK_DASH, string.Empty);
+                _parent.animator.Play(AnimationIndex.eAnimationIndex.RUN_FORWARD, string.Empty);
                 SpawmMoveForwardFX(false);
             } 
             else if (moveDirection.x < 0 && _parent.isFacingRight)

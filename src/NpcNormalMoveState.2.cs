@@ -24,6 +24,9 @@ public class NpcNormalMoveState : BasicState
             _parent.animator.Play(AnimationIndex.eAnimationIndex.NORMAL_MOVE_1_1, string.Empty);
         else 
             _parent.animator.Play(AnimationIndex.eAnimationIndex.NORMAL_MOVE_1_2, string.Empty);
+        isSpawnParticle = false;
+        isSpawnProjectile = false;
+        _runStateTime = 0;
     }
 
     public void ResetMove()

@@ -47,6 +47,8 @@ public class PlayerAttackState : BasicState
             // Linear decay. spdMax 10 with friction 20 takes about 0.5 s to reach 0.1.
             _atkSpeed -= stateData.friction * Time.deltaTime;
         }
+
+        _runStateTime += Time.deltaTime;
     }
 
     public override void ReloadState(ReloadStateParam reloadData)

@@ -10,6 +10,7 @@ public class PlayerChargeState : BasicState
     public override void EnterState()
     {
         isMaxKi = false;
+        isActiveCharge = false;
         // At full KI and the top power level there is nothing left to charge, so IDLE plays and
         // the aura stays off.
         if (_parent.KI >= _parent.currentPowerData.maxKI && _parent.isMaxPowerLevel)
@@ -21,9 +22,12 @@ public class PlayerChargeState : BasicState
 
     public override void CheckNextState()
     {
-        // A block press during charging switches straight to the counter state.
+        // A block press during charging switches straight to the counter state; releasing
+        // charge goes back to idle.
         if (_parent.inputCtr.blockPress)
             _parent.ChangeState(_parent.counterState);
+        else if (!_parent.inputCtr.charge)
+            _parent.ChangeState(_parent.idleState);
     }
 
     public override void ExcuseState()
@@ -38,6 +42,10 @@ public class PlayerChargeState : BasicState
             _parent.effectSpam.ShowAuraTranform(false, Color.white);
             _parent.effectSpam.ShowAura(true, _parent.moveHandler.isGrounded, _parent.currentPowerData.kiColor);
             waitTime -= Time.deltaTime;
+        }
+        else if (!isMaxKi && isActiveCharge && _parent.KI < _parent.currentPowerData.maxKI)
+        {
+            _parent.KI += Time.deltaTime * _parent.currentPowerData.chargeEnergyData.recoverySpd;
         }
     }
 

@@ -161,10 +161,10 @@ public class PlayerControl : BaseCharacter
         }
         HP = MaxHp;
         // In survival, HP left from the previous match replaces the full start value when above
-        // zero.
+        // zero, scaled by the HP boost as max HP is.
         if (GameManager.I.gameMode == GameMode.SURVIVAL && GameManager.I.currentHP > 0)
         {
-            HP = GameManager.I.currentHP * (GameManager.I.BoostHp ? 2 : 1);
+            HP = (int)(GameManager.I.currentHP * (GameManager.I.BoostHp ? 1.5f : 1.0f));
         }
         ComboCounter = currentPowerData.def;
         LoadPlayerData();

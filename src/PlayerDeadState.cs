@@ -59,15 +59,14 @@ public class PlayerDeadState : BasicState
         {
             // exuease fall
             _velocity.y -= gravity * Time.deltaTime;
-            // Only positive x decays; a negative x is zeroed at once, so a fall facing right loses
-            // its drift on the first airborne frame.
+            // The drift decays toward zero from either side, so a fall facing right drifts left.
             if (_velocity.x > 0)
             {
                 _velocity.x = _velocity.x - friction * Time.deltaTime;
             }
             else
             {
-                _velocity.x = 0;
+                _velocity.x = Mathf.Min(0, _velocity.x + friction * Time.deltaTime);
             }
 
             _parent.moveHandler.move(_velocity * Time.deltaTime);

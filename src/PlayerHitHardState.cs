@@ -39,6 +39,7 @@ public class PlayerHitHardState : BasicState
 
     public override void ReloadState (ReloadStateParam reloadData = null)
     {
+        _parent.canBeDashAtk = true;
         _parent.ForceFacingEnemy();
         _parent.SkeletonGhostFX.ghostingEnabled = true;
         _parent.animator.Play(AnimationIndex.eAnimationIndex.HIT_HARD,string.Empty);

@@ -133,6 +133,7 @@ public class PlayerUltimateMoveS1State : PlayerUltimateMoveState
     public override void ExitState()
     {
         CameraFxHandle.I.EndSkillCutscene();
+        _parent.canBeDashAtk = false;
         // Leaving early still starts the projectile, so a spawned beam is never left unstarted.
         if (!mIsStartSkill && superSkill != null)
         {

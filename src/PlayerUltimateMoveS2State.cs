@@ -23,6 +23,7 @@ public class PlayerUltimateMoveS2State : PlayerUltimateMoveState
     public override void ExitState()
     {
         CameraFxHandle.I.EndSkillCutscene();
+        _parent.canBeDashAtk = false;
         MMVibrationManager.AndroidCancelVibrations();
     }
 

@@ -114,6 +114,7 @@ public class PlayerUltimateMoveS3State : PlayerUltimateMoveState
     public override void ExitState()
     {
         CameraFxHandle.I.EndSkillCutscene();
+        _parent.canBeDashAtk = false;
         _parent.S3UltimateHitCounter = 0;
         MMVibrationManager.AndroidCancelVibrations();
     }

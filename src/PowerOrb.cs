@@ -160,6 +160,7 @@ public class PowerOrb : BaseSkill
                             // Finishing the combo reloads the owner's super skill state.
                             SuperSkillReloadParam param = new SuperSkillReloadParam(true, false, false);
                             Owner.currentState.ReloadState(param);
+                            break;
                         }
 
                         continue;

@@ -1,5 +1,7 @@
 using AFramework;
+using AFramework.ExtensionMethods;
 using AFramework.UI;
+using UnityEngine;
 using Xunit;
 
 public class FrameworkTests : GameTest
@@ -44,5 +46,13 @@ public class FrameworkTests : GameTest
         SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.ADS, 0, TournamentManager.sFighterRewardName);
         CanvasManager.RefreshMenu();
         Assert.False(mode.FighterReward.activeSelf);
+    }
+
+    [Fact]
+    public void ALayersRaycastValueIsTheMaskOfThatLayer()
+    {
+        // An odd layer (the fighters') and one above 15.
+        Assert.Equal(1 << 9, ((LayerMask)9).GetRaycastValue());
+        Assert.Equal(1 << 20, ((LayerMask)20).GetRaycastValue());
     }
 }

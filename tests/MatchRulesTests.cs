@@ -163,12 +163,19 @@ public class MatchRulesTests
     [InlineData(GameDifficult.MEDIUM, true, false, 1500, 50f)]
     [InlineData(GameDifficult.EASY, false, false, 1200, 50f)]
     [InlineData(GameDifficult.EASY, true, true, 1800, 100f)]
-    public void ThePlayersStartHpAndKiFollowBoostersAndDifficulty(GameDifficult difficulty, bool boostHp, bool boostKi, int hp, float ki)
+    [InlineData(GameDifficult.MEDIUM, true, false, 1500, 50f, 1000)]
+    public void ThePlayersStartHpAndKiFollowBoostersAndDifficulty(GameDifficult difficulty, bool boostHp, bool boostKi, int hp, float ki, int survivalHp = 0)
     {
         StartMatch();
         SingletonMono<DataManager>.I.saveData.gameDifficult = difficulty;
         Game.BoostHp = boostHp;
         Game.BoostKi = boostKi;
+        // In survival the HP left from the last match carries over, boosted as max HP is.
+        if (survivalHp > 0)
+        {
+            Game.gameMode = GameMode.SURVIVAL;
+            Game.currentHP = survivalHp;
+        }
 
         p1.LoadLevelPower();
 
@@ -440,18 +447,22 @@ public class MatchRulesTests
         Assert.Equal(dame, p1.GetHitData(HitDataIndexName.ULTIMATE_MOVE_0).dame);
     }
 
-    [Fact]
-    public void TheS2BarrageLandsItsLastShot()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TheS2BarrageLandsItsLastShot(bool npcCasts)
     {
-        StartMatch(player: 2);
-        p1.PowerUpLevel();
-        p1.KI = 100;
-        int hp = p2.HP;
+        StartMatch(player: npcCasts ? 0 : 2, npc: npcCasts ? 2 : 1, aiOn: npcCasts);
+        AiRates();
+        if (npcCasts) p2.PowerUpLevel(); else p1.PowerUpLevel();
+        BaseCharacter caster = npcCasts ? (BaseCharacter)p2 : p1, target = caster._oppenent;
+        caster.KI = 100;
+        int hp = target.HP;
 
-        p1.ChangeState(p1.ultimateMoveState);
+        if (npcCasts) p2.ChangeState(p2.ultimateMoveState); else p1.ChangeState(p1.ultimateMoveState);
         GameRun.Wait(3);
 
-        Assert.Equal(hp - p1.GetHitData(HitDataIndexName.ULTIMATE_MOVE_0).dame, p2.HP);
+        Assert.Equal(hp - caster.GetHitData(HitDataIndexName.ULTIMATE_MOVE_0).dame, target.HP);
     }
 
     [Fact]
@@ -491,6 +502,29 @@ public class MatchRulesTests
     }
 
     [Fact]
+    public void AnS1BeamCastAgainSoonDoesNotClashWithItsOwnersEarlierBeam()
+    {
+        StartMatch(player: 1, npc: 0);
+        p1.PowerUpLevel();
+        p1.KI = 100;
+        p1.ChangeState(p1.ultimateMoveState);
+        for (int i = 0; i < 30 * 6 && p1.stateID == StateID.UltimateMoveStateID; i++) EnginePlayer.RunFrames(1);
+        int hp = p2.HP;
+
+        p1.KI = 100;
+        p1.ChangeState(p1.ultimateMoveState);
+        bool pushShown = false;
+        for (int i = 0; i < 30 * 3; i++)
+        {
+            EnginePlayer.RunFrames(1);
+            pushShown |= InGameGUI.I.pushBtn.activeSelf;
+        }
+
+        Assert.False(pushShown);
+        Assert.True(p2.HP < hp);
+    }
+
+    [Fact]
     public void TheS1BeamIsPushedInAClashByTappingTheScreen()
     {
         StartMatch(player: 1, npc: 0);
@@ -514,6 +548,89 @@ public class MatchRulesTests
 
         // The player's beam, on the left, gains ground on the opponent's.
         Assert.True(beam.endPoint.position.x > reach + 20);
+    }
+
+    [Fact]
+    public void AnOpponentKnockedOutInTheAirFacingRightDriftsBackAsItFalls()
+    {
+        StartMatch(aiOn: true);
+        p2.transform.position = p1.transform.position + new Vector3(-60, 150, 0);
+        EnginePlayer.RunFrames(1);
+        Assert.True(p2.isFacingRight);
+        float x = p2.transform.position.x;
+
+        p2.OnGetHit(Blow(100000), p2.transform.position);
+        EnginePlayer.RunFrames(5);
+
+        Assert.Equal(StateID.NullStateID, p2.stateID);
+        Assert.True(p2.transform.position.x < x - 30);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void AFighterHitHardAgainAfterLandingIsOpenToADashAttackAgain(bool playerIsHit)
+    {
+        StartMatch(aiOn: !playerIsHit);
+        BaseCharacter target = playerIsHit ? (BaseCharacter)p1 : p2, attacker = target._oppenent;
+        // Just above the ground, under the attacker, so the knockback drives the target down.
+        target.transform.position = attacker.transform.position + new Vector3(-40, 20, 0);
+        attacker.transform.position += new Vector3(0, 150, 0);
+        EnginePlayer.RunFrames(1);
+        HitData hard = attacker.GetHitData(HitDataIndexName.SUPER_ATK_1);
+        target.OnGetHit(hard, target.transform.position);
+        for (int i = 0; i < 15 && target.canBeDashAtk; i++) EnginePlayer.RunFrames(1);
+        Assert.False(target.canBeDashAtk);
+
+        target.OnGetHit(hard, target.transform.position);
+
+        Assert.Equal(StateID.HitHardStateID, target.stateID);
+        Assert.True(target.canBeDashAtk);
+    }
+
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void AnUltimateLeftDuringItsChargeClosesTheDashAttackWindow(int fighter)
+    {
+        StartMatch(player: fighter);
+        p1.PowerUpLevel();
+        p1.KI = 100;
+        p1.ChangeState(p1.ultimateMoveState);
+        EnginePlayer.RunFrames(2);
+        Assert.True(p1.canBeDashAtk);
+
+        p1.OnGetHit(Blow(10), p1.transform.position);
+
+        Assert.Equal(StateID.HitNormalStateID, p1.stateID);
+        Assert.False(p1.canBeDashAtk);
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public void TheUltimatesFinishingHitLandsOnceOnAnOpponentWithSeveralHitboxes(int fighter)
+    {
+        StartMatch(player: fighter, npc: fighter == 0 ? 1 : 0);
+        // Two more hitboxes over the body: fighter 0's orb and fighter 1's beam touch all three at once.
+        Transform body = p2.transform.Find("BODY");
+        for (int i = 0; i < 2; i++)
+        {
+            var part = new GameObject("PART");
+            part.layer = body.gameObject.layer;
+            part.transform.SetParent(body, false);
+            part.AddComponent<BoxCollider2D>().size = new Vector2(30, 60);
+            part.AddComponent<HitboxArea>();
+        }
+        p1.PowerUpLevel();
+        p1.KI = 100;
+        int hp = p2.HP;
+
+        p1.ChangeState(p1.ultimateMoveState);
+        GameRun.Wait(6);
+
+        Assert.Equal(hp - 5 * p1.GetHitData(HitDataIndexName.ULTIMATE_MOVE_1).dame - p1.GetHitData(HitDataIndexName.ULTIMATE_MOVE_0).dame, p2.HP);
     }
 
     [Fact]

@@ -6,8 +6,8 @@ namespace AFramework.ExtensionMethods
 	{
     	public static int GetRaycastValue(this LayerMask mask)
     	{
-        	// Masking with 14 keeps the shift between 0 and 14.
-        	return 1 << (int) (mask & 14);
+        	// Masking with 31 keeps the shift between 0 and 31, the engine's layers.
+        	return 1 << (int) (mask & 31);
     	}
 	}
 }
