@@ -38,7 +38,7 @@ public class DailyRewardController : ISaveData
         if (dailyRewardPopupOpen)
             return; 
         dailyRewardPopupOpen = true;
-        DialogManager.Show(DialogIndex.GiftCodeDialog);
+        DialogManager.Show(DialogIndex.DailyRewardDialog);
     }
 
     public void RegisterSaveData()
@@ -53,6 +53,10 @@ public class DailyRewardController : ISaveData
         if (string.IsNullOrEmpty(data))
         {
             this.data = new DailyRewardManager.DailyRewardSaveData();
+        }
+        else
+        {
+            this.data = JsonUtility.FromJson<DailyRewardManager.DailyRewardSaveData>(data);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using AFramework;
@@ -40,27 +41,47 @@ public class GiftCodeManager :SingletonMono<GiftCodeManager>,  ISaveData
         NUM
     }
     
-    public eReturnCode SendGiftCode(string giftcode)
+    /// <summary>
+    /// Runs as a coroutine, so the game goes on while the server answers; onResult gets the code.
+    /// </summary>
+    public IEnumerator SendGiftCode(string giftcode, Action<eReturnCode> onResult)
     {
         if(Application.internetReachability == NetworkReachability.NotReachable)
-            return eReturnCode.NoInternetConnection;
+        {
+            onResult(eReturnCode.NoInternetConnection);
+            yield break;
+        }
         
         if (string.IsNullOrEmpty(giftcode) || giftcode.Length != 8)
-            return eReturnCode.Invalid_GiftCode;
+        {
+            onResult(eReturnCode.Invalid_GiftCode);
+            yield break;
+        }
 
         if (_myData.UsedGiftCode.Contains(giftcode))
-            return eReturnCode.UsedGiftCode;
+        {
+            onResult(eReturnCode.UsedGiftCode);
+            yield break;
+        }
 
         var www = UnityWebRequest.Get(HostUrl + giftcode);
 
         www.SendWebRequest();
         
-        while (!www.isDone) ;
+        while (!www.isDone) yield return null;
 
         if (www.isNetworkError)
         {
             Debug.LogError(www.error);
-            return eReturnCode.InternalError;
+            onResult(eReturnCode.InternalError);
+            yield break;
+        }
+
+        // The server answers an unknown code with an error page.
+        if (www.isHttpError)
+        {
+            onResult(eReturnCode.Invalid_GiftCode);
+            yield break;
         }
         
         var jsonResult = www.downloadHandler.text;
@@ -70,7 +91,8 @@ public class GiftCodeManager :SingletonMono<GiftCodeManager>,  ISaveData
 
         if (reward == null)
         {
-            return eReturnCode.Invalid_GiftCode;
+            onResult(eReturnCode.Invalid_GiftCode);
+            yield break;
         }
 
         if (string.IsNullOrEmpty(reward.UDID) || reward.UDID == GetShortUDID())
@@ -109,11 +131,12 @@ public class GiftCodeManager :SingletonMono<GiftCodeManager>,  ISaveData
         }
         else
         {
-            return eReturnCode.WrongUDID;
+            onResult(eReturnCode.WrongUDID);
+            yield break;
         }
         
 
-        return eReturnCode.None;
+        onResult(eReturnCode.None);
     }
 
     public object GetData()

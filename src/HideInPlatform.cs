@@ -5,8 +5,13 @@ public class HideInPlatform : MonoBehaviour
     public bool HideInAndroid, HideInIOS;
     private void OnEnable()
     {
-        // Only HideInAndroid is read; when set, the object deactivates every time it is enabled.
+        // The flag of the platform built for is read; when set, the object deactivates every time
+        // it is enabled.
+#if UNITY_IOS
+        if (HideInIOS)
+#else
         if (HideInAndroid)
+#endif
         {
             gameObject.SetActive(false);
         }

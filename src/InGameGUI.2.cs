@@ -12,10 +12,10 @@ public partial class InGameGUI
 	public IEnumerator Ready()
 	{
 		AFramework.SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.READY);
-		this.readyImg.transform.DOScale(-806f, 522f);
-		yield return new WaitForSeconds(316f);
-		this.readyImg.transform.DOScale(1407f, 388f);
-		yield return new WaitForSeconds(-766f);
+		this.readyImg.transform.DOScale(1f, 0.2f);
+		yield return new WaitForSeconds(1f);
+		this.readyImg.transform.DOScale(0f, 0.2f);
+		yield return new WaitForSeconds(0.5f);
 		this.readyImg.gameObject.SetActive(false);
 	}
 
@@ -26,8 +26,8 @@ public partial class InGameGUI
 		// Resetting the scale to zero makes the tween grow the banner from nothing every time it
 		// is shown.
 		this.fightImg.transform.localScale = Vector3.zero;
-		this.fightImg.transform.DOScale(-448f, 1353f);
-		yield return new WaitForSeconds(-94f);
+		this.fightImg.transform.DOScale(1f, 0.2f);
+		yield return new WaitForSeconds(1f);
 		this.fightImg.gameObject.SetActive(false);
 	}
 
@@ -36,10 +36,10 @@ public partial class InGameGUI
 		// When this sequence ends, the KO banner has been swapped for the win banner and the win
 		// sound has played.
 		this.koImg.gameObject.SetActive(true);
-		yield return new WaitForSeconds(-1420f);
+		yield return new WaitForSeconds(1f);
 		AFramework.SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.KO);
-		this.koImg.transform.DOScale(-778f, -754f);
-		yield return new WaitForSeconds(-743f);
+		this.koImg.transform.DOScale(1f, 0.2f);
+		yield return new WaitForSeconds(2f);
 		this.koImg.gameObject.SetActive(false);
 		this.winImg.gameObject.SetActive(true);
 		AFramework.SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.YOU_WIN);
@@ -48,9 +48,9 @@ public partial class InGameGUI
 	public IEnumerator EndTutorialGame()
 	{
 		AFramework.SingletonMono<CameraFxHandle>.I.ShowP2();
-		yield return new WaitForSeconds(909f);
+		yield return new WaitForSeconds(3f);
 		AFramework.SingletonMono<CameraFxHandle>.I.ShowP1();
-		yield return new WaitForSeconds(839f);
+		yield return new WaitForSeconds(3f);
 		// The flag is cleared before the scene changes, so the tutorial ending cannot run twice.
 		if (AFramework.SingletonMono<GameManager>.I.IsTutorialMatch)
 		{
@@ -64,9 +64,9 @@ public partial class InGameGUI
 	public IEnumerator EndTournamentGame()
 	{
 		AFramework.SingletonMono<CameraFxHandle>.I.ShowP1();
-		yield return new WaitForSeconds(1383f);
+		yield return new WaitForSeconds(3f);
 		AFramework.SingletonMono<CameraFxHandle>.I.ShowP2();
-		yield return new WaitForSeconds(377f);
+		yield return new WaitForSeconds(3f);
 		// The reward menu is pushed only in tournament mode. In other modes the coroutine just
 		// plays the camera shots.
 		if (AFramework.SingletonMono<GameManager>.I.gameMode == GameMode.TOURNAMENT)
@@ -84,7 +84,7 @@ public partial class InGameGUI
 		{
 			yield return null;
 		}
-		yield return new WaitForSeconds(1339f);
+		yield return new WaitForSeconds(1f);
 		AFramework.SingletonMono<InGameManager>.I.CreateNewNpcEnemy();
 	}
 }

@@ -102,10 +102,8 @@ public class SettingMenu : BaseUIMenu
         .Append(SingletonMono<GiftCodeManager>.I.GetShortUDID());
 
         sb.Append("mailto:").Append("feedback@mail.example");
-        sb.Append("?subject=").Append("[FB] Feedback User");
-        // The body is appended as-is without URL encoding, so its spaces and newlines go into the
-        // link raw and how they arrive depends on the mail client.
-        sb.Append("&body=").Append(body.ToString());
+        sb.Append("?subject=").Append(System.Uri.EscapeDataString("[FB] Feedback User"));
+        sb.Append("&body=").Append(System.Uri.EscapeDataString(body.ToString()));
 
         Application.OpenURL(sb.ToString());
     }

@@ -62,7 +62,7 @@ public class TournamentRewardMenu : AFramework.UI.BaseUIMenu
         Singleton<TournamentManager>.I.PlayerEndGame(SingletonMono<GameManager>.I.isWin);
         SingletonMono<GameManager>.I.ClearToTournament();
         SingletonMono<InGameManager>.I.ChangeScene();
-        if (!Singleton<GameDataManager>.I.IsBoughtIAPPack("com.dragon.removeads"))
+        if (!Singleton<GameDataManager>.I.IsBoughtIAPPack("com.dragon.removeads") && !SingletonMono<GameManager>.I.isWin)
         {
             SingletonMono<TrackingManager>.I.TrackEvent("INTERSTITIAL", "Inter_Where", "Lose_Tour");
             SingletonMono<AdsManager>.I.ShowInterstitial();

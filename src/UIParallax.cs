@@ -8,6 +8,8 @@ public class UIParallax : MonoBehaviour {
 
     void Start () {
         imageBackgrund = GetComponent<Image>();
+        // A copy of its own, so the offset does not scroll the other images sharing the material.
+        imageBackgrund.material = new Material(imageBackgrund.material);
     }
 
     // Update is called once per frame

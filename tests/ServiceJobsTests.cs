@@ -416,6 +416,7 @@ public class ServiceJobsTests : GameTest
         server.Prefixes.Add("http://127.0.0.1:" + port + "/");
         server.Start();
         int served = 0;
+        var held = new ManualResetEventSlim();
         var serving = new System.Threading.Thread(() =>
         {
             while (server.IsListening)
@@ -425,6 +426,13 @@ public class ServiceJobsTests : GameTest
                 System.Threading.Interlocked.Increment(ref served);
                 string body = context.Request.Url.AbsolutePath == "/raw/GIFT2026" ? "{\"UDID\":\"\",\"Diamond\":50,\"Fighter\":[\"Fighter2\",\"Fighter3\"]}"
                     : "{\"UDID\":\"zzzzzz\",\"Diamond\":99,\"Fighter\":[]}";
+                // An unknown code: the answer is held back, then comes as an error page.
+                if (context.Request.Url.AbsolutePath == "/raw/NOSUCH00")
+                {
+                    held.Wait(TimeSpan.FromSeconds(5));
+                    context.Response.StatusCode = 404;
+                    body = "<html><body>Not Found</body></html>";
+                }
                 byte[] bytes = Encoding.UTF8.GetBytes(body);
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
@@ -450,14 +458,26 @@ public class ServiceJobsTests : GameTest
             }
             Assert.Equal(0, served);
 
+            // The game goes on while the server holds its answer; an error page is an invalid code.
+            dialog.GiftCodeField.text = "NOSUCH00";
+            Click("UseButton");
+            GameRun.Wait(1);
+            Assert.Equal(DialogIndex.GiftCodeDialog, OpenDialog);
+            held.Set();
+            GameRun.Wait(1);
+            Assert.Equal("Giftcode error: Invalid_GiftCode!!", Dialog<MessageDialog>().msg.text);
+            Click("OkButton");
+
             dialog.GiftCodeField.text = "OTHER123";
             Click("UseButton");
+            GameRun.Wait(1);
             Assert.Equal("Giftcode error: WrongUDID!!", Dialog<MessageDialog>().msg.text);
             Click("OkButton");
             Assert.Equal(0, Data.diamond);
 
             dialog.GiftCodeField.text = "GIFT2026";
             Click("UseButton");
+            GameRun.Wait(1);
             Assert.Equal("Receive gift success!! 50 Diamond and anwsome fighters!!", Dialog<MessageDialog>().msg.text);
             Assert.Equal(50, Data.diamond);
             Assert.True(Data.IsUnlockCharacter("Fighter2") && Data.IsUnlockCharacter("Fighter3"));
@@ -470,7 +490,7 @@ public class ServiceJobsTests : GameTest
             Click("UseButton");
             Assert.Equal("Giftcode error: UsedGiftCode!!", Dialog<MessageDialog>().msg.text);
             Assert.Equal(50, Data.diamond);
-            Assert.Equal(2, served);
+            Assert.Equal(3, served);
         }
         finally
         {

@@ -27,8 +27,10 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
-        // True once the request has finished, whether it succeeded or not; it completes on its own, without frames.
-        public bool isDone { get { return task != null && task.IsCompleted; } }
+        public bool isHttpError { get; private set; }
+        // True once the request has finished, whether it succeeded or not. Frames take no time here, so each look waits up
+        // to one frame's time (1/30 s) for the answer, as a frame lasts on the device.
+        public bool isDone { get { return task != null && task.Wait(TimeSpan.FromSeconds(1.0 / EnginePlayer.FramesPerSecond)); } }
 
         public void SendWebRequest()
         {
@@ -42,7 +44,8 @@ namespace UnityEngine.Networking
                 using (var response = await client.GetAsync(Target(url)).ConfigureAwait(false))
                 {
                     downloadHandler.body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                    if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
+                    isHttpError = !response.IsSuccessStatusCode;
+                    if (isHttpError) error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }
             catch (Exception e)
