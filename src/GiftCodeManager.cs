@@ -70,6 +70,13 @@ public class GiftCodeManager :SingletonMono<GiftCodeManager>,  ISaveData
         
         while (!www.isDone) yield return null;
 
+        // The same code may have been used by another request answered while this one waited.
+        if (_myData.UsedGiftCode.Contains(giftcode))
+        {
+            onResult(eReturnCode.UsedGiftCode);
+            yield break;
+        }
+
         if (www.isNetworkError)
         {
             Debug.LogError(www.error);
