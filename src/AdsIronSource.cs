@@ -63,13 +63,9 @@ public class AdsIronSource : AFramework.Singleton<AdsIronSource>
 
 	private void onRewardedVideoAdShowFailedEvent(IronSourceError error)
 	{
-		// A video that fails to show ends as a cancel, the same as when none is ready, so the
-		// caller gets a result for this attempt.
-		if (onRewardedVideoClosedCallback != null)
-		{
-			onRewardedVideoClosedCallback(AdsManager.AdsVideoEndError.UserCancel);
-			onRewardedVideoClosedCallback = null;
-		}
+		// A video that fails to show ends as one closed before its reward, so the caller gets
+		// UserCancel for this attempt.
+		onRewardedVideoAdClosedEvent();
 	}
 
 	public bool HasRewardedVideo()
