@@ -3,7 +3,7 @@ namespace BravoMex.AndroidGoodies {
   using System.Collections.Generic;
   using Internal;
   
-  public class AudioPickResult2 
+  public class AudioPickResult 
   {
     public string OriginalPath { get; private set; }
 
@@ -47,8 +47,8 @@ namespace BravoMex.AndroidGoodies {
       return CreatedAt;
     }
 
-    public static AudioPickResult2 FromJson(string json) {
-      var pickResult = new AudioPickResult2();
+    public static AudioPickResult FromJson(string json) {
+      var pickResult = new AudioPickResult();
       var serialized = MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
       pickResult.OriginalPath = serialized.GetStr("originalPath");
       pickResult.DisplayName = serialized.GetStr("displayName");

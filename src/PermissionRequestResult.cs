@@ -1,4 +1,4 @@
-internal class PermissionRequestResult2
+internal class PermissionRequestResult
 {
     /// <summary>
     /// Gets the permission.
@@ -57,9 +57,9 @@ internal class PermissionRequestResult2
     /// <summary>
     /// Parses JSON
     /// </summary>
-    public static PermissionRequestResult2 FromJson(System.Collections.Generic.Dictionary<string, object> serialized)
+    public static PermissionRequestResult FromJson(System.Collections.Generic.Dictionary<string, object> serialized)
     {
-        PermissionRequestResult2 permissionRequestResult = new PermissionRequestResult2();
+        PermissionRequestResult permissionRequestResult = new PermissionRequestResult();
         permissionRequestResult.Permission = BravoMex.AndroidGoodies.Internal.JsonUtils.GetStr(serialized, "permission");
         // Indexing throws KeyNotFoundException when the key is absent, and the cast throws if the
         // value is not a JSON boolean.
@@ -72,9 +72,9 @@ internal class PermissionRequestResult2
     }
 
     /// <summary>
-    /// Returns a <see cref="System.String"/> that represents the current <see cref="PermissionRequestResult2"/>.
+    /// Returns a <see cref="System.String"/> that represents the current <see cref="PermissionRequestResult"/>.
     /// </summary>
-    /// <returns>A <see cref="System.String"/> that represents the current <see cref="PermissionRequestResult2"/>.</returns>
+    /// <returns>A <see cref="System.String"/> that represents the current <see cref="PermissionRequestResult"/>.</returns>
     public override string ToString()
     {
         return string.Format(

@@ -6,7 +6,7 @@ namespace BravoMex.AndroidGoodies {
   /// <summary>
   /// Information about a file returned from <see cref="FilePicker"/>
   /// </summary>
-  public class FilePickerResult2
+  public class FilePickerResult
   {
     public string OriginalPath { get; private set; }
 
@@ -44,8 +44,8 @@ namespace BravoMex.AndroidGoodies {
       return CreatedAt;
     }
 
-    public static FilePickerResult2 FromJson(string json) {
-      var pickResult = new FilePickerResult2();
+    public static FilePickerResult FromJson(string json) {
+      var pickResult = new FilePickerResult();
       // The as cast yields null when the top-level JSON value is not an object, so only an object
       // payload can be read.
       var serialized = MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
@@ -61,9 +61,9 @@ namespace BravoMex.AndroidGoodies {
     }
 
     /// <summary>
-    /// Returns a <see cref="System.String"/> that represents the current <see cref="BravoMex.AndroidGoodies.FilePickerResult2"/>.
+    /// Returns a <see cref="System.String"/> that represents the current <see cref="BravoMex.AndroidGoodies.FilePickerResult"/>.
     /// </summary>
-    /// <returns>A <see cref="System.String"/> that represents the current <see cref="BravoMex.AndroidGoodies.FilePickerResult2"/>.</returns>
+    /// <returns>A <see cref="System.String"/> that represents the current <see cref="BravoMex.AndroidGoodies.FilePickerResult"/>.</returns>
     public override string ToString()
     {
       return String.Format(

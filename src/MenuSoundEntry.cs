@@ -1,5 +1,5 @@
 [System.Serializable]
-public class SoundEntry2 {
+public class MenuSoundEntry {
     public MenuSoundIndex soundIndex;
     public UnityEngine.AudioClip clip;
     public float volume;
