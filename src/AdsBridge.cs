@@ -43,7 +43,7 @@ public class AdsBridge {
     public void WaitForBannerScene() {
         UnityEngine.SceneManagement.Scene activeScene;
         activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == 3 && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
+        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == SceneIndex.Battle && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
             return;
         }
         IronSource.Agent.displayBanner();
@@ -78,7 +78,7 @@ public class AdsBridge {
     public void WaitForBannerReady() {
         UnityEngine.SceneManagement.Scene activeScene;
         activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == 3 && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
+        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == SceneIndex.Battle && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
             return;
         }
         IronSource.Agent.displayBanner();
@@ -93,7 +93,7 @@ public class AdsBridge {
     public void ShowBanner() {
         UnityEngine.SceneManagement.Scene activeScene;
         activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == 3 && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
+        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == SceneIndex.Battle && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
             return;
         }
         IronSource.Agent.displayBanner();

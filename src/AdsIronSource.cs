@@ -256,7 +256,7 @@ public class AdsIronSource : AFramework.Singleton<AdsIronSource>
 	{
 		// In the scene at build index 3 the banner shows only at timeScale 0.5 or below. For
 		// example, it shows at 0 (paused) and is skipped at 1.
-		if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (SceneManager.GetActiveScene().buildIndex == 3 && Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen())
+		if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (SceneManager.GetActiveScene().buildIndex == SceneIndex.Battle && Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen())
 		{
 			return;
 		}
@@ -266,7 +266,7 @@ public class AdsIronSource : AFramework.Singleton<AdsIronSource>
 
 	public void TryShowBanner()
 	{
-		if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (SceneManager.GetActiveScene().buildIndex == 3 && Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen())
+		if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (SceneManager.GetActiveScene().buildIndex == SceneIndex.Battle && Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen())
 		{
 			return;
 		}
