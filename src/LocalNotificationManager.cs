@@ -13,7 +13,7 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class LocalNotificationManager : Singleton<LocalNotificationManager>
 {
-    private static string ChannelId;
+    private static string SoundFilePath;
     
     private int notificationId;
 
@@ -66,7 +66,7 @@ public class LocalNotificationManager : Singleton<LocalNotificationManager>
                 .SetAutoCancel(true)
                 .SetVisibility(Visibility.Public);
 
-        if (ChannelId != null) builder.SetSound(ChannelId);
+        if (SoundFilePath != null) builder.SetSound(SoundFilePath);
 
         return builder;
     }
@@ -124,8 +124,8 @@ public class LocalNotificationManager : Singleton<LocalNotificationManager>
             EnableVibration = true,
             LockscreenVisibility = Visibility.Public
         };
-        if (ChannelId != null)
-            channel.SetSound(ChannelId, CreateAudioAttributes());
+        if (SoundFilePath != null)
+            channel.SetSound(SoundFilePath, CreateAudioAttributes());
         return channel;
     }
 

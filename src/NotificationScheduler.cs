@@ -64,7 +64,7 @@ public partial class NotificationScheduler
         return channel;
     }
 
-    private static string NewMethod()
+    private static string GenerateRandomChannelName()
     {
         return "Name is " + Guid.NewGuid();
     }
