@@ -1,5 +1,5 @@
-// The menu jobs from start to the end of a match (issue 10, jobs 1-7), played as the host plays them: the boot
-// scene and frame loop, taps on the buttons a player sees, and the inspector-wired methods the host's `call` reaches.
+// The menu jobs from start to the end of a match, played as the host plays them: the boot
+// scene and frame loop, taps on the buttons a player sees, and the inspector-wired methods the host's `click` reaches.
 using System.Linq;
 using AFramework;
 using AFramework.UI;
@@ -51,7 +51,6 @@ public class MenuJobsTests : GameTest
         GameRun.Wait(8);
     }
 
-    // Job 1
     [Fact]
     public void AFirstRunPlaysTheTutorialMatchAndThenOpensTheMainMenu()
     {
@@ -91,7 +90,6 @@ public class MenuJobsTests : GameTest
         Assert.True(IronSource.BannerVisible);
     }
 
-    // Job 2
     [Fact]
     public void TheModeMenuSavesTheDifficultyAndContinuesToFighterSelection()
     {
@@ -168,7 +166,6 @@ public class MenuJobsTests : GameTest
         Assert.False(Game.BoostHp || Game.BoostKi);
     }
 
-    // Job 3
     [Fact]
     public void ALockedFighterIsTriedOnceThroughARewardedAd()
     {
@@ -221,7 +218,6 @@ public class MenuJobsTests : GameTest
         Assert.True(Object.FindObjectsOfType<SelectCharacterElement>().First(e => e.FighterIndex == 2).CanTrial);
     }
 
-    // Job 4
     [Fact]
     public void CollectionUnlocksAFighterForZeniAndOpensTheCoinPackWhenShort()
     {
@@ -303,7 +299,6 @@ public class MenuJobsTests : GameTest
         Assert.Equal(DialogIndex.None, OpenDialog);
     }
 
-    // Job 5
     [Fact]
     public void ABoosterFromAnAdIsSpentWhenTheMatchStarts()
     {
@@ -361,7 +356,6 @@ public class MenuJobsTests : GameTest
         Assert.Equal(0, Data.saveData.boostPower + Data.saveData.boostHp + Data.saveData.boostKi);
     }
 
-    // Job 6
     [Fact]
     public void AMatchPausesShowsHelpResumesAndQuitsToTheModeMenu()
     {
@@ -399,7 +393,6 @@ public class MenuJobsTests : GameTest
         Assert.Equal("SelectModeMenu", TopMenu);
     }
 
-    // Job 7
     [Fact]
     public void AWinsRewardIsDoubledThroughAnAdAndTheVersusMissionCounts()
     {

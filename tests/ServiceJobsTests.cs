@@ -1,5 +1,5 @@
-// The service jobs of the menus (issue 10, jobs 8-17), played as the host plays them: the boot scene and frame loop,
-// taps on the buttons a player sees, text typed into fields, and the inspector-wired methods the host's `call` reaches.
+// The service jobs of the menus, played as the host plays them: the boot scene and frame loop,
+// taps on the buttons a player sees, text typed into fields, and the inspector-wired methods the host's `click` reaches.
 // Dates are moved in the saved data, not on the clock.
 using System;
 using System.IO;
@@ -39,7 +39,6 @@ public class ServiceJobsTests : GameTest
 
     static DailyRewardManager.DailyRewardSaveData RewardSave { get { return (DailyRewardManager.DailyRewardSaveData)Singleton<DailyRewardManager>.I.GetData(); } }
 
-    // Job 8
     [Fact]
     public void TheDailyRewardOpensOnANewDayAndIsClaimedOnce()
     {
@@ -89,7 +88,6 @@ public class ServiceJobsTests : GameTest
         Assert.Equal(DialogIndex.None, OpenDialog);
     }
 
-    // Job 9
     [Fact]
     public void ADailyTaskIsClaimedAndItsRewardDoubledThroughAnAd()
     {
@@ -187,7 +185,6 @@ public class ServiceJobsTests : GameTest
         Assert.Equal("x100", Object.FindObjectOfType<DailyTaskPanel>().dailyTaskList[0].LBL_REWARD.text);
     }
 
-    // Job 10
     [Fact]
     public void TheCollectionListsACardPerFighterGroupedByCurrencyAndCountsUnlocks()
     {
@@ -227,7 +224,6 @@ public class ServiceJobsTests : GameTest
         Assert.Equal("0", menu.ZenieText.text);
     }
 
-    // Job 11
     [Fact]
     public void EveryStoreEntryReachesTheStoreWhichAnswersUnpaidSoNothingIsGranted()
     {
@@ -341,7 +337,6 @@ public class ServiceJobsTests : GameTest
         Assert.True(Singleton<GameDataManager>.I.IsBoughtIAPPack(ShopManager.AGame_FighterPack_1));
     }
 
-    // Job 12
     [Fact]
     public void StoreAdsPayFiveDiamondsOrTwentyCoins()
     {
@@ -404,7 +399,6 @@ public class ServiceJobsTests : GameTest
         Assert.Equal(AdsManager.AdsVideoEndError.None, end);
     }
 
-    // Job 13
     [Fact]
     public void AGiftCodeFromTheServerGrantsItsDiamondsAndFightersOnce()
     {
@@ -500,7 +494,6 @@ public class ServiceJobsTests : GameTest
         }
     }
 
-    // Job 14
     [Fact]
     public void SettingsTogglesSurviveARestartAndHelpOpensOutsideAMatch()
     {
@@ -533,7 +526,7 @@ public class ServiceJobsTests : GameTest
         Assert.Equal("ON", ButtonAt("VibrateToggle").GetComponentInChildren<Text>().text);
     }
 
-    // Job 15: fighter 0 against fighter 1 in a versus match, through the booster dialog and the first match's help,
+    // Fighter 0 against fighter 1 in a versus match, through the booster dialog and the first match's help,
     // won by a knock-out.
     static void WinAVersusMatch()
     {
@@ -579,7 +572,6 @@ public class ServiceJobsTests : GameTest
         Assert.Equal(2, Data.saveData.ratingCounter);
     }
 
-    // Job 16
     [Fact]
     public void MoneyFightersTasksAndTheManagersSavesSurviveQuittingAndStartingAgain()
     {
@@ -616,7 +608,6 @@ public class ServiceJobsTests : GameTest
         Assert.Equal("PROGRESS: 1/2", Object.FindObjectOfType<DailyTaskPanel>().dailyTaskList[1].LBL_TASK_PROGRESS.text);
     }
 
-    // Job 17
     [Fact]
     public void TheEventsTheJobsSendReachBothAnalyticsServices()
     {
