@@ -18,7 +18,7 @@ public class BuyComboPack1Dialog : BaseDialog
         DialogManager.Hide();
     }
 
-    public void CloseDialog2()
+    public void CloseDialog()
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
         DialogManager.Hide();

@@ -18,7 +18,7 @@ public class BuyComboPack2Dialog : BaseDialog
         DialogManager.Hide();
     }
 
-    public void CloseDialog3()
+    public void CloseDialog()
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
         DialogManager.Hide();

@@ -25,7 +25,7 @@ public class BuyDiamondDialog : BaseDialog
         DialogManager.Hide();
     }
 
-    public void CloseDialog4()
+    public void CloseDialog()
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
         DialogManager.Hide();

@@ -47,7 +47,7 @@ public class RatingDialog : BaseDialog
         DialogManager.Hide();
 	}
 
-	public void CloseDialog7()
+	public void CloseDialog()
 	{
 		SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
         DialogManager.Hide();
