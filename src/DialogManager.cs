@@ -18,7 +18,7 @@ public partial class DialogManager : SingletonMono<DialogManager>
 
     public static void Show(DialogIndex dialogID, DialogParams @params)
     {
-        I.ShowForMessage (dialogID, @params);
+        I.ShowDialog (dialogID, @params);
     }
 
     /// <summary>
@@ -87,10 +87,10 @@ public partial class DialogManager : SingletonMono<DialogManager>
 
     public static void HideAndRun(BaseDialog dialog, System.Action callback)
     {
-        I.HideAndRun1(dialog, callback);
+        I.HideDialogAndRun(dialog, callback);
     }
 
-    void HideAndRun1(BaseDialog dialog, System.Action callback)
+    void HideDialogAndRun(BaseDialog dialog, System.Action callback)
     {
         if (dialog == null)
         {
@@ -203,7 +203,7 @@ public partial class DialogManager : SingletonMono<DialogManager>
     /// Setup runs before the dialog joins the stack, so during Setup CurrentDialog still returns
     /// the previous dialog.
     /// </summary>
-    private void ShowForMessage(DialogIndex dialogID, DialogParams @params)
+    private void ShowDialog(DialogIndex dialogID, DialogParams @params)
     {
         BaseDialog dialog = pool.Spawn(Dialogs[dialogID]).GetComponent<BaseDialog>();
         if (dialog == null)
