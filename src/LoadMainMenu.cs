@@ -36,8 +36,8 @@ public partial class LoadMainMenu : MonoBehaviour
             progressTx.text = string.Format("Loading... {0}%", _progress);
             yield return null;
         }
-        // Scene index 3 gets no banner; every other target scene shows one once loading is done.
-        if (_index != 3)
+        // The battle scene gets no banner; every other target scene shows one once loading is done.
+        if (_index != SceneIndex.Battle)
         {
             AdsManager.I.ShowBanner();
         }
