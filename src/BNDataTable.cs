@@ -41,29 +41,29 @@ public class BNDataTable<TRecord> : ScriptableObject where TRecord : class
             primaryKeyInfo = typeof(TRecord).GetField(primaryKeyName);
         }
         var i = index;
-        var num2 = index + length - 1;
-        int num3 = 0;
+        var last = index + length - 1;
+        int order = 0;
         try
         {
-            while (i <= num2)
+            while (i <= last)
             {
-                // Halving the difference keeps the midpoint from overflowing, where i + num2
+                // Halving the difference keeps the midpoint from overflowing, where i + last
                 // could.
-                var num = i + ((num2 - i) >> 1);
+                var mid = i + ((last - i) >> 1);
                 // The record's key is compared with value, so value must be comparable to that key
                 // type; any exception is rethrown wrapped.
-                num3 = ((IComparable)primaryKeyInfo.GetValue(records[num])).CompareTo(value);
-                if (num3 == 0)
+                order = ((IComparable)primaryKeyInfo.GetValue(records[mid])).CompareTo(value);
+                if (order == 0)
                 {
-                    return num;
+                    return mid;
                 }
-                if (num3 > 0)
+                if (order > 0)
                 {
-                    num2 = num - 1;
+                    last = mid - 1;
                 }
                 else
                 {
-                    i = num + 1;
+                    i = mid + 1;
                 }
             }
         }
