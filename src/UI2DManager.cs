@@ -7,12 +7,12 @@ public class UI2DManager : SingletonMono<UI2DManager>
     public void ShowUI(UI2D ui)
     {
         int count = UIList.Length;
-        int _insceneIndex = (int)ui;
+        int uiIndex = (int)ui;
         for (int i = 0; i < count; i++)
         {
             // Enum values are used as indices, so UIList order must match UI2D; exactly one panel
             // stays active.
-            UIList[i].SetActive(i == _insceneIndex);
+            UIList[i].SetActive(i == uiIndex);
         }
     }
 
