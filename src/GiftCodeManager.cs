@@ -159,7 +159,7 @@ public class GiftCodeManager :SingletonMono<GiftCodeManager>,  ISaveData
         }
         else
         {
-            _myData = (SaveData) JsonUtility.FromJson<SaveData>(data);
+            _myData = JsonUtility.FromJson<SaveData>(data);
         }
     }
 
