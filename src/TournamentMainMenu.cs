@@ -122,7 +122,7 @@ public class TournamentMainMenu : AFramework.UI.BaseUIMenu
 
         // Round 4 is the last one, so a living player at round 4 has won and can only claim the
         // prize.
-        bool canFight = isPlayerAlive && Singleton<TournamentManager>.I.GetRound() < 4;
+        bool canFight = isPlayerAlive && Singleton<TournamentManager>.I.GetRound() < TournamentManager.MaxRound;
 
         if (canFight)
         {
