@@ -9,7 +9,7 @@ public class SelectCharacterElement : BaseUIComp
 {
     private int fighterIndex = -1;
     private bool isPlayerSelect = true;
-    private bool FlagColor;
+    private bool isChosen;
     public Image CharacterImage;
     public Sprite SPR_ACTIVE;
     public Sprite SPR_NORMAL;
@@ -49,7 +49,7 @@ public class SelectCharacterElement : BaseUIComp
 
     public void SetChoosed(bool isChoosed)
     {
-        FlagColor = isChoosed;
+        isChosen = isChoosed;
         UpdateUI();
     }
 
@@ -95,7 +95,7 @@ public class SelectCharacterElement : BaseUIComp
         GetComponent<Button>().image.material = (unlocked || (canTrial && isPlayerSelect)) && GetComponent<Button>().interactable ? null : GlobalGUI.I.GrayscaleMaterial;
 
         // The chosen sprite takes priority over the trial sprite.
-        if (FlagColor)
+        if (isChosen)
         {
             GetComponent<Button>().image.sprite = SPR_ACTIVE;
         }
