@@ -18,6 +18,6 @@ public class AchievementDialog : BaseDialog {
         }
         CurrentAdsWatched.text = string.Format ("{0}/30", totalAds);
 
-        ProgressBar.fillAmount = (float)totalAds / 30f;
+        ProgressBar.fillAmount = totalAds / 30f;
     }
 }
