@@ -19,10 +19,10 @@ public partial class PrepareFightMenu : AFramework.UI.BaseUIMenu
         var npcConfig = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc];
         NPCImage.Skeleton.SetSkin(npcConfig.skin_name);
         NPCImage.Skeleton.SetSlotsToSetupPose();
-        StartCoroutine(DoIE());
+        StartCoroutine(SlideFightersIn());
     }
 
-    System.Collections.IEnumerator DoIE()
+    System.Collections.IEnumerator SlideFightersIn()
     {
         PlayerImage.GetComponent<UnityEngine.RectTransform>().DOAnchorPosX(250, 1).SetEase(DG.Tweening.Ease.OutSine);
         // Time scale must be nonzero here, since WaitForSeconds runs on scaled time. The NPC
