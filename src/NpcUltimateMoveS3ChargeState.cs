@@ -5,7 +5,7 @@ using AFramework;
 /// Ultimate S3 for the computer opponent. It shares the cutscene and alert flow of S2 and resets
 /// the S3 hit counter on exit.
 /// </summary>
-public class NpcUltimateMoveS3State : BasicState
+public class NpcUltimateMoveS3ChargeState : BasicState
 {
     NpcControl _parent;
     private float _runStateTime;

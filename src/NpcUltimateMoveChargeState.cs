@@ -5,7 +5,7 @@ using AFramework;
 /// The main ultimate for the computer opponent: prepare and aura effects, then a projectile. Every
 /// effect that doesn't remove itself is tracked so exit can despawn it.
 /// </summary>
-public class NpcUltimateMoveState : BasicState
+public class NpcUltimateMoveChargeState : BasicState
 {
     NpcControl _parent;
     private float _runStateTime;

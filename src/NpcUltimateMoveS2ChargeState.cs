@@ -5,7 +5,7 @@ using AFramework;
 /// Ultimate S2 for the computer opponent: a cutscene, an optional charge aura and a run of
 /// projectiles spaced evenly up to endTime.
 /// </summary>
-public class NpcUltimateMoveS2State : BasicState
+public class NpcUltimateMoveS2ChargeState : BasicState
 {
     NpcControl _parent;
     private float _runStateTime;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Alternating-hand basic attack. Each swing costs kiCost, and the particle and projectile each
 /// spawn once, at their timeCreate.
 /// </summary>
-public class NpcNormalMoveState : BasicState
+public class NpcNormalMove1State : BasicState
 {
     NpcControl _parent;
     private bool isLeftHand;

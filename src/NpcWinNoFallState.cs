@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class NpcWinState : BasicState
+public class NpcWinNoFallState : BasicState
 {
     NpcControl _parent;
     float gravity;

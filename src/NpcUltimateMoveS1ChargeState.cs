@@ -4,7 +4,7 @@ using AFramework;
 /// Ultimate S1 for the computer opponent. It runs a camera cutscene, warns the opponent during the
 /// charge window and finishes the task on exit.
 /// </summary>
-public class NpcUltimateMoveS1State : BasicState
+public class NpcUltimateMoveS1ChargeState : BasicState
 {
     NpcControl _parent;
     private float _runStateTime;

@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Dash movement for a computer opponent. Speed comes from the current power data, and the AI picks
+/// Run movement for a computer opponent. Speed comes from the current power data, and the AI picks
 /// the next state every frame.
 /// </summary>
-public class NpcDashState : BasicState
+public class NpcRunState : BasicState
 {
     NpcControl _parent;
     Vector2 _velocity = Vector2.zero;
