@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CameraShake : MonoBehaviour 
 {
-	Transform transomticCamera;
+	Transform camTransform;
 	public float maxShakeAmount = 0.7f;
 	public SpriteRenderer FlashFX;
 	float shake;
@@ -11,12 +11,12 @@ public class CameraShake : MonoBehaviour
 
 	void Awake()
 	{
-		transomticCamera = GetComponent(typeof(Transform)) as Transform;
+		camTransform = GetComponent(typeof(Transform)) as Transform;
 	}
 
 	void OnEnable()
 	{
-		baseLocalPos = transomticCamera.localPosition;
+		baseLocalPos = camTransform.localPosition;
 	}
 
 	// Update is called once per frame
@@ -32,18 +32,18 @@ public class CameraShake : MonoBehaviour
 		{
 			// Offsets from the local position captured in OnEnable, which the camera returns to
 			// when the shake ends.
-			transomticCamera.localPosition = baseLocalPos + Random.insideUnitSphere * shakeAmount;
+			camTransform.localPosition = baseLocalPos + Random.insideUnitSphere * shakeAmount;
 			Vector3 rot = Vector3.zero;
 			rot.z = Random.value * shakeAmount;
-			transomticCamera.localEulerAngles = rot;
+			camTransform.localEulerAngles = rot;
 			shake -= Time.deltaTime;
 			shakeAmount -= Time.deltaTime * 2.0f;
 		}
 		else 
 		{
 			shake = 0.0f;
-			transomticCamera.localPosition = baseLocalPos;
-			transomticCamera.localEulerAngles = Vector3.zero;
+			camTransform.localPosition = baseLocalPos;
+			camTransform.localEulerAngles = Vector3.zero;
 		}
 	}
 

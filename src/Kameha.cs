@@ -188,10 +188,10 @@ public class Kameha : BaseSkill
         boxCollider.offset = size;
 
         // set scale middle point
-        Vector3 mattS = midPoint.localScale;
-        mattS.x = 1f;
+        Vector3 midScale = midPoint.localScale;
+        midScale.x = 1f;
         // The middle is reset to unit width here. MoveBeam scales it again every frame.
-        midPoint.localScale = mattS;
+        midPoint.localScale = midScale;
     }
 
     public override void OwnerPushSpeed(float speed)
@@ -243,13 +243,13 @@ public class Kameha : BaseSkill
 
 
 
-        Vector3 mattS = midPoint.localScale;
+        Vector3 midScale = midPoint.localScale;
         // The middle fills the length left after the caps. Example: length 10, cap widths 2 and 3,
         // middle width 1 gives an x scale of 5.
-        mattS.x = (verticalScale - startPointWidth - endPointWidth) / midPointWidth;
-        midPoint.localScale = mattS;
+        midScale.x = (verticalScale - startPointWidth - endPointWidth) / midPointWidth;
+        midPoint.localScale = midScale;
 
-        textureScale.x = mattS.x;
+        textureScale.x = midScale.x;
         // The texture scale follows the stretch, so the texture tiles instead of smearing.
         midPointSpriteRenderer.material.mainTextureScale = textureScale;
 
