@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public partial class UltimateMoveState : BasicState
 {
     /// <summary>
-    /// Set up outside the shown code; every method here dereferences it.
+    /// No constructor here sets it; every method here dereferences it.
     /// </summary>
     PlayerControl _parent;
     float _runStateTime;

@@ -1,6 +1,6 @@
 // The rules a match rests on, through the fighters the battle scene builds (the first run's match, with the fighters a
 // test names and the tutorial's handicaps off): how a hit resolves, what changes damage and max HP, what moves cost in
-// KI, how the AI picks its task with a seeded Random, and the faults mended on the match's path.
+// KI, how the AI picks its task with a seeded Random, and how shots, beams, ultimates and knock-outs play out.
 using System.Linq;
 using AFramework;
 using ControlFreak2;
@@ -397,7 +397,7 @@ public class MatchRulesTests
         Assert.All(Enumerable.Range(0, 100), i => Assert.Equal(TaskIndex.WantToAtk, p2.aiControl.ChooseMeleeTask()));
     }
 
-    // ---- faults mended on the match's path ----
+    // ---- shots, beams, ultimates and knock-outs on the match's path ----
 
     [Fact]
     public void AMissedCounterShotIsDespawnedAfterItsLifetime()
