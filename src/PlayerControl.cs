@@ -155,7 +155,7 @@ public class PlayerControl : BaseCharacter
         KI = GameManager.I.BoostKi ? SuperKiThreshold / 1f : SuperKiThreshold / 2f;
         // Example: maxHP 1000 with the HP boost gives 1500, and difficulty 0 raises it to 1800.
         MaxHp = (int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1.0f));
-        if ((int)DataManager.I.saveData.gameDifficult == 0)
+        if (DataManager.I.saveData.gameDifficult == GameDifficult.EASY)
         {
             MaxHp = (int)(MaxHp * 1.2f);
         }
@@ -183,7 +183,7 @@ public class PlayerControl : BaseCharacter
             SuperKiThreshold = currentPowerData.maxKI;
             int previousMaxHp = MaxHp;
             MaxHp = (int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1.0f));
-            if ((int)DataManager.I.saveData.gameDifficult == 0)
+            if (DataManager.I.saveData.gameDifficult == GameDifficult.EASY)
             {
                 MaxHp = (int)(MaxHp * 1.2f);
             }

@@ -105,7 +105,7 @@ public class PowerOrb : BaseSkill
     {
         // A zero-distance cast works as an overlap test of the collider box at the current
         // position and rotation.
-        RaycastHit2D[] hit = Physics2D.BoxCastAll(transform.position, _collider.size, transform.eulerAngles.z, Vector2.zero, 0, (int)targetMask);
+        RaycastHit2D[] hit = Physics2D.BoxCastAll(transform.position, _collider.size, transform.eulerAngles.z, Vector2.zero, 0, targetMask);
 
         int length = hit.Length;
         if (length > 0)
@@ -178,7 +178,7 @@ public class PowerOrb : BaseSkill
 
         Vector2 boxSize = new Vector2(2000, _collider.size.y);
 
-        RaycastHit2D[] hit = Physics2D.BoxCastAll(checkTr, boxSize, transform.eulerAngles.z, Vector2.zero, 0, (int)targetMask);
+        RaycastHit2D[] hit = Physics2D.BoxCastAll(checkTr, boxSize, transform.eulerAngles.z, Vector2.zero, 0, targetMask);
 
         int length = hit.Length;
         if (length > 0)
