@@ -38,14 +38,14 @@ public class GhostEffect : MonoBehaviour
 			{
 				this.frameCounter--;
 			}
-			float num = this.baseAlpha;
+			float alpha = this.baseAlpha;
 			// Alpha steps down evenly from the last renderer to the first. With base alpha 0.6 and
 			// 3 renderers, they get 0.4, 0.2 and 0. An empty list skips the loop.
-			float num2 = this.baseAlpha / (float)this.ghostRenderers.Count;
+			float alphaStep = this.baseAlpha / this.ghostRenderers.Count;
 			for (int i = this.ghostRenderers.Count - 1; i >= 0; i--)
 			{
-				num -= num2;
-				this.ghostColor.a = num;
+				alpha -= alphaStep;
+				this.ghostColor.a = alpha;
 				this.ghostRenderers[i].color = this.ghostColor;
 			}
 		}
