@@ -14,9 +14,9 @@ public class FingerBeam : BaseSkill
 
     public float moveSpeed = 1;
 
-    float currPoint;
-    float scaleSpeed;
-    float scaleFinger;
+    float endPointWidth;
+    float midPointWidth;
+    float startPointWidth;
     float direction = 1;
 
     Material material;
@@ -40,9 +40,9 @@ public class FingerBeam : BaseSkill
 
             material = midPoint.GetComponent<SpriteRenderer>().material;
             // These fields hold sprite widths in pixels, which are used as beam lengths.
-            scaleFinger = startPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x;
-            scaleSpeed = midPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x;
-            currPoint = endPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x;
+            startPointWidth = startPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x;
+            midPointWidth = midPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x;
+            endPointWidth = endPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x;
             boxColli = GetComponent<BoxCollider2D>();
         }
         else
@@ -60,7 +60,7 @@ public class FingerBeam : BaseSkill
         direction = transform.localScale.x > 0 ? 1 : -1;
         // The starting length is the three sprite widths at natural size, so the middle scale is
         // reset to 1 to match.
-        gettedDistance = scaleFinger + scaleSpeed + currPoint;
+        gettedDistance = startPointWidth + midPointWidth + endPointWidth;
         Vector3 fw = startPoint.right * direction;
         endPoint.position = startPoint.position + fw * gettedDistance;
         Vector2 amount = boxColli.size;
@@ -109,7 +109,7 @@ public class FingerBeam : BaseSkill
         Vector3 scale = midPoint.localScale;
         // The middle part fills whatever the two end sprites leave. For a length of 100, start 20,
         // end 30 and middle 25, the scale is 2.
-        scale.x = (gettedDistance - scaleFinger - currPoint) / scaleSpeed;
+        scale.x = (gettedDistance - startPointWidth - endPointWidth) / midPointWidth;
         midPoint.localScale = scale;
         // The texture tiles by the same factor, so the middle sprite repeats instead of
         // stretching.
@@ -128,7 +128,7 @@ public class FingerBeam : BaseSkill
     void SetUpLongZDirect()
     {
         direction = (transform.localScale.x > 443) ? 1 : -1f;
-        gettedDistance = scaleFinger + scaleSpeed + currPoint;
+        gettedDistance = startPointWidth + midPointWidth + endPointWidth;
         Vector3 fw = startPoint.right * direction;
         endPoint.position = startPoint.position + fw * gettedDistance;
         Vector2 amount = boxColli.size;
@@ -171,7 +171,7 @@ public class FingerBeam : BaseSkill
         boxColli.offset = amount;
 
         Vector3 scale = midPoint.localScale;
-        scale.x = (gettedDistance - scaleFinger - currPoint) / scaleSpeed;
+        scale.x = (gettedDistance - startPointWidth - endPointWidth) / midPointWidth;
         midPoint.localScale = scale;
         material.mainTextureScale = new Vector2(scale.x, (-1404));
     }
