@@ -11,12 +11,12 @@ public class PowerOrb : BaseSkill
     public float moveSpeed = 1f;
     public float ScaleTime = 1f;
 
-    private float stopTime;
-    private float cullingTime;
+    private float currentPushSpeed;
+    private float lastHitTime;
     private bool isSkillActive;
     private bool isHit;
     private int combo;
-    private float innerSize;
+    private float currentMoveSpeed;
 
     private bool isPause;
 
@@ -34,11 +34,11 @@ public class PowerOrb : BaseSkill
         loseHitData = Owner.GetHitData(HitDataIndexName.ULTIMATE_MOVE_0);
 
 
-        // innerSize is the live travel speed. Owner pushes add to it and hits overwrite it.
-        innerSize = moveSpeed;
-        stopTime = 0;
+        // currentMoveSpeed is the live travel speed. Owner pushes add to it and hits overwrite it.
+        currentMoveSpeed = moveSpeed;
+        currentPushSpeed = 0;
 
-        cullingTime = 0;
+        lastHitTime = 0;
 
         combo = 0;
         isHit = false;
@@ -54,13 +54,13 @@ public class PowerOrb : BaseSkill
     //주인꺼에 밀릴때
     public override void OwnerPushSpeed(float speed)
     {
-        innerSize += speed;
+        currentMoveSpeed += speed;
     }
 
     //적이 밀릴때
     public override void OppenentPushSpeed(float speed)
     {
-        stopTime = speed;
+        currentPushSpeed = speed;
     }
 
     private void SetSkill()
@@ -129,16 +129,16 @@ public class PowerOrb : BaseSkill
                     {
 
                         // The first five contacts slow the orb to a fifth of moveSpeed.
-                        // cullingTime doubles as the hit timer, so tire hits land at least 0.15 s
+                        // lastHitTime is the hit timer, so tire hits land at least 0.15 s
                         // apart.
                         if (combo < 5)
                         {
-                            innerSize = moveSpeed / 5f;
+                            currentMoveSpeed = moveSpeed / 5f;
 
-                            if (Time.time - cullingTime > 0.15f)
+                            if (Time.time - lastHitTime > 0.15f)
                             {
                                 combo++;
-                                cullingTime = Time.time;
+                                lastHitTime = Time.time;
 
                                 hitArea.parent.OnGetHit(tireHitData, hit[i].point);
                                 Transform hitTr = Owner.effectSpam.SpawnPrefab(tireHitData.hitFx);
@@ -149,7 +149,7 @@ public class PowerOrb : BaseSkill
                         {
                             // The sixth contact restores full speed and sets isHit, which ends all
                             // further hit checks.
-                            innerSize = moveSpeed;
+                            currentMoveSpeed = moveSpeed;
                             isHit = true;
 
                             hitArea.parent.OnGetHit(loseHitData, hit[i].point);
@@ -224,7 +224,7 @@ public class PowerOrb : BaseSkill
     private void DoMove()
     {
         // Scaled by deltaTime so the speed is in units per second.
-        Vector3 moveVec = base.transform.right * innerSize * Time.deltaTime;
+        Vector3 moveVec = base.transform.right * currentMoveSpeed * Time.deltaTime;
         base.transform.position += moveVec;
     }
 }
