@@ -72,10 +72,10 @@ public class CounterKi : BaseSkill
                 Owner.effectSpam.DespawnPrefab(myTransform);
                 return;
             }
-            HitboxArea areaE = hit.collider.GetComponent<HitboxArea>();
-            if (areaE != null)
+            HitboxArea hitArea = hit.collider.GetComponent<HitboxArea>();
+            if (hitArea != null)
             {
-                areaE.parent.OnGetHit(myHitData, myTransform.position);
+                hitArea.parent.OnGetHit(myHitData, myTransform.position);
             }
             Owner.effectSpam.DespawnPrefab(myTransform);
         }
@@ -125,10 +125,10 @@ public class CounterKi : BaseSkill
                 Owner.effectSpam.DespawnPrefab(myTransform);
                 return;
             }
-            HitboxArea areaE = hit.collider.GetComponent<HitboxArea>();
-            if (areaE != null)
+            HitboxArea hitArea = hit.collider.GetComponent<HitboxArea>();
+            if (hitArea != null)
             {
-                areaE.parent.OnGetHit(myHitData, myTransform.position);
+                hitArea.parent.OnGetHit(myHitData, myTransform.position);
             }
             Owner.effectSpam.DespawnPrefab(myTransform);
         }

@@ -40,14 +40,14 @@ public class KiBlast : BaseSkill
     {
         // The path is checked before moving, so a fast shot can't skip past a thin collider within
         // one frame.
-        Vector3 vector3 = cachedTransform.right * moveSpeed * Time.deltaTime;
-        CheckPathCollider(vector3);
-        cachedTransform.position += vector3;
+        Vector3 movement = cachedTransform.right * moveSpeed * Time.deltaTime;
+        CheckPathCollider(movement);
+        cachedTransform.position += movement;
     }
-    private void CheckPathCollider(Vector2 vector3)
+    private void CheckPathCollider(Vector2 movement)
     {
         // The ray length equals this frame's travel distance.
-        RaycastHit2D hitInfo = Physics2D.Raycast(cachedTransform.position, cachedTransform.right, vector3.magnitude, targetMask);
+        RaycastHit2D hitInfo = Physics2D.Raycast(cachedTransform.position, cachedTransform.right, movement.magnitude, targetMask);
         if (hitInfo)
         {
             isHit = true;
