@@ -74,7 +74,7 @@ public class BaseCharacter : MonoBehaviour
 
     private float _currKi;
 
-    protected int ComboCounter;
+    protected int Defense;
 
     protected HitDataIndexName CurrentHitDataIndex;
 
@@ -106,8 +106,8 @@ public class BaseCharacter : MonoBehaviour
     /// </summary>
     public virtual void OnDead()
     {
-        var icon = HurtboxTransform.GetComponent<BoxCollider2D>();
-        icon.enabled = false;
+        var hurtboxCollider = HurtboxTransform.GetComponent<BoxCollider2D>();
+        hurtboxCollider.enabled = false;
         IsDying = true;
         hub.SetHp(0, this.MaxHp);
     }
@@ -287,8 +287,8 @@ public class BaseCharacter : MonoBehaviour
     /// </summary>
     public HitData GetHitData(HitDataIndexName index)
     {
-        int _powerListCount = currentPowerData.hitDataList.Length;
-        for (int i = 0; i < _powerListCount; i++)
+        int hitDataCount = currentPowerData.hitDataList.Length;
+        for (int i = 0; i < hitDataCount; i++)
         {
             if (currentPowerData.hitDataList[i].index == index)
             {

@@ -194,7 +194,7 @@ public class NpcControl : BaseCharacter
         }
         HP = MaxHp;
 
-        ComboCounter = currentPowerData.def;
+        Defense = currentPowerData.def;
 
         ResetState();
     }
@@ -232,7 +232,7 @@ public class NpcControl : BaseCharacter
             HP = HP + (MaxHp - previousMaxHp);
             
 
-            ComboCounter = currentPowerData.def;
+            Defense = currentPowerData.def;
 
             // The ultimate state is rebuilt because ultimateCustom can differ per power level.
             // ResetState below then loads its data.

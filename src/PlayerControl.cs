@@ -166,7 +166,7 @@ public class PlayerControl : BaseCharacter
         {
             HP = (int)(GameManager.I.currentHP * (GameManager.I.BoostHp ? 1.5f : 1.0f));
         }
-        ComboCounter = currentPowerData.def;
+        Defense = currentPowerData.def;
         LoadPlayerData();
     }
 
@@ -190,7 +190,7 @@ public class PlayerControl : BaseCharacter
             // Only the growth in max HP is added, so damage already taken carries over. Example:
             // old max HP 1000, new 1200, so HP gains 200.
             HP += MaxHp - previousMaxHp;
-            ComboCounter = currentPowerData.def;
+            Defense = currentPowerData.def;
             if (currentPowerData.ultimateCustom == "S1")
             {
                 ultimateMoveState = new PlayerUltimateMoveS1State(this);
