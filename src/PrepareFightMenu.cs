@@ -29,7 +29,7 @@ public partial class PrepareFightMenu : AFramework.UI.BaseUIMenu
         // starts half a second after the player, so the two slides overlap by 0.5s.
         yield return new UnityEngine.WaitForSeconds(0.5f);
         NPCImage.GetComponent<UnityEngine.RectTransform>().DOAnchorPosX(-250, 1).SetEase(DG.Tweening.Ease.OutSine);
-        // This leaves about 2.5s after the NPC slide ends before the battle loads.
+        // This leaves 2s after the NPC slide ends before the battle loads.
         yield return new UnityEngine.WaitForSeconds(3);
         Go();
     }
