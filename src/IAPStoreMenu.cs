@@ -70,14 +70,14 @@ public class IAPStoreMenu : AFramework.UI.BaseUIMenu
     public void OnWatchAdsDiamond()
     {
         AudioManager.I.PlaySound(MenuSoundIndex.CLICK);
-        MessageWithOptionDialogParams mObject = new MessageWithOptionDialogParams();
-        mObject.isWatchAds = true;
-        mObject.option = "Watch";
-        mObject.defaultOption = "Back";
-        mObject.OnBackButton = () => { };
+        MessageWithOptionDialogParams param = new MessageWithOptionDialogParams();
+        param.isWatchAds = true;
+        param.option = "Watch";
+        param.defaultOption = "Back";
+        param.OnBackButton = () => { };
         // The reward is granted only from the ShowVideo callback after the player picks Watch.
         // Backing out grants nothing.
-        mObject.OnOptionButton = () =>
+        param.OnOptionButton = () =>
         {
             AdsManager.I.ShowVideo((error) =>
             {
@@ -87,25 +87,25 @@ public class IAPStoreMenu : AFramework.UI.BaseUIMenu
                 DataManager.I.SaveGameData();
                 CanvasManager.RefreshMenu();
 
-                MessageDialogParams mData = new MessageDialogParams();
-                mData.msg = "You get 5 Diamond!";
-                DialogManager.Show(DialogIndex.MessageDialog, mData);
+                MessageDialogParams messageParams = new MessageDialogParams();
+                messageParams.msg = "You get 5 Diamond!";
+                DialogManager.Show(DialogIndex.MessageDialog, messageParams);
             });
         };
-        mObject.msg = "Watch short video to get 5 Diamond";
-        DialogManager.Show(DialogIndex.MessageWithOptionDialog, mObject);
+        param.msg = "Watch short video to get 5 Diamond";
+        DialogManager.Show(DialogIndex.MessageWithOptionDialog, param);
     }
 
     public void OnWatchAdsCoin()
     {
         AudioManager.I.PlaySound(MenuSoundIndex.CLICK);
-        MessageWithOptionDialogParams mObject = new MessageWithOptionDialogParams();
-        mObject.isWatchAds = true;
-        mObject.option = "Watch";
-        mObject.defaultOption = "Back";
-        mObject.OnBackButton = () => { };
+        MessageWithOptionDialogParams param = new MessageWithOptionDialogParams();
+        param.isWatchAds = true;
+        param.option = "Watch";
+        param.defaultOption = "Back";
+        param.OnBackButton = () => { };
         // Same flow as the diamond reward: add 20 coins, save, refresh, then confirm.
-        mObject.OnOptionButton = () =>
+        param.OnOptionButton = () =>
         {
             AdsManager.I.ShowVideo((error) =>
             {
@@ -114,14 +114,14 @@ public class IAPStoreMenu : AFramework.UI.BaseUIMenu
 
                 CanvasManager.RefreshMenu();
 
-                MessageDialogParams mData = new MessageDialogParams();
-                mData.msg = "You get 20 Coin!";
-                DialogManager.Show(DialogIndex.MessageDialog, mData);
+                MessageDialogParams messageParams = new MessageDialogParams();
+                messageParams.msg = "You get 20 Coin!";
+                DialogManager.Show(DialogIndex.MessageDialog, messageParams);
             });
         };
 
-        mObject.msg = "Watch short video to get 20 Coin";
-        DialogManager.Show(DialogIndex.MessageWithOptionDialog, mObject);
+        param.msg = "Watch short video to get 20 Coin";
+        DialogManager.Show(DialogIndex.MessageWithOptionDialog, param);
     }
 
 }

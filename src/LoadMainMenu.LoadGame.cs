@@ -5,8 +5,8 @@ using UnityEngine.SceneManagement;
 
 public partial class LoadMainMenu : MonoBehaviour
 {
-	public void LoadGame(int _insceneIndex)
+	public void LoadGame(int _sceneIndex)
 	{
-		base.StartCoroutine(this.LoadScene(_insceneIndex));
+		base.StartCoroutine(this.LoadScene(_sceneIndex));
 	}
 }

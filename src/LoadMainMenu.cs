@@ -10,11 +10,11 @@ public partial class LoadMainMenu : MonoBehaviour
     public CanvasGroup canv;
     public Text progressTx;
     public Image ProgressImage, LoadingImage;
-    public void ShowBackground(int _insceneIndex)
+    public void ShowBackground(int _sceneIndex)
     {
         gameObject.SetActive(true);
         LoadingImage.DOFade(1, 0.3f);
-        canv.DOFade(1, 0.3f).OnComplete(() => { StartCoroutine(LoadScene(_insceneIndex)); });
+        canv.DOFade(1, 0.3f).OnComplete(() => { StartCoroutine(LoadScene(_sceneIndex)); });
     }
 
     public void HideBackground()

@@ -112,11 +112,11 @@ public class MainMenu : AFramework.UI.BaseUIMenu
 
     private void BuyFighterPack(int index)
     {
-        var mObject = new BuyFighterPackDialogParams();
+        var packParams = new BuyFighterPackDialogParams();
         {
-            mObject.PackIndex = index;
+            packParams.PackIndex = index;
         }
-        DialogManager.Show(DialogIndex.BuyFighterPackAllDialog, mObject);
+        DialogManager.Show(DialogIndex.BuyFighterPackAllDialog, packParams);
     }
 
     public override void UpdateUI()
@@ -165,11 +165,11 @@ public class MainMenu : AFramework.UI.BaseUIMenu
     {
         // Waits one second before opening the promo dialog.
         yield return new WaitForSeconds(1);
-        BuyFighterPackDialogParams mObject = new BuyFighterPackDialogParams();
+        BuyFighterPackDialogParams packParams = new BuyFighterPackDialogParams();
         {
-            mObject.PackIndex = BuyFighterPackDialog.FindPackIndex(promoPack);
+            packParams.PackIndex = BuyFighterPackDialog.FindPackIndex(promoPack);
         }
-        DialogManager.Show(DialogIndex.BuyFighterPackAllDialog, mObject);
+        DialogManager.Show(DialogIndex.BuyFighterPackAllDialog, packParams);
     }
 
     private string FormatTimeFree(int time)

@@ -64,7 +64,7 @@ public class RewardMenu : BaseUIMenu
         // granted at single value without offering the video.
         if (SingletonMono<DataManager>.I.saveData.rewardVideoView < 20 && SingletonMono<AdsManager>.I.IsVideoAvaiable())
         {
-            int rewardTemp = mRewardAmount + mRewardBonus;
+            int totalReward = mRewardAmount + mRewardBonus;
 
             MessageWithOptionDialogParams param = new MessageWithOptionDialogParams();
             param.option = "Watch";
@@ -83,14 +83,13 @@ public class RewardMenu : BaseUIMenu
             };
             // The message shows the undoubled total; e.g. reward 30 plus bonus 5 reads "35x2
             // Zeni".
-            param.msg = string.Format("Watch ads to x2 your reward ({0}x2 Zeni)!!", rewardTemp);
+            param.msg = string.Format("Watch ads to x2 your reward ({0}x2 Zeni)!!", totalReward);
 
             DialogManager.Show(DialogIndex.MessageWithOptionDialog, param);
         }
         else
         {
-            int rewardTemp = mRewardAmount + mRewardBonus;
-            SingletonMono<DataManager>.I.AddZeni(rewardTemp);
+            SingletonMono<DataManager>.I.AddZeni(mRewardAmount + mRewardBonus);
             SingletonMono<GameManager>.I.ClearToMenu();
             SingletonMono<InGameManager>.I.ChangeScene();
         }

@@ -322,8 +322,7 @@ public class SelectFighterMenu : BaseUIMenu
             }
             string fighterName = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.player].name;
             Singleton<TournamentManager>.I.JoinTournament(fighterName);
-            var loadUIView = SingletonMono<GlobalGUI>.I.loadUIView;
-            loadUIView.StartLoadView(() =>
+            SingletonMono<GlobalGUI>.I.loadUIView.StartLoadView(() =>
             {
                 CanvasManager.Push("TournamentMainMenu", null);
             });
