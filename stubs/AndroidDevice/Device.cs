@@ -291,8 +291,7 @@ namespace AndroidDevice
                 case "getIntent":
                     return Activity.fields["Intent"];
                 case "startActivity":
-                    var intent = (AndroidJavaObject)args[0];
-                    throw new AndroidJavaException("android.content.ActivityNotFoundException: No Activity found to handle " + intent);
+                    throw new AndroidJavaException("android.content.ActivityNotFoundException: No Activity found to handle " + args[0]);
                 case "registerReceiver":
                     // No broadcast has been sent on this device, so there is no sticky intent to hand back.
                     return null;

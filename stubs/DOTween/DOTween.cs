@@ -96,7 +96,7 @@ namespace DG.Tweening
 
         static float Evaluate(Ease ease, float t)
         {
-            const float s = 1.70158f;
+            const float overshoot = 1.70158f;
             float u = 1f - t;
             switch (ease)
             {
@@ -106,7 +106,7 @@ namespace DG.Tweening
                 case Ease.OutQuint: return 1f - u * u * u * u * u;
                 case Ease.OutExpo: return t >= 1f ? 1f : 1f - (float)Math.Pow(2, -10 * t);
                 case Ease.OutCirc: return (float)Math.Sqrt(1f - u * u);
-                case Ease.OutBack: return u * u * ((s + 1f) * -u + s) + 1f;
+                case Ease.OutBack: return u * u * ((overshoot + 1f) * -u + overshoot) + 1f;
                 default: return 1f - u * u;
             }
         }

@@ -86,20 +86,20 @@ namespace Spine
         {
             foreach (var entry in tracks.Values.ToArray())
             {
-                float d = entry.animation.duration, before = entry.trackTime, after = before + delta;
+                float duration = entry.animation.duration, before = entry.trackTime, after = before + delta;
                 entry.trackTime = after;
                 float from = entry.started ? before : -1f;
                 entry.started = true;
-                if (!entry.loop || d <= 0f)
+                if (!entry.loop || duration <= 0f)
                 {
-                    Fire(entry, from, Math.Min(after, d));
-                    if ((from < 0f || before < d) && after >= d && Complete != null && tracks.ContainsValue(entry)) Complete(entry);
+                    Fire(entry, from, Math.Min(after, duration));
+                    if ((from < 0f || before < duration) && after >= duration && Complete != null && tracks.ContainsValue(entry)) Complete(entry);
                     continue;
                 }
-                long first = (long)Math.Floor(Math.Max(before, 0f) / d), last = (long)Math.Floor(after / d);
+                long first = (long)Math.Floor(Math.Max(before, 0f) / duration), last = (long)Math.Floor(after / duration);
                 for (long i = first; i <= last && tracks.ContainsValue(entry); i++)
                 {
-                    Fire(entry, i == first ? from - i * d : -1f, i == last ? after - i * d : d);
+                    Fire(entry, i == first ? from - i * duration : -1f, i == last ? after - i * duration : duration);
                     if (i < last && Complete != null) Complete(entry);
                 }
             }

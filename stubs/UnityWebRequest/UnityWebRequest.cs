@@ -59,8 +59,8 @@ namespace UnityEngine.Networking
         {
             var server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
             if (string.IsNullOrEmpty(server)) return url;
-            var s = new Uri(server);
-            return new UriBuilder(new Uri(url)) { Scheme = s.Scheme, Host = s.Host, Port = s.Port }.Uri.ToString();
+            var serverUri = new Uri(server);
+            return new UriBuilder(new Uri(url)) { Scheme = serverUri.Scheme, Host = serverUri.Host, Port = serverUri.Port }.Uri.ToString();
         }
     }
 }
