@@ -22,30 +22,30 @@ public static class Program
         string line;
         while (!EnginePlayer.HasQuit && (line = Console.ReadLine()) != null)
         {
-            string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (w.Length == 0 || w[0].StartsWith("#")) continue;
-            try { Run(w); }
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) continue;
+            try { Run(words); }
             catch (Exception e) { Console.WriteLine("! " + (e is TargetInvocationException ? e.InnerException : e)); }
         }
         EnginePlayer.Quit();
         return 0;
     }
 
-    static void Run(string[] w)
+    static void Run(string[] words)
     {
-        switch (w[0])
+        switch (words[0])
         {
-            case "frames": EnginePlayer.RunFrames(int.Parse(w[1])); break;
-            case "wait": EnginePlayer.RunSeconds(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-            case "click": Click(w[1]); break;
-            case "type": Type(w[1], string.Join(" ", w.Skip(2))); break;
-            case "hold": CF2Input.Hold(w[1]); break;
-            case "release": CF2Input.Release(w[1]); break;
-            case "tap": CF2Input.Tap(w[1]); break;
-            case "axis": CF2Input.SetAxis(w[1], float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "frames": EnginePlayer.RunFrames(int.Parse(words[1])); break;
+            case "wait": EnginePlayer.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "click": Click(words[1]); break;
+            case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
+            case "hold": CF2Input.Hold(words[1]); break;
+            case "release": CF2Input.Release(words[1]); break;
+            case "tap": CF2Input.Tap(words[1]); break;
+            case "axis": CF2Input.SetAxis(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "screen": Screen(); break;
             case "quit": EnginePlayer.Quit(); break;
-            default: Console.WriteLine("? unknown command " + w[0]); break;
+            default: Console.WriteLine("? unknown command " + words[0]); break;
         }
     }
 
@@ -68,9 +68,9 @@ public static class Program
     public static bool Click(string name)
     {
         // NAME#k: the k-th of the active buttons of that name, as the screen numbers them.
-        int hash = name.LastIndexOf('#'), k = hash > 0 ? int.Parse(name.Substring(hash + 1)) : 0;
-        if (hash > 0) name = name.Substring(0, hash);
-        var button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && (hash > 0 || b.interactable && Reachable(b)) && Matches(b, name)).Skip(k).FirstOrDefault();
+        int hashAt = name.LastIndexOf('#'), k = hashAt > 0 ? int.Parse(name.Substring(hashAt + 1)) : 0;
+        if (hashAt > 0) name = name.Substring(0, hashAt);
+        var button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && (hashAt > 0 || b.interactable && Reachable(b)) && Matches(b, name)).Skip(k).FirstOrDefault();
         if (button != null && (!button.interactable || !Reachable(button))) button = null;
         if (button == null) { Console.WriteLine("! no active button " + name); return false; }
         Console.WriteLine("> click " + PathOf(button.transform));
