@@ -34,7 +34,7 @@ public class DataRulesTests
         var gm = SingletonMono<GameManager>.I;
         gm.gameMode = GameMode.SURVIVAL;
         gm.gameDifficult = GameDifficult.HARD;
-        int b = ConfigDataManager.configGameMode.records.Single(r => r.name == "SURVIVAL" && r.difficult == (int)GameDifficult.HARD).reward;
+        int baseReward = ConfigDataManager.configGameMode.records.Single(r => r.name == "SURVIVAL" && r.difficult == (int)GameDifficult.HARD).reward;
         gm.ResetRunToMainMenu();
 
         var rewards = new List<int> { gm.GetZenieReward() };
@@ -43,7 +43,7 @@ public class DataRulesTests
             gm.NextEnemy();
             rewards.Add(gm.GetZenieReward());
         }
-        Assert.Equal(new[] { 0, b / 2, 2 * b, 4 * b, 6 * b }, rewards);
+        Assert.Equal(new[] { 0, baseReward / 2, 2 * baseReward, 4 * baseReward, 6 * baseReward }, rewards);
     }
 
     [Fact]

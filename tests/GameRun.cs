@@ -56,20 +56,20 @@ public abstract class GameTest
     // data, up to the main menu.
     protected static string BootToMainMenu()
     {
-        string data = GameRun.NewDataFolder();
-        GameRun.Boot(data);
+        string dataFolder = GameRun.NewDataFolder();
+        GameRun.Boot(dataFolder);
         GameRun.Wait(1);
         AFramework.Singleton<GameDataManager>.I.ShowControlTutorial = true;
         AFramework.Singleton<AFramework.SaveGameManager>.I.Save(true, true);
-        Restart(data);
-        return data;
+        Restart(dataFolder);
+        return dataFolder;
     }
 
     // Quit (PlayerPrefs written) and start again on the same data, up to the main menu.
-    protected static void Restart(string data)
+    protected static void Restart(string dataFolder)
     {
         EnginePlayer.Quit();
-        GameRun.Boot(data);
+        GameRun.Boot(dataFolder);
         GameRun.Wait(3);
     }
 }

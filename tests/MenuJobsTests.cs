@@ -73,12 +73,12 @@ public class MenuJobsTests : GameTest
     [Fact]
     public void ALaterRunShowsTheLoadingScreenThenTheMainMenuWithTheBanner()
     {
-        string data = GameRun.NewDataFolder();
-        GameRun.Boot(data);
+        string dataFolder = GameRun.NewDataFolder();
+        GameRun.Boot(dataFolder);
         GameRun.Wait(1);
         Singleton<GameDataManager>.I.ShowControlTutorial = true;
         Singleton<SaveGameManager>.I.Save(true, true);
-        GameRun.Boot(data);
+        GameRun.Boot(dataFolder);
         GameRun.Wait(0.7f);
         Assert.True(SingletonMono<GlobalGUI>.I.loadMainMenu.gameObject.activeSelf);
 
@@ -195,7 +195,7 @@ public class MenuJobsTests : GameTest
     [Fact]
     public void TheTrialComesBackOnANewDayOnlyAndOnlyInVersus()
     {
-        string data = BootToMainMenu();
+        string dataFolder = BootToMainMenu();
         ToFighterSelection("ArcadeButton");
         Assert.DoesNotContain(Object.FindObjectsOfType<SelectCharacterElement>(), e => e.CanTrial);
         ClickFighterTile(2);
@@ -203,7 +203,7 @@ public class MenuJobsTests : GameTest
 
         Singleton<GameDataManager>.I.UseTrial("Fighter2");
         Singleton<SaveGameManager>.I.Save(true, true);
-        GameRun.Boot(data);
+        GameRun.Boot(dataFolder);
         GameRun.Wait(2);
         ToFighterSelection();
         Assert.DoesNotContain(Object.FindObjectsOfType<SelectCharacterElement>(), e => e.CanTrial);
@@ -212,7 +212,7 @@ public class MenuJobsTests : GameTest
         save.LastPlayDay = (save.LastPlayDay + 1) % 365;
         PlayerPrefs.SetString("game_data", JsonUtility.ToJson(save));
         PlayerPrefs.Save();
-        GameRun.Boot(data);
+        GameRun.Boot(dataFolder);
         GameRun.Wait(2);
         ToFighterSelection();
         Assert.True(Object.FindObjectsOfType<SelectCharacterElement>().First(e => e.FighterIndex == 2).CanTrial);

@@ -21,10 +21,10 @@ public class NotificationTests
     }
 
     // The reminder falls where the rule puts "now + offset" for a now during the boot (the device keeps milliseconds).
-    static bool At(DeviceNotification n, DateTime from, DateTime to, TimeSpan offset)
+    static bool At(DeviceNotification reminder, DateTime from, DateTime to, TimeSpan offset)
     {
         var slack = to - from + TimeSpan.FromMilliseconds(1);
-        return (n.When - Daytime(from + offset)).Duration() <= slack || (n.When - Daytime(to + offset)).Duration() <= slack;
+        return (reminder.When - Daytime(from + offset)).Duration() <= slack || (reminder.When - Daytime(to + offset)).Duration() <= slack;
     }
 
     [Fact]
@@ -45,16 +45,16 @@ public class NotificationTests
         Assert.Equal(new long[] { 0, 400, 1000, 600, 1000, 800, 1000, 1000 }, channel.VibrationPattern);
         Assert.Contains(Device.ChannelGroups, g => g.Get<string>("Id") == Channel);
 
-        var n = Device.Scheduled.OrderBy(x => x.Id).ToList();
-        Assert.Equal(new[] { 1, 2, 3 }, n.Select(x => x.Id));
-        Assert.All(n, x => Assert.Equal("Stick Shadow", x.Title));
-        Assert.All(n, x => Assert.Equal(Channel, x.ChannelId));
-        Assert.Equal(new[] { "Free Lucky Spin!", "Tournament", "Great Reward!" }, n.Select(x => x.Info));
-        Assert.Equal("Come back and get great reward!", n[2].Text);
-        Assert.All(n, x => Assert.InRange(x.When.Hour, 6, 22));
-        Assert.True(At(n[0], from, to, TimeSpan.FromHours(4)), n[0].ToString());
-        Assert.True(At(n[1], from, to, TimeSpan.FromDays(2)) || At(n[1], from, to, TimeSpan.FromDays(3)), n[1].ToString());
-        Assert.True(At(n[2], from, to, TimeSpan.FromDays(1)), n[2].ToString());
+        var reminders = Device.Scheduled.OrderBy(x => x.Id).ToList();
+        Assert.Equal(new[] { 1, 2, 3 }, reminders.Select(x => x.Id));
+        Assert.All(reminders, x => Assert.Equal("Stick Shadow", x.Title));
+        Assert.All(reminders, x => Assert.Equal(Channel, x.ChannelId));
+        Assert.Equal(new[] { "Free Lucky Spin!", "Tournament", "Great Reward!" }, reminders.Select(x => x.Info));
+        Assert.Equal("Come back and get great reward!", reminders[2].Text);
+        Assert.All(reminders, x => Assert.InRange(x.When.Hour, 6, 22));
+        Assert.True(At(reminders[0], from, to, TimeSpan.FromHours(4)), reminders[0].ToString());
+        Assert.True(At(reminders[1], from, to, TimeSpan.FromDays(2)) || At(reminders[1], from, to, TimeSpan.FromDays(3)), reminders[1].ToString());
+        Assert.True(At(reminders[2], from, to, TimeSpan.FromDays(1)), reminders[2].ToString());
     }
 
     [Fact]

@@ -27,9 +27,9 @@ public class ServiceJobsTests : GameTest
     }
 
     // Changes one saved entry (a JSON string in PlayerPrefs) while the game is not running.
-    static void EditSave(string data, string key, Action<JObject> edit)
+    static void EditSave(string dataFolder, string key, Action<JObject> edit)
     {
-        string file = Path.Combine(data, "PlayerPrefs.json");
+        string file = Path.Combine(dataFolder, "PlayerPrefs.json");
         var prefs = JObject.Parse(File.ReadAllText(file));
         var value = JObject.Parse((string)prefs[key]);
         edit(value);
@@ -42,12 +42,12 @@ public class ServiceJobsTests : GameTest
     [Fact]
     public void TheDailyRewardOpensOnANewDayAndIsClaimedOnce()
     {
-        string data = BootToMainMenu();
+        string dataFolder = BootToMainMenu();
         Assert.NotEqual(DialogIndex.DailyRewardDialog, OpenDialog);
 
         EnginePlayer.Quit();
-        EditSave(data, "dailyreward", r => r["LastClaimDay"] = DateTime.UtcNow.AddDays(-1).DayOfYear);
-        GameRun.Boot(data);
+        EditSave(dataFolder, "dailyreward", r => r["LastClaimDay"] = DateTime.UtcNow.AddDays(-1).DayOfYear);
+        GameRun.Boot(dataFolder);
         GameRun.Wait(3);
         Assert.Equal(DialogIndex.DailyRewardDialog, OpenDialog);
         Assert.False(IronSource.BannerVisible);
@@ -58,7 +58,7 @@ public class ServiceJobsTests : GameTest
         Assert.Equal("Your daily reward: 100 Zenni!!", Dialog<MessageDialog>().msg.text);
         Assert.True(IronSource.BannerVisible);
 
-        Restart(data);
+        Restart(dataFolder);
         Assert.NotEqual(DialogIndex.DailyRewardDialog, OpenDialog);
         Assert.Equal(100, Data.zeni);
     }
@@ -91,11 +91,11 @@ public class ServiceJobsTests : GameTest
     [Fact]
     public void ADailyTaskIsClaimedAndItsRewardDoubledThroughAnAd()
     {
-        string data = BootToMainMenu();
+        string dataFolder = BootToMainMenu();
         Data.UpdateDailyMission(DailyMissionType.PLAY_VERSUS, 3);
         Data.UpdateDailyMission(DailyMissionType.PLAY_SURVIVAL, 2);
         Data.UpdateDailyMission(DailyMissionType.WATCH_ADS, 1);
-        Restart(data);
+        Restart(dataFolder);
         var panel = Object.FindObjectOfType<DailyTaskPanel>();
         Assert.True(Object.FindObjectOfType<MainMenu>().DailyTaskNotify.activeSelf);
 
@@ -132,10 +132,10 @@ public class ServiceJobsTests : GameTest
     [Fact]
     public void TasksRefreshThroughAnAdOnlyOnceAllAreClaimedAndOnlyOnceADay()
     {
-        string data = BootToMainMenu();
+        string dataFolder = BootToMainMenu();
         foreach (var record in ConfigDataManager.configDailyMission.records.Where(r => r.id != 5))
             Data.UpdateDailyMission(record.id, record.target);
-        Restart(data);
+        Restart(dataFolder);
         var panel = Object.FindObjectOfType<DailyTaskPanel>();
         Click("DailyTaskButton");
         for (int i = 0; i < panel.dailyTaskList.Length; i++)
@@ -159,7 +159,7 @@ public class ServiceJobsTests : GameTest
     [Fact]
     public void ANewDayResetsTasksDoubleAndRefresh()
     {
-        string data = BootToMainMenu();
+        string dataFolder = BootToMainMenu();
         Data.UpdateDailyMission(DailyMissionType.PLAY_VERSUS, 3);
         Data.ClaimedDailyMission(DailyMissionType.PLAY_VERSUS);
         Data.saveData.doubleDailyTaskReward = true;
@@ -168,13 +168,13 @@ public class ServiceJobsTests : GameTest
         int playedDay = Data.saveData.playedDay;
 
         // The same day again: nothing is reset.
-        Restart(data);
+        Restart(dataFolder);
         Assert.True(Data.GetDailyMission(DailyMissionType.PLAY_VERSUS).isClaimed);
         Assert.True(Data.saveData.doubleDailyTaskReward);
 
         EnginePlayer.Quit();
-        EditSave(data, "SAVE_GAME_DATA", s => s["lastLogin"] = DateTime.Now.AddDays(-1));
-        GameRun.Boot(data);
+        EditSave(dataFolder, "SAVE_GAME_DATA", s => s["lastLogin"] = DateTime.Now.AddDays(-1));
+        GameRun.Boot(dataFolder);
         GameRun.Wait(3);
         Assert.Equal(0, Data.GetDailyMission(DailyMissionType.PLAY_VERSUS).number);
         Assert.False(Data.GetDailyMission(DailyMissionType.PLAY_VERSUS).isClaimed);
@@ -327,11 +327,11 @@ public class ServiceJobsTests : GameTest
     [Fact]
     public void PurchasesAnOlderSaveRecordedAllCountAsBought()
     {
-        string data = BootToMainMenu();
+        string dataFolder = BootToMainMenu();
         EnginePlayer.Quit();
-        EditSave(data, "SAVE_GAME_DATA", s => s["iap"] = new JObject { ["com.dragon.booster"] = 1, ["com.dragon.removeads"] = 1, ["com.dragon.fighter_pack.1"] = 1 });
-        EditSave(data, "game_data", g => g["BoughtIAPPacks"] = new JArray("com.dragon.booster"));
-        GameRun.Boot(data);
+        EditSave(dataFolder, "SAVE_GAME_DATA", s => s["iap"] = new JObject { ["com.dragon.booster"] = 1, ["com.dragon.removeads"] = 1, ["com.dragon.fighter_pack.1"] = 1 });
+        EditSave(dataFolder, "game_data", g => g["BoughtIAPPacks"] = new JArray("com.dragon.booster"));
+        GameRun.Boot(dataFolder);
         GameRun.Wait(3);
         Assert.True(Singleton<GameDataManager>.I.IsBoughtIAPPack(ShopManager.AGame_RemoveAds));
         Assert.True(Singleton<GameDataManager>.I.IsBoughtIAPPack(ShopManager.AGame_FighterPack_1));
@@ -372,7 +372,7 @@ public class ServiceJobsTests : GameTest
     [Fact]
     public void RemoveAdsStopsInterstitialsAndBannersButNotRewardedAds()
     {
-        string data = BootToMainMenu();
+        string dataFolder = BootToMainMenu();
         var ads = SingletonMono<AdsManager>.I;
         int shown = IronSource.InterstitialsShown;
         Assert.True(IronSource.BannerVisible);
@@ -389,7 +389,7 @@ public class ServiceJobsTests : GameTest
         Assert.False(IronSource.BannerVisible);
         Assert.Equal(shown + 1, IronSource.InterstitialsShown);
 
-        Restart(data);
+        Restart(dataFolder);
         Assert.Equal(new[] { IronSourceAdUnits.REWARDED_VIDEO }, IronSource.InitializedAdUnits);
         Assert.False(IronSource.BannerVisible);
         Assert.False(Object.FindObjectOfType<MainMenu>().RemoveAdsButton.gameObject.activeSelf);
@@ -497,7 +497,7 @@ public class ServiceJobsTests : GameTest
     [Fact]
     public void SettingsTogglesSurviveARestartAndHelpOpensOutsideAMatch()
     {
-        string data = BootToMainMenu();
+        string dataFolder = BootToMainMenu();
         Click("SettingButton");
         GameRun.Wait(1);
         Assert.Equal("ON", ButtonAt("SoundToggle").GetComponentInChildren<Text>().text);
@@ -515,7 +515,7 @@ public class ServiceJobsTests : GameTest
         GameRun.Wait(0.5f);
         Assert.Equal(DialogIndex.None, OpenDialog);
 
-        Restart(data);
+        Restart(dataFolder);
         Assert.False(Data.isSoundOn);
         Assert.False(Data.isMusicOn);
         Assert.True(Data.isVibrateOn);
@@ -575,7 +575,7 @@ public class ServiceJobsTests : GameTest
     [Fact]
     public void MoneyFightersTasksAndTheManagersSavesSurviveQuittingAndStartingAgain()
     {
-        string data = BootToMainMenu();
+        string dataFolder = BootToMainMenu();
         Data.AddZeni(650);
         Data.AddDiamond(60);
         Click("CollectionButton");
@@ -593,7 +593,7 @@ public class ServiceJobsTests : GameTest
         finally { Billing.Store.Approve = false; }
         Singleton<GameDataManager>.I.UseTrial("Fighter5");
 
-        Restart(data);
+        Restart(dataFolder);
         Assert.Equal("MainMenu", TopMenu);
         Assert.Equal(650 - 600 + 100, Data.zeni);
         Assert.Equal(10, Data.diamond);

@@ -135,7 +135,7 @@ public class TournamentCasinoTests : GameTest
     [Fact]
     public void TheBracketSurvivesARestartAndAnUnfinishedMatchIsLost()
     {
-        string data = BootToMainMenu();
+        string dataFolder = BootToMainMenu();
         SingletonMono<GameManager>.I.gameDifficult = GameDifficult.HARD;
         Tournament.JoinTournament("Fighter1");
         Tournament.PlayerStartNewGame();
@@ -146,7 +146,7 @@ public class TournamentCasinoTests : GameTest
         Assert.Equal(1, Tournament.GetRound());
         Tournament.PlayerStartNewGame();
 
-        GameRun.Boot(data);
+        GameRun.Boot(dataFolder);
         GameRun.Wait(2);
 
         Assert.Equal(rounds[0], Tournament.GetFighterListAtRound(0));
