@@ -98,11 +98,11 @@ public class BNDataTable<TRecord> : ScriptableObject where TRecord : class
         {
             primaryKeyInfo = typeof(TRecord).GetField(primaryKeyName);
         }
-        int returnPos = 0;
+        int order = 0;
         for (int i = index; i < length; i++)
         {
-            returnPos = ((IComparable)primaryKeyInfo.GetValue(records[i])).CompareTo(value);
-            if (returnPos == 0)
+            order = ((IComparable)primaryKeyInfo.GetValue(records[i])).CompareTo(value);
+            if (order == 0)
             {
                 return i;
             }

@@ -8,8 +8,8 @@ public partial class BuyFighterPackDialog
     {
         // 1170 s is 19.5 minutes of scaled game time, so timeScale stretches it.
         yield return new WaitForSeconds(1170f);
-        BuyFighterPackDialogParams DialogParams = new BuyFighterPackDialogParams();
-        DialogParams.PackIndex = BuyFighterPackDialog.FindPackIndex(promoPack);
-        DialogManager.Show(DialogIndex.BoosterDialog, DialogParams);
+        BuyFighterPackDialogParams packParams = new BuyFighterPackDialogParams();
+        packParams.PackIndex = BuyFighterPackDialog.FindPackIndex(promoPack);
+        DialogManager.Show(DialogIndex.BoosterDialog, packParams);
     }
 }

@@ -125,15 +125,15 @@ public partial class BuyFighterPackDialog : BaseDialog
         if (!StarterPackTimeText.gameObject.activeSelf)
             return;
         // Seconds left of the 24 hours; the dialog closes once the window is over.
-        double count = 24.0 * 60.0 * 60.0 - (TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
+        double secondsLeft = 24.0 * 60.0 * 60.0 - (TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
 
-        if (count <= 0)
+        if (secondsLeft <= 0)
         {
             DialogManager.Hide();
             return;
         }
 
-        StarterPackTimeText.text = $"Countdown: {Timespan((int)count)}";
+        StarterPackTimeText.text = $"Countdown: {Timespan((int)secondsLeft)}";
     }
 
     /// <summary>

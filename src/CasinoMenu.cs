@@ -199,15 +199,15 @@ public partial class CasinoMenu : BaseUIMenu {
     // lastFreeCasino.
     yield return new WaitUntil(() => SingletonMono<DataManager>.I.saveData != null);
 
-    double lastTime = 0f;
+    double timeLeft = 0f;
     while (true) {
-      lastTime = 900 - (TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino)
+      timeLeft = 900 - (TimeUtility.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino)
                    .TotalSeconds;
-      CooldownText.text = "Free on " + GetFormatTime((int)lastTime);
+      CooldownText.text = "Free on " + GetFormatTime((int)timeLeft);
       yield return new WaitForSeconds(1);
       // The check comes after the wait, so the text is shown once more before the loop ends;
       // GetFormatTime gets the negative remainder then, and that text is hidden right after.
-      if (lastTime < 0) {
+      if (timeLeft < 0) {
         break;
       }
     }

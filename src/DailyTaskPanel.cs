@@ -59,11 +59,11 @@ public class DailyTaskPanel : MonoBehaviour
         for (int index = 0; index < size; index++)
         {
             // Copied into a local per iteration so each click lambda captures its own index.
-            int recordOd = index;
-            var record = ConfigDataManager.configDailyMission.records[recordOd];
+            int recordIndex = index;
+            var record = ConfigDataManager.configDailyMission.records[recordIndex];
             dailyTaskList[index].LBL_TASK_DESCRIPTION.text = record.desciption;
             dailyTaskList[index].BTN_CLAIM.onClick.RemoveAllListeners();
-            dailyTaskList[index].BTN_CLAIM.onClick.AddListener(() => OnClickButtonClaim(recordOd));
+            dailyTaskList[index].BTN_CLAIM.onClick.AddListener(() => OnClickButtonClaim(recordIndex));
         }
     }
 
