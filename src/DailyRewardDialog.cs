@@ -46,7 +46,7 @@ public class DailyRewardDialog : BaseDialog
     public override void Setup(DialogParams dialogParams)
     {
         // Hide runs before ClaimReward, then the view is redrawn with the new claimed day. The pooled
-        // dialog is set up on every show, so the listener of the last show goes first.
+        // dialog is set up on every show, so the listener of the last show is removed first.
         ClaimButton.onClick.RemoveAllListeners();
         ClaimButton.onClick.AddListener(() =>
         {

@@ -67,8 +67,7 @@ public class DataManager :SingletonMono<DataManager>
               get => PlayerPrefs.GetInt("MusicOn", 1) == 1 ? true : false;
               set
               {
-                     int _value = value ? 1 : 0;
-                     PlayerPrefs.SetInt("MusicOn", _value);
+                     PlayerPrefs.SetInt("MusicOn", value ? 1 : 0);
               }
        }
        
@@ -77,8 +76,7 @@ public class DataManager :SingletonMono<DataManager>
               get => PlayerPrefs.GetInt("VibrateOn", 1) == 1 ? true : false;
               set
               {
-                     int _value = value ? 1 : 0;
-                     PlayerPrefs.SetInt("VibrateOn", _value);
+                     PlayerPrefs.SetInt("VibrateOn", value ? 1 : 0);
               }
        }
        
@@ -87,8 +85,7 @@ public class DataManager :SingletonMono<DataManager>
               get => PlayerPrefs.GetInt("SoundOn", 1) == 1 ? true : false;
               set
               {
-                     int _value = value ? 1 : 0;
-                     PlayerPrefs.SetInt("SoundOn", _value);
+                     PlayerPrefs.SetInt("SoundOn", value ? 1 : 0);
               }
        }
 
@@ -123,8 +120,7 @@ public class DataManager :SingletonMono<DataManager>
        {
               if (!saveData.dailyTask.ContainsKey(taskID))
               {
-                     DailyTaskData taskData = new DailyTaskData();
-                     this.saveData.dailyTask.Add(taskID,taskData);
+                     this.saveData.dailyTask.Add(taskID,new DailyTaskData());
               }
               return this.saveData.dailyTask[taskID];
        }
@@ -264,9 +260,9 @@ public class DataManager :SingletonMono<DataManager>
                      {
                             saveData.dailyDiamondRemain--;
                             saveData.diamond += 25;
-                            var _messageParams = new MessageDialogParams();
-                            _messageParams.msg = $"You earned 25 diamond! Bonus remmains {saveData.dailyDiamondRemain} days!";
-                            DialogManager.Show(DialogIndex.MessageDialog, _messageParams);
+                            var messageParams = new MessageDialogParams();
+                            messageParams.msg = $"You earned 25 diamond! Bonus remmains {saveData.dailyDiamondRemain} days!";
+                            DialogManager.Show(DialogIndex.MessageDialog, messageParams);
                      }
 
                      saveData.playedDay++;

@@ -129,8 +129,7 @@ public class FighterCollectionElement : BaseUIComp
             messageWithOptionDialogParams.defaultOption = "Back";
             messageWithOptionDialogParams.OnOptionButton = () =>
             {
-                bool AdsAvaiable = SingletonMono<AdsManager>.I.IsVideoAvaiable();
-                if (AdsAvaiable)
+                if (SingletonMono<AdsManager>.I.IsVideoAvaiable())
                 {
                     // The counter only grows when the video reaches its end. A skipped or failed
                     // video changes nothing.
