@@ -22,7 +22,7 @@ public partial class DialogManager : SingletonMono<DialogManager>
     }
 
     /// <summary>
-    /// Setup waits one frame so the "DialogManager" pool is registered before it is looked up; Show
+    /// Init waits one frame so the "DialogManager" pool is registered before it is looked up; Show
     /// or Hide called before then finds a null pool and stack.
     /// </summary>
     IEnumerator Start()
