@@ -72,7 +72,7 @@ public class AdsBridge {
             IronSource.Agent.init(appKey, new string[]{IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL, IronSourceAdUnits.BANNER});
         }
     }
-    public bool IsBannerFlag() {
+    public bool IsBannerLoaded() {
         return isBannerLoaded;
     }
     public void WaitForBannerReady() {

@@ -121,8 +121,8 @@ public class AudioHandle : MonoBehaviour
         {
             return;
         }
-        int num = soundList.Length;
-        for (int i = 0; i < num; i++)
+        int count = soundList.Length;
+        for (int i = 0; i < count; i++)
         {
             if (soundList[i].soundData.soundIndex == _index)
             {

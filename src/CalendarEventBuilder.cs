@@ -114,7 +114,7 @@ internal class CalendarEventBuilder
     }
 
     [PublicAPI]
-    public CalendarEventBuilder WithEndTime(string location)
+    public CalendarEventBuilder WithLocation(string location)
     {
         _location = location;
         return this;

@@ -256,11 +256,11 @@ internal sealed class LocationData
     /// means updating both.
     /// </summary>
     public override string ToString() {
-    String s = "[Location: Latitude={0}, Longitude={1}, HasAccuracy={2}, Accuracy={3}, Timestamp={4}, " +
+    String format = "[Location: Latitude={0}, Longitude={1}, HasAccuracy={2}, Accuracy={3}, Timestamp={4}, " +
                 "HasSpeed={5}, Speed={6}, HasBearing={7}, Bearing={8}, HasAltitude={9}, Altitude={10}, IsFromMockProvider={11}]";
         // string.Format without a provider uses the current culture, so the decimal separator in
         // the numbers can vary by device locale.
-        return string.Format(s, Latitude, Longitude, HasAccuracy, Accuracy, Timestamp,
+        return string.Format(format, Latitude, Longitude, HasAccuracy, Accuracy, Timestamp,
                              HasSpeed, Speed, HasBearing, Bearing, HasAltitude, Altitude, IsFromMockProvider);
     }
 }

@@ -39,7 +39,7 @@ public partial class NotificationScheduler
 
     static string SOUND_NOTIFICATION = "ElleBex";
 
-    private NotificationChannel CreateNotification(string channelId, string channelName, string group)
+    private NotificationChannel CreateConfiguredChannel(string channelId, string channelName, string group)
     {
         // The vibration pattern alternates wait and buzz times in milliseconds, starting with a
         // wait: 0 ms wait, 400 ms buzz, 1000 ms pause, 600 ms buzz, and so on, for a total of 5800
@@ -59,7 +59,7 @@ public partial class NotificationScheduler
         // When no sound is set, the channel keeps the system default sound.
         if (sound != null)
         {
-            channel.SetSound(sound, GetAudioAttributeOf());
+            channel.SetSound(sound, CreateAudioAttributes());
         }
         return channel;
     }
@@ -69,7 +69,7 @@ public partial class NotificationScheduler
         return "Name is " + Guid.NewGuid();
     }
 
-    private static AudioAttributes GetAudioAttributeOf()
+    private static AudioAttributes CreateAudioAttributes()
     {
         return new AudioAttributes.Builder()
             .SetContentType(AudioAttributes.ContentType.Music)

@@ -40,8 +40,8 @@ namespace BravoMex.AndroidGoodies
             {
                 // The Android Icon is read back through its URI. Icon.getUri applies only to icons
                 // created from a URI.
-                var getIcon = AJO.CallAJO("getLargeIcon");
-                var uriString = getIcon.CallAJO("getUri").JavaToString();
+                var icon = AJO.CallAJO("getLargeIcon");
+                var uriString = icon.CallAJO("getUri").JavaToString();
                 return AGFileUtils.ImageUriToTexture2D(uriString);
             }
         }
@@ -55,8 +55,8 @@ namespace BravoMex.AndroidGoodies
             get
             {
                 // Same URI-based read as LargeIcon, so the same rule on icon type applies.
-                var getIcon = AJO.CallAJO("getSmallIcon");
-                var uriString = getIcon.CallAJO("getUri").JavaToString();
+                var icon = AJO.CallAJO("getSmallIcon");
+                var uriString = icon.CallAJO("getUri").JavaToString();
                 return AGFileUtils.ImageUriToTexture2D(uriString);
             }
         }
