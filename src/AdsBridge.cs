@@ -41,9 +41,7 @@ public class AdsBridge {
         return IronSource.Agent.isRewardedVideoAvailable();
     }
     public void WaitForBannerScene() {
-        UnityEngine.SceneManagement.Scene activeScene;
-        activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == SceneIndex.Battle && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
+        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == SceneIndex.Battle && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
             return;
         }
         IronSource.Agent.displayBanner();
@@ -76,9 +74,7 @@ public class AdsBridge {
         return isBannerLoaded;
     }
     public void WaitForBannerReady() {
-        UnityEngine.SceneManagement.Scene activeScene;
-        activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == SceneIndex.Battle && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
+        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == SceneIndex.Battle && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
             return;
         }
         IronSource.Agent.displayBanner();
@@ -91,9 +87,7 @@ public class AdsBridge {
         return false;
     }
     public void ShowBanner() {
-        UnityEngine.SceneManagement.Scene activeScene;
-        activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (activeScene.buildIndex == SceneIndex.Battle && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
+        if (AFramework.SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == SceneIndex.Battle && UnityEngine.Time.timeScale > 0.5f) || AFramework.Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen()) {
             return;
         }
         IronSource.Agent.displayBanner();

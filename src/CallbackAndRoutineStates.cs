@@ -89,7 +89,7 @@ internal sealed class CasinoRewardCallback {
     /// without an ad, and it pays the base amount.
     /// </summary>
     internal void ShowAdForReward() {
-        AFramework.SingletonMono<AdsManager>.I.ShowVideo(new System.Action<AdsManager.AdsVideoEndError>(OnAdWatched));
+        AFramework.SingletonMono<AdsManager>.I.ShowVideo(OnAdWatched);
     }
     internal void OnAdWatched(AdsManager.AdsVideoEndError error) {
         int multiplier = 1;
@@ -124,11 +124,11 @@ internal sealed class CharacterUnlockRoutine {
     internal FighterCollectionElement collectionElement;
     internal void UnlockFighterWithAd() {
         if (AFramework.SingletonMono<AdsManager>.I.IsVideoAvaiable()) {
-            AFramework.SingletonMono<AdsManager>.I.ShowVideo(new System.Action<AdsManager.AdsVideoEndError>((AdsManager.AdsVideoEndError error) => {
+            AFramework.SingletonMono<AdsManager>.I.ShowVideo(error => {
                 if (error == AdsManager.AdsVideoEndError.None) {
                     AFramework.Singleton<GameDataManager>.I.WatchAds("UNLOCK_CHARACTER");
                 }
-            } ));
+            });
         }
     }
 }

@@ -76,7 +76,7 @@ public class LocalNotificationManager : Singleton<LocalNotificationManager>
         if (AGNotificationManager.AreNotificationChannelsSupported == false)
             return;
 
-        var group = new NotificationChannelGroup("ElleBex", Guid.NewGuid().ToString())
+        var group = new NotificationChannelGroup(GroupIdValue, Guid.NewGuid().ToString())
         {
             Description = "ElleBex Notification channel group"
         };
@@ -88,8 +88,7 @@ public class LocalNotificationManager : Singleton<LocalNotificationManager>
         AGNotificationManager.CreateNotificationChannel(channel);
         var retrievedChannel = AGNotificationManager.GetNotificationChannel(channel.Id);
         var retrievedGroup = AGNotificationManager.GetNotificationChannelGroup(group.Id);
-        string label = "Channel created: " + retrievedChannel + ", with group: " + retrievedGroup;
-        Debug.LogError(label);
+        Debug.LogError("Channel created: " + retrievedChannel + ", with group: " + retrievedGroup);
         Debug.LogError("channel.Id: " + channel.Id);
     }
     

@@ -9,7 +9,7 @@ namespace AFramework.Analytics {
         public void Init() {
             // Without a scheduler, ContinueWith runs on a thread-pool thread, not Unity's main
             // thread, so Unity objects should not be touched in this callback.
-            Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(new System.Action<System.Threading.Tasks.Task<Firebase.DependencyStatus>>((System.Threading.Tasks.Task<Firebase.DependencyStatus> task) => {
+            Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task => {
                 Firebase.DependencyStatus status = task.Result;
                 if (status == Firebase.DependencyStatus.Available) {
                     // DefaultInstance and FirebaseAnalytics are read only after the dependency
@@ -17,7 +17,7 @@ namespace AFramework.Analytics {
                     firebaseApp = Firebase.FirebaseApp.DefaultInstance;
                     Firebase.Analytics.FirebaseAnalytics.LogEvent(Firebase.Analytics.FirebaseAnalytics.EventLogin);
                 }
-            } ));
+            });
         }
         public void TrackEvent(string eventName) {
             if (firebaseApp != null) {

@@ -7,7 +7,7 @@ namespace AFramework.ExtensionMethods
     	public static int GetRaycastValue(this LayerMask mask)
     	{
         	// Masking with 31 keeps the shift between 0 and 31, the engine's layers.
-        	return 1 << (int) (mask & 31);
+        	return 1 << (mask & 31);
     	}
 	}
 }
