@@ -1,6 +1,6 @@
-// The vendored Android plugin's notification manager (the plugin's core is not in the repository), working
-// through the Android bridge stand-in. It sits here, beside NotificationChannel and NotificationChannelGroup,
-// because it takes and returns them.
+// Stand-in for the vendored Android plugin's notification manager (the plugin's core is not in the repository),
+// written from the game's calls and working through the Android bridge stand-in. It sits here, beside
+// NotificationChannel and NotificationChannelGroup, because it takes and returns them.
 using System;
 using BravoMex.AndroidGoodies.Internal;
 using UnityEngine;

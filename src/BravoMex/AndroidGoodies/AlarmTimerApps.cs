@@ -1,5 +1,5 @@
-// The rest of the vendored Android plugin's AlarmTimer (the plugin's core is not in the repository), working
-// through the Android bridge stand-in.
+// The rest of the vendored Android plugin's AlarmTimer (the plugin's core is not in the repository), written from
+// the game's calls and working through the Android bridge stand-in.
 using BravoMex.AndroidGoodies.Internal;
 
 namespace BravoMex.AndroidGoodies

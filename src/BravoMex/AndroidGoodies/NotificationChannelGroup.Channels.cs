@@ -1,5 +1,5 @@
 // The rest of the vendored Android plugin's NotificationChannelGroup (the plugin's core is not in the repository),
-// working through the Android bridge stand-in.
+// written from the game's calls and working through the Android bridge stand-in.
 using System.Collections.Generic;
 using BravoMex.AndroidGoodies.Internal;
 using UnityEngine;
