@@ -91,8 +91,8 @@ public class NPCAtkComboState : BasicState
         // passed.
         if (!_isHitOP && !_isHitBlock && _runStateTime < stateData.moveTime)
         {
-            Vector2 moveVelocity = _atkDirection * _atkSpeed * Time.deltaTime;
-            _parent.moveHandler.moveATK(moveVelocity);
+            Vector2 moveVector = _atkDirection * _atkSpeed * Time.deltaTime;
+            _parent.moveHandler.moveATK(moveVector);
 
             if (_atkSpeed > 0)
             {

@@ -93,8 +93,8 @@ public class NPCCounterState : BasicState
             }
             #endregion
         }else if(_runStateTime<stateData.moveTime){
-            Vector2 s =  _counterDirection* _counterSpeed * Time.deltaTime;
-            _parent.moveHandler.moveATK(s);
+            Vector2 moveVector =  _counterDirection* _counterSpeed * Time.deltaTime;
+            _parent.moveHandler.moveATK(moveVector);
             // Decay is applied per frame, not per second. With spd 10 and friction 0.9, the speed
             // after three frames is 7.29, so the lunge distance depends on frame rate.
             _counterSpeed *= stateData.friction;
@@ -125,10 +125,10 @@ public class NPCCounterState : BasicState
         _parent.SkeletonGhostFX.ghostingEnabled = false;
     }
     void SpawnProjectile(int _index){
-        Transform prefab = _parent.effectSpam.SpawnPrefab(stateData.projectile[_index].prefab);
-        prefab.position = _parent.CalculatorSpawnPosition(stateData.projectile[_index].offset);
-        prefab.right = _parent.GetAtkDirection();
-        prefab.GetComponent<BaseSkill>().StartSkill(_parent);
+        Transform proj = _parent.effectSpam.SpawnPrefab(stateData.projectile[_index].prefab);
+        proj.position = _parent.CalculatorSpawnPosition(stateData.projectile[_index].offset);
+        proj.right = _parent.GetAtkDirection();
+        proj.GetComponent<BaseSkill>().StartSkill(_parent);
     }
 
     /// <summary>

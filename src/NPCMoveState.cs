@@ -89,14 +89,14 @@ public class NPCMoveState : BasicState
         // The Lerp factor is deltaTime * 20, which is about 0.33 at 60 fps. From a deltaTime of
         // 0.05 s it reaches 1, so the velocity jumps straight to the target.
         _velocity.x = Mathf.Lerp(_velocity.x, moveDirection.x * moveSpeed.x, Time.deltaTime * smoothedMovementFactor);
-        Vector3 v3 = _parent.GetOpDirection();
+        Vector3 opDirection = _parent.GetOpDirection();
         // Vertical speed gets 50 extra when the y input has the same sign as GetOpDirection's y.
         // For example, with moveSpeed.y 100 the target becomes 150.
-        if (v3.y < 0 && moveDirection.y < 0)
+        if (opDirection.y < 0 && moveDirection.y < 0)
         {
             _velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * (moveSpeed.y + 50), Time.deltaTime * smoothedMovementFactor);
         }
-        else if (v3.y > 0 && moveDirection.y > 0)
+        else if (opDirection.y > 0 && moveDirection.y > 0)
         {
             _velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * (moveSpeed.y + 50), Time.deltaTime * smoothedMovementFactor);
         }

@@ -67,10 +67,10 @@ public class PlayerAtkComboState : BasicState
         if(!_isHitOP && !_isHitBlock && _runStateTime < stateData.moveTime)
         {
             // Speed is scaled by deltaTime here, so moveATK receives a per-frame displacement.
-            Vector2 velocity = _atkDirection * _atkSpeed * Time.deltaTime;
+            Vector2 moveVector = _atkDirection * _atkSpeed * Time.deltaTime;
 
 
-            _parent.moveHandler.moveATK(velocity);
+            _parent.moveHandler.moveATK(moveVector);
 
 
             if (_atkSpeed > 0)

@@ -93,8 +93,8 @@ public class PlayerCounterState : BasicState
 		if (counterActive)
 		{
 			//Spam Projectile
-			int loopInt = stateData.projectile.Length;
-			for (int i = 0; i < loopInt; ++i)
+			int length = stateData.projectile.Length;
+			for (int i = 0; i < length; ++i)
 			{
 				// spawnProjectileIndex counts entries already spawned, so with timeCreate in
 				// ascending order each projectile spawns once. The check is strict and the timer
@@ -107,8 +107,8 @@ public class PlayerCounterState : BasicState
 				}
 			}
 			//Spam Particle FX
-			loopInt = stateData.particleFx.Length;
-			for (int i = 0; i < loopInt; ++i)
+			length = stateData.particleFx.Length;
+			for (int i = 0; i < length; ++i)
 			{
 				if (stateData.particleFx[i].timeCreate < _runStateTime &&
 				    (spawnFXIndex <= i ) )
@@ -123,8 +123,8 @@ public class PlayerCounterState : BasicState
 			if(_runStateTime < stateData.moveTime)
 			{
 				
-				Vector2 pos = _counterDirection * _counterSpeed * Time.deltaTime;
-				_parent.moveHandler.moveATK(pos);
+				Vector2 moveVector = _counterDirection * _counterSpeed * Time.deltaTime;
+				_parent.moveHandler.moveATK(moveVector);
 				// Friction applies once per frame, so the slowdown depends on frame rate: spd 10
 				// with friction 0.9 gives 10, 9, 8.1.
 				_counterSpeed *= stateData.friction;
@@ -141,14 +141,14 @@ public class PlayerCounterState : BasicState
 	private void AddPrefabs()
 	{
 		//Spam Particle FX
-		int loopInt = stateData.particleFx.Length;
-		for (int i = 0; i < loopInt; ++i)
+		int length = stateData.particleFx.Length;
+		for (int i = 0; i < length; ++i)
 		{
 			_parent.effectSpam.AddNewPrefab(stateData.particleFx[i].prefab, 1, 5);
 		}
 		//Spam Projectile
-		loopInt = stateData.projectile.Length;
-		for (int i = 0; i < loopInt; ++i)
+		length = stateData.projectile.Length;
+		for (int i = 0; i < length; ++i)
 		{
 			_parent.effectSpam.AddNewPrefab(stateData.projectile[i].prefab, 1, 5);
 		}

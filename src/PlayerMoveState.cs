@@ -165,14 +165,14 @@ public class PlayerMoveState : BasicState
 		// gap. At 20 fps or slower it snaps to the target.
 		_velocity.x = Mathf.Lerp(_velocity.x, _parent.inputCtr.moveX * moveSpeed.x, Time.deltaTime * smoothedMovementFactor);
 		
-		var rotation = _parent.GetOpDirection();
+		var opDirection = _parent.GetOpDirection();
 		// Vertical input with the same sign as GetOpDirection's y gets 50 extra target speed:
 		// moveSpeed.y 100 at full input aims for 150.
-		if (rotation.y < 0 && _parent.inputCtr.moveY < 0)
+		if (opDirection.y < 0 && _parent.inputCtr.moveY < 0)
 		{
 			_velocity.y = Mathf.Lerp(_velocity.y, _parent.inputCtr.moveY * (moveSpeed.y + 50), Time.deltaTime * smoothedMovementFactor);
 
-		}  else if (rotation.y > 0 && _parent.inputCtr.moveY > 0)
+		}  else if (opDirection.y > 0 && _parent.inputCtr.moveY > 0)
 		{
 			_velocity.y = Mathf.Lerp(_velocity.y, _parent.inputCtr.moveY * (moveSpeed.y + 50), Time.deltaTime * smoothedMovementFactor);
 
