@@ -77,11 +77,11 @@ public class NPCUltimateMoveS1State : NPCUltimateMoveState
 		if (!isSpawnProjectile)
 		{
 			_parent.audioHandle.PlaySound (SoundIndex.FINAL_SKILL_LAUNCH);
-			Transform temp = _parent.effectSpam.SpawnPrefab (stateData.projectile.prefab);
-			temp.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
+			Transform spawnedProj = _parent.effectSpam.SpawnPrefab (stateData.projectile.prefab);
+			spawnedProj.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
 			// Aimed at the opponent's position at spawn time, not along atkDirection.
-			temp.right = (_parent._oppenent.transform.position - temp.position).normalized;
-			superSkill = temp.GetComponent<BaseSkill> ();
+			spawnedProj.right = (_parent._oppenent.transform.position - spawnedProj.position).normalized;
+			superSkill = spawnedProj.GetComponent<BaseSkill> ();
 			isSpawnProjectile = true;
 			CameraFxHandle.I.ShakeNormalWithFlash ();
 		}

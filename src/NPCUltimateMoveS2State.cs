@@ -48,8 +48,8 @@ public class NPCUltimateMoveS2State : NPCUltimateMoveState
 		CameraFxHandle.I.StartSkillCutscene (_parent.transform);
 		if (stateData.chargeAuraPrefab.prefab != null)
 		{
-			Transform temp = _parent.effectSpam.SpawnPrefab (stateData.chargeAuraPrefab.prefab);
-			temp.position = _parent.CalculatorSpawnPosition(stateData.chargeAuraPrefab.offset);
+			Transform spawnedEffect = _parent.effectSpam.SpawnPrefab (stateData.chargeAuraPrefab.prefab);
+			spawnedEffect.position = _parent.CalculatorSpawnPosition(stateData.chargeAuraPrefab.offset);
 		}
 	}
 	public override void ExcuseState ()
@@ -75,21 +75,21 @@ public class NPCUltimateMoveS2State : NPCUltimateMoveState
 				CameraFxHandle.I.EndSkillCutscene ();
 			}
 			_parent.audioHandle.PlaySound (SoundIndex.FINAL_SKILL_LAUNCH);
-			Transform temp = _parent.effectSpam.SpawnPrefab (stateData.projectile.prefab);
+			Transform spawnedProj = _parent.effectSpam.SpawnPrefab (stateData.projectile.prefab);
 			if (stateData.randomPos)
 			{
 				// Vertical offset is scaled by a factor from -1 to 2, so shots scatter around the
 				// spawn point.
-				temp.position = _parent.CalculatorSpawnPosition(new Vector3(stateData.projectile.offset.x, stateData.projectile.offset.y * Random.Range(-1f , 2f), stateData.projectile.offset.z));
+				spawnedProj.position = _parent.CalculatorSpawnPosition(new Vector3(stateData.projectile.offset.x, stateData.projectile.offset.y * Random.Range(-1f , 2f), stateData.projectile.offset.z));
 			}
 			else
 			{
-				temp.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
+				spawnedProj.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
 			}
-			temp.right = atkDirection;
-			temp.GetComponent<BaseSkill> ().StartSkill (_parent);
+			spawnedProj.right = atkDirection;
+			spawnedProj.GetComponent<BaseSkill> ().StartSkill (_parent);
 			// Each shot carries 1/numProjectile of the hit data, so a full volley equals one hit.
-			temp.GetComponent<BaseSkill> ().SetHitData (HitDataIndexName.ULTIMATE_MOVE_0 , 1.0f / stateData.numProjectile);
+			spawnedProj.GetComponent<BaseSkill> ().SetHitData (HitDataIndexName.ULTIMATE_MOVE_0 , 1.0f / stateData.numProjectile);
 			CameraFxHandle.I.ShakeShort ();
 			mNumSpawnedProjectile ++;
 		}

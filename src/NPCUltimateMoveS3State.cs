@@ -32,8 +32,8 @@ public class NPCUltimateMoveS3State : NPCUltimateMoveState
 
 		if (stateData.chargeAuraPrefab.prefab != null)
 		{
-			Transform temp = _parent.effectSpam.SpawnPrefab (stateData.chargeAuraPrefab.prefab);
-			temp.position = _parent.CalculatorSpawnPosition(stateData.chargeAuraPrefab.offset);
+			Transform spawnedEffect = _parent.effectSpam.SpawnPrefab (stateData.chargeAuraPrefab.prefab);
+			spawnedEffect.position = _parent.CalculatorSpawnPosition(stateData.chargeAuraPrefab.offset);
 		}
 	}
 	public override void ReloadState (ReloadStateParam reloadData)
@@ -62,19 +62,19 @@ public class NPCUltimateMoveS3State : NPCUltimateMoveState
 			_parent.S3UltimateHitCounter = 0;
 			for (int i = 0 ; i < stateData.numProjectile ; i ++)
 			{
-				Transform temp = _parent.effectSpam.SpawnPrefab (stateData.projectile.prefab);
+				Transform spawnedProj = _parent.effectSpam.SpawnPrefab (stateData.projectile.prefab);
 				// Angles step by 360/numProjectile starting along atkDirection. With 4 shots: 0,
 				// 90, 180, 270 degrees.
-				Vector3 tempDirection = Quaternion.Euler(0, 0, angle) * atkDirection;
-				tempDirection.Normalize ();
+				Vector3 dir = Quaternion.Euler(0, 0, angle) * atkDirection;
+				dir.Normalize ();
 				// Each shot starts 5 units out along its own direction.
-				temp.position = _parent.CalculatorSpawnPosition(Vector3.zero) + tempDirection * 5;
-				temp.right = tempDirection;
-				temp.GetComponent<BaseSkill> ().StartSkill (_parent);
+				spawnedProj.position = _parent.CalculatorSpawnPosition(Vector3.zero) + dir * 5;
+				spawnedProj.right = dir;
+				spawnedProj.GetComponent<BaseSkill> ().StartSkill (_parent);
 				// Each shot deals 1/numProjectile of the hit, so all of them together equal one
 				// hit.
-				temp.GetComponent<BaseSkill> ().SetHitData (HitDataIndexName.ULTIMATE_MOVE_0 , 1.0f / stateData.numProjectile);
-				temp.GetComponent<BaseSkill> ().IsS3Skill = true;
+				spawnedProj.GetComponent<BaseSkill> ().SetHitData (HitDataIndexName.ULTIMATE_MOVE_0 , 1.0f / stateData.numProjectile);
+				spawnedProj.GetComponent<BaseSkill> ().IsS3Skill = true;
 				angle += 360.0f / stateData.numProjectile;
 			}
 			CameraFxHandle.I.EndSkillCutscene ();
