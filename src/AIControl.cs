@@ -204,7 +204,7 @@ public class AIControl: MonoBehaviour
 
         // Warnings are checked before approaching, so reacting to the enemy takes priority over
         // the current task.
-        if (alertAtkCombo && WillActive(config.defend_rate))
+        if (alertNormalMove && WillActive(config.defend_rate))
         {
             _npcControl.blockState.SetBlockTime(1.5f);
             ChangeState(_npcControl.blockState);
@@ -236,7 +236,7 @@ public class AIControl: MonoBehaviour
 
         // This branch blocks without returning, but it is the last action of the method because it
         // is part of the else-if chain.
-        if (alertNormalMove && distance < config.defend_move_range && WillActive(config.counter_atk_rate))
+        if (alertAtkCombo && distance < config.defend_move_range && WillActive(config.counter_atk_rate))
         {
             _npcControl.blockState.SetBlockTime(1f);
             ChangeState(_npcControl.blockState);
@@ -297,7 +297,7 @@ public class AIControl: MonoBehaviour
             return;
         }
 
-        if (alertAtkCombo && WillActive(config.defend_rate))
+        if (alertNormalMove && WillActive(config.defend_rate))
         {
             _npcControl.blockState.SetBlockTime(1.5f);
             ChangeState(_npcControl.blockState);
@@ -327,7 +327,7 @@ public class AIControl: MonoBehaviour
 
         float distance = DistanceWithOp;
 
-        if (alertNormalMove && distance < config.defend_move_range && WillActive(config.counter_atk_rate))
+        if (alertAtkCombo && distance < config.defend_move_range && WillActive(config.counter_atk_rate))
         {
             _npcControl.blockState.SetBlockTime(1f);
             ChangeState(_npcControl.blockState);
@@ -353,7 +353,7 @@ public class AIControl: MonoBehaviour
     public void BlockStateThinking()
     {
         // Shortens the current block to 0.4s when warned of an attack combo.
-        if (alertNormalMove)
+        if (alertAtkCombo)
             _npcControl.blockState.SetBlockTime(0.4f);
 
         float distance = DistanceWithOp;
@@ -481,10 +481,10 @@ public class AIControl: MonoBehaviour
     /// </summary>
     public void Alert(StateID stateID)
     {
-        if (stateID == StateID.AtkComboStateID) alertNormalMove = true;
+        if (stateID == StateID.AtkComboStateID) alertAtkCombo = true;
         else if (stateID == StateID.SuperMoveStateID) alertSuperMove = true;
         else if (stateID == StateID.CounterStateID) alertCounter = true;
-        else if (stateID == StateID.NormalMoveStateID) alertAtkCombo = true;
+        else if (stateID == StateID.NormalMoveStateID) alertNormalMove = true;
     }
 
     public void AlertUltimateMove()
