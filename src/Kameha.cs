@@ -16,18 +16,18 @@ public class Kameha : BaseSkill
     #region [ Member Fields ]
     private Transform _transController;
     /// <summary>
-    /// verticalScale is the beam length in local units and includes both cap widths.
+    /// beamLength is in local units and includes both cap widths.
     /// </summary>
-    private float currentMoveSpeed, currentPushSpeed, verticalScale, startPointWidth, midPointWidth, endPointWidth;
+    private float currentMoveSpeed, currentPushSpeed, beamLength, startPointWidth, midPointWidth, endPointWidth;
     private float direction = 1f;
     private Vector2 textureOffset = new Vector2(0, 0);
     private Vector2 textureScale = new Vector2(1, 1);
     private SpriteRenderer midPointSpriteRenderer;
     private BoxCollider2D boxCollider;
     private HitData hit, lastHit;
-    private float t1 = 0;
+    private float lastHitTime = 0;
     private int HitCount = 0;
-    private bool isHit = false, canHitOpp = false, _canHitOpp = false;
+    private bool isHit = false, isClashChecked = false, isClashing = false;
     #endregion
 
 
@@ -62,11 +62,11 @@ public class Kameha : BaseSkill
         // Pooled instances are reused, so all per-use state is reset here.
         currentMoveSpeed = moveSpeed;
         currentPushSpeed = 0;
-        t1 = 0;
+        lastHitTime = 0;
         HitCount = 0;
         isHit = false;
-        _canHitOpp = false;
-        canHitOpp = false;
+        isClashing = false;
+        isClashChecked = false;
         InitBeam();
     }
     void DrawBeam()
@@ -95,33 +95,33 @@ public class Kameha : BaseSkill
                 }
                 if (hits[i].collider.CompareTag("KI_BEAM"))
                 {
-                    BaseSkill hitCharacter = hits[i].collider.GetComponent<BaseSkill>();
-                    PowerOrb powerOrb = hitCharacter as PowerOrb;
+                    BaseSkill hitSkill = hits[i].collider.GetComponent<BaseSkill>();
+                    PowerOrb powerOrb = hitSkill as PowerOrb;
                     // Beams from the same owner never clash.
-                    if (hitCharacter != null && powerOrb == null && hitCharacter.GetOwner() != Owner)
+                    if (hitSkill != null && powerOrb == null && hitSkill.GetOwner() != Owner)
                     {
                         // The clash is decided only on the first beam contact. After that,
                         // push-back goes on only if that first check passed.
-                        if (canHitOpp)
+                        if (isClashChecked)
                         {
-                            if (_canHitOpp)
+                            if (isClashing)
                             {
                                 // Passing our speed lets the other beam subtract it on its next
                                 // MoveBeam. break stops this frame's hits on characters while
                                 // beams are clashing.
-                                hitCharacter.OppenentPushSpeed(currentMoveSpeed);
+                                hitSkill.OppenentPushSpeed(currentMoveSpeed);
                                 break;
                             }
                         }
                         else
                         {
-                            canHitOpp = true;
+                            isClashChecked = true;
                             // Beams lock together only when both beams have a character in their
                             // path.
-                            if (hitCharacter.CanHitOppenent() && CanHitOppenent())
+                            if (hitSkill.CanHitOppenent() && CanHitOppenent())
                             {
-                                _canHitOpp = true;
-                                hitCharacter.OppenentPushSpeed(currentMoveSpeed);
+                                isClashing = true;
+                                hitSkill.OppenentPushSpeed(currentMoveSpeed);
                                 SuperSkillReloadParam reloadParam = new SuperSkillReloadParam(false, true, false);
                                 Owner.currentState.ReloadState(reloadParam);
                                 break;
@@ -129,28 +129,28 @@ public class Kameha : BaseSkill
                         }
                     }
                 }
-                HitboxArea hitCharacter2 = hits[i].collider.GetComponent<HitboxArea>();
-                if (hitCharacter2 != null)
+                HitboxArea hitArea = hits[i].collider.GetComponent<HitboxArea>();
+                if (hitArea != null)
                 {
                     // Normal hits come at least 0.15 s apart. After 5 of them, the next contact
                     // deals the final hit and Update stops the beam.
                     if (HitCount < 5)
                     {
-                        if (Time.time - t1 > 0.15f)
+                        if (Time.time - lastHitTime > 0.15f)
                         {
                             HitCount++;
-                            t1 = Time.time;
-                            hitCharacter2.parent.OnGetHit(hit, hits[i].point);
-                            Transform bf = Owner.effectSpam.SpawnPrefab(hit.hitFx);
-                            bf.position = hits[i].point;
+                            lastHitTime = Time.time;
+                            hitArea.parent.OnGetHit(hit, hits[i].point);
+                            Transform hitFx = Owner.effectSpam.SpawnPrefab(hit.hitFx);
+                            hitFx.position = hits[i].point;
                         }
                     }
                     else
                     {
                         isHit = true;
-                        hitCharacter2.parent.OnGetHit(lastHit, hits[i].point);
-                        Transform bf = Owner.effectSpam.SpawnPrefab(lastHit.hitFx);
-                        bf.position = hits[i].point;
+                        hitArea.parent.OnGetHit(lastHit, hits[i].point);
+                        Transform hitFx = Owner.effectSpam.SpawnPrefab(lastHit.hitFx);
+                        hitFx.position = hits[i].point;
                         SuperSkillReloadParam reloadParam = new SuperSkillReloadParam(true, false, false);
                         Owner.currentState.ReloadState(reloadParam);
                         break;
@@ -171,15 +171,15 @@ public class Kameha : BaseSkill
         direction = transform.localScale.x > 0f ? 1 : -1;
 
         // set end position
-        verticalScale = startPointWidth + endPointWidth;
+        beamLength = startPointWidth + endPointWidth;
         Vector3 endP = endPoint.position;
-        endP = startPoint.position + startPoint.right * direction * verticalScale * transform.lossyScale.x;
+        endP = startPoint.position + startPoint.right * direction * beamLength * transform.lossyScale.x;
         endPoint.position = endP;
 
         // set box collider 2d
 
         Vector2 size = boxCollider.size;
-        size.x = verticalScale;
+        size.x = beamLength;
         boxCollider.size = size;
         size.y = 0f;
         // The collider is offset by half its width, so it extends from the start point toward the
@@ -225,17 +225,17 @@ public class Kameha : BaseSkill
         Vector3 v = startPoint.right * direction;
         // The net growth is own speed minus push. Dividing by lossyScale.x turns world speed into
         // local length.
-        verticalScale = verticalScale + (currentMoveSpeed - currentPushSpeed) * Time.deltaTime / transform.lossyScale.x;
+        beamLength = beamLength + (currentMoveSpeed - currentPushSpeed) * Time.deltaTime / transform.lossyScale.x;
         Vector3 endP = endPoint.position;
         // endP is placed one unit short of the length. For example, with a length of 10 and a
         // scale of 1, the end point sits 9 world units from the start.
-        endP = startPoint.position + v * (verticalScale - 1) * transform.lossyScale.x;
+        endP = startPoint.position + v * (beamLength - 1) * transform.lossyScale.x;
         endPoint.position = endP;
 
         // set box collider 2d
 
         Vector2 size = boxCollider.size;
-        size.x = verticalScale;
+        size.x = beamLength;
         boxCollider.size = size;
         size.y = 0f;
         size.x /= 2f;
@@ -246,7 +246,7 @@ public class Kameha : BaseSkill
         Vector3 midScale = midPoint.localScale;
         // The middle fills the length left after the caps. Example: length 10, cap widths 2 and 3,
         // middle width 1 gives an x scale of 5.
-        midScale.x = (verticalScale - startPointWidth - endPointWidth) / midPointWidth;
+        midScale.x = (beamLength - startPointWidth - endPointWidth) / midPointWidth;
         midPoint.localScale = midScale;
 
         textureScale.x = midScale.x;
@@ -261,7 +261,7 @@ public class Kameha : BaseSkill
         currentPushSpeed = 0;
         // When the beam has been pushed back shorter than its caps, the beam has lost, and the
         // owner's state is reloaded.
-        if (verticalScale < startPointWidth + endPointWidth)
+        if (beamLength < startPointWidth + endPointWidth)
         {
             SuperSkillReloadParam reloadParam = new SuperSkillReloadParam(true, true, true);
             Owner.currentState.ReloadState(reloadParam);
