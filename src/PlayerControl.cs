@@ -37,7 +37,7 @@ public class PlayerControl : BaseCharacter
 
     Transform spawnPosHub;
 
-    private void OnGetBlockOrCounter(HitData hit, Vector3 position)
+    private void CounterHitNormal(HitData hit, Vector3 position)
     {
         if (currentState.ID == StateID.BlockStateID)
         {
@@ -114,7 +114,7 @@ public class PlayerControl : BaseCharacter
         HurtboxTransform.localScale = new Vector3(bodyLocalScale.x / Mathf.Abs(bodyLocalScale.x) * 1, bodyLocalScale.y / Mathf.Abs(bodyLocalScale.y), bodyLocalScale.z);
     }
 
-    private void OnGetHurt(HitData hit, Vector3 position)
+    private void CounterHitHard(HitData hit, Vector3 position)
     {
         if (currentState.ID == StateID.BlockStateID)
         {
@@ -153,7 +153,7 @@ public class PlayerControl : BaseCharacter
         SuperKiThreshold = currentPowerData.maxKI;
         // Boosted KI starts full, otherwise half. Example: maxKI 100 gives 100 or 50.
         KI = GameManager.I.BoostKi ? SuperKiThreshold / 1f : SuperKiThreshold / 2f;
-        // Example: maxHP 1000 with the HP boost gives 1500, and difficulty 0 raises it to 1800.
+        // Example: maxHP 1000 with the HP boost gives 1500, and the easy difficulty raises it to 1800.
         MaxHp = (int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1.0f));
         if (DataManager.I.saveData.gameDifficult == GameDifficult.EASY)
         {
@@ -273,15 +273,15 @@ public class PlayerControl : BaseCharacter
 
         if (hit.hitType == HitType.Normal)
         {
-            OnGetBlockOrCounter(hit, position);
+            CounterHitNormal(hit, position);
         }
         else if (hit.hitType == HitType.Hard)
         {
-            OnGetHurt(hit, position);
+            CounterHitHard(hit, position);
         }
         else if (hit.hitType == HitType.Broken)
         {
-            BrokenData(hit, position);
+            CounterHitBreak(hit, position);
         }
 
         if (hit.hitDirection != HitDirection.None)
@@ -366,7 +366,7 @@ public class PlayerControl : BaseCharacter
         KI += 5;
     }
 
-    private void BrokenData(HitData hit, Vector3 position)
+    private void CounterHitBreak(HitData hit, Vector3 position)
     {
         if (currentState.ID == StateID.HitNormalStateID)
         {
@@ -427,19 +427,19 @@ public class PlayerControl : BaseCharacter
         currentState.CheckNextState();
     }
 
-    private void OnGetHurt(int hit)
+    private void OnGetHurt(int damage)
     {
         // Hell raises damage first, then a tutorial halves it, with integer truncation. Example:
         // 25 becomes 30, then 15.
         if (DataManager.I.saveData.gameDifficult == GameDifficult.HELL)
         {
-            hit = (int)(hit * 1.2f);
+            damage = (int)(damage * 1.2f);
         }
         if (GameManager.I.IsTutorialMatch)
         {
-            hit = (hit / 2);
+            damage = (damage / 2);
         }
-        HP = HP - hit;
+        HP = HP - damage;
     }
 
     public override void OnWin()
