@@ -48,11 +48,11 @@ public class FighterEffectSpam : MonoBehaviour
 		body = base.transform.GetChild(0);
 		spriteTransform = body.Find("SPRITE");
 		// The spawn point is a child of body, so effect offsets follow body's rotation and scale.
-		var gameObject = new GameObject("SpamEffPoint");
-		gameObject.transform.SetParent(body);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		spawnPoint = gameObject.transform;
+		var spawnPointObject = new GameObject("SpamEffPoint");
+		spawnPointObject.transform.SetParent(body);
+		spawnPointObject.transform.localPosition = Vector3.zero;
+		spawnPointObject.transform.localScale = new Vector3(1f, 1f, 1f);
+		spawnPoint = spawnPointObject.transform;
 		// The "InGameEffect" pool must already exist when Init runs.
 		spawnPool = PoolManager.Pools["InGameEffect"];
 		RegisterPrefab(ghostPrefab, 10, 30);
@@ -125,23 +125,23 @@ public class FighterEffectSpam : MonoBehaviour
 		{
 			audioHandle.PlaySound(SoundIndex.KI_CHARGE_START);
 			audioHandle.PlaySound(SoundIndex.KI_CHARGE_LOOP);
-			Transform transform = spawnPool.Spawn(auraPrefab.prefab);
-			transform.GetComponent<SpriteRenderer>().color = auraColor;
-			transform.position = spriteTransform.position;
-			transform.localRotation = body.localRotation;
+			Transform aura = spawnPool.Spawn(auraPrefab.prefab);
+			aura.GetComponent<SpriteRenderer>().color = auraColor;
+			aura.position = spriteTransform.position;
+			aura.localRotation = body.localRotation;
 			// RotateFollow keeps the aura tracking body and sprite after spawning.
-			transform.GetComponent<RotateFollow>().SetTarget(body, spriteTransform);
+			aura.GetComponent<RotateFollow>().SetTarget(body, spriteTransform);
 			// Scale from the prefab, not the reused instance, so repeated spawns never compound.
-			transform.localScale = Vector3.Scale(auraPrefab.prefab.localScale, effectScale);
-			activeEffects.Add(transform);
+			aura.localScale = Vector3.Scale(auraPrefab.prefab.localScale, effectScale);
+			activeEffects.Add(aura);
 			if (isOnGround)
 			{
-				Transform transform2 = spawnPool.Spawn(chargeKiGround1Prefab.prefab);
-				transform2.position = CalculatorSpawnPosition(chargeKiGround1Prefab.offset);
-				activeEffects.Add(transform2);
-				Transform transform3 = spawnPool.Spawn(chargeKiGround2Prefab.prefab);
-				transform3.position = CalculatorSpawnPosition(chargeKiGround2Prefab.offset);
-				activeEffects.Add(transform3);
+				Transform groundFx1 = spawnPool.Spawn(chargeKiGround1Prefab.prefab);
+				groundFx1.position = CalculatorSpawnPosition(chargeKiGround1Prefab.offset);
+				activeEffects.Add(groundFx1);
+				Transform groundFx2 = spawnPool.Spawn(chargeKiGround2Prefab.prefab);
+				groundFx2.position = CalculatorSpawnPosition(chargeKiGround2Prefab.offset);
+				activeEffects.Add(groundFx2);
 				return;
 			}
 		}
@@ -167,35 +167,35 @@ public class FighterEffectSpam : MonoBehaviour
 
 	public void SpawnSmokeFX()
 	{
-		Transform transform = spawnPool.Spawn(smokeFXPrefab.prefab);
-		transform.position = CalculatorSpawnPosition(smokeFXPrefab.offset);
+		Transform smoke = spawnPool.Spawn(smokeFXPrefab.prefab);
+		smoke.position = CalculatorSpawnPosition(smokeFXPrefab.offset);
 	}
 
 	public void SpawnBlockFX(Vector3 position)
 	{
-		Transform transform = spawnPool.Spawn(blockFxPrefab.prefab);
-		transform.position = position;
+		Transform blockFx = spawnPool.Spawn(blockFxPrefab.prefab);
+		blockFx.position = position;
 	}
 
 	public void ActiveSuperAuraFX()
 	{
 		// Each call adds an unpooled, untracked instance under body.
-		GameObject gameObject = Instantiate(superAuraFx.prefab.gameObject);
+		GameObject superAura = Instantiate(superAuraFx.prefab.gameObject);
 		CalculatorSpawnPosition(superAuraFx.offset);
-		gameObject.transform.position = spawnPoint.position;
-		gameObject.transform.rotation = spawnPoint.rotation;
-		gameObject.transform.localScale = Vector3.Scale(gameObject.transform.localScale, effectScale);
-		gameObject.transform.SetParent(body);
+		superAura.transform.position = spawnPoint.position;
+		superAura.transform.rotation = spawnPoint.rotation;
+		superAura.transform.localScale = Vector3.Scale(superAura.transform.localScale, effectScale);
+		superAura.transform.SetParent(body);
 	}
 
 	public void AddUltraFX()
 	{
-		GameObject gameObject = Instantiate(UltraFXPrefab.prefab.gameObject);
+		GameObject ultraFx = Instantiate(UltraFXPrefab.prefab.gameObject);
 		CalculatorSpawnPosition(UltraFXPrefab.offset);
-		gameObject.transform.position = spawnPoint.position;
-		gameObject.transform.rotation = spawnPoint.rotation;
-		gameObject.transform.localScale = Vector3.Scale(gameObject.transform.localScale, effectScale);
-		gameObject.transform.SetParent(body);
+		ultraFx.transform.position = spawnPoint.position;
+		ultraFx.transform.rotation = spawnPoint.rotation;
+		ultraFx.transform.localScale = Vector3.Scale(ultraFx.transform.localScale, effectScale);
+		ultraFx.transform.SetParent(body);
 	}
 
 	public void ShowSuperFX(bool isShow)
@@ -212,9 +212,9 @@ public class FighterEffectSpam : MonoBehaviour
 
 	public void SpawnMoveFX(bool isFlip)
 	{
-		Transform transform = spawnPool.Spawn(moveFXPrefab.prefab);
-		transform.position = CalculatorSpawnPosition(moveFXPrefab.offset);
-		transform.GetComponent<SpriteRenderer>().flipX = isFlip;
+		Transform moveFx = spawnPool.Spawn(moveFXPrefab.prefab);
+		moveFx.position = CalculatorSpawnPosition(moveFXPrefab.offset);
+		moveFx.GetComponent<SpriteRenderer>().flipX = isFlip;
 	}
 
 	public void SpawnGroundSmashFX()
@@ -240,20 +240,20 @@ public class FighterEffectSpam : MonoBehaviour
 	public void SpawnJumpFX()
 	{
 		audioHandle.PlaySound(SoundIndex.JUMP);
-		Transform transform = spawnPool.Spawn(jumpFXPrefab.prefab);
-		transform.position = CalculatorSpawnPosition(jumpFXPrefab.offset);
+		Transform jumpFx = spawnPool.Spawn(jumpFXPrefab.prefab);
+		jumpFx.position = CalculatorSpawnPosition(jumpFXPrefab.offset);
 	}
 
 	public void ShowAuraTranform(bool isShow, Color auraColor)
 	{
 		if (isShow)
 		{
-			Transform transform = spawnPool.Spawn(tranformAuraPrefab.prefab);
-			transform.GetComponent<SpriteRenderer>().color = auraColor;
-			transform.position = spriteTransform.position;
-			transform.localRotation = body.localRotation;
-			transform.localScale = Vector3.Scale(tranformAuraPrefab.prefab.localScale, effectScale);
-			activeEffects.Add(transform);
+			Transform aura = spawnPool.Spawn(tranformAuraPrefab.prefab);
+			aura.GetComponent<SpriteRenderer>().color = auraColor;
+			aura.position = spriteTransform.position;
+			aura.localRotation = body.localRotation;
+			aura.localScale = Vector3.Scale(tranformAuraPrefab.prefab.localScale, effectScale);
+			activeEffects.Add(aura);
 			return;
 		}
 		int count = activeEffects.Count;

@@ -15,15 +15,15 @@ public class SpineAnimator : MonoBehaviour
     void Awake()
     {
         fighter = GetComponent<BaseCharacter>();
-        animationState = GetComponentInChildren<SkeletonAnimation>();
+        skeletonAnimation = GetComponentInChildren<SkeletonAnimation>();
         atkCollider = transform.FindDeepChild("ATK_COLLIDER").gameObject;
     }
 
     void Start()
     {
-        animationState.state.Event += TrackedEntryEvent;
-        animationState.state.Start += TrackedEntryStart;
-        animationState.state.Complete += TrackedEntryComplete;
+        skeletonAnimation.state.Event += TrackedEntryEvent;
+        skeletonAnimation.state.Start += TrackedEntryStart;
+        skeletonAnimation.state.Complete += TrackedEntryComplete;
     }
 
     void TrackedEntryStart(TrackEntry entry)
@@ -94,12 +94,12 @@ public class SpineAnimator : MonoBehaviour
     }
     public void ChangeSkin(string _name)
     {
-        animationState.skeleton.SetSkin(_name);
+        skeletonAnimation.skeleton.SetSkin(_name);
         // Resets slots so attachments from the old skin do not linger.
-        animationState.skeleton.SetSlotsToSetupPose();
+        skeletonAnimation.skeleton.SetSlotsToSetupPose();
     }
 
-    SkeletonAnimation animationState;
+    SkeletonAnimation skeletonAnimation;
 
     BaseCharacter fighter;
 
@@ -109,11 +109,11 @@ public class SpineAnimator : MonoBehaviour
     void Play(string _name)
     {
         // Requesting the animation that is already playing does not restart it.
-        if (animationState.AnimationName == _name)
+        if (skeletonAnimation.AnimationName == _name)
             return;
 
         // Only IDLE loops.
-        animationState.state.SetAnimation(0, _name, _name == AnimationIndex.FindAnimationName(AnimationIndex.eAnimationIndex.IDLE));
+        skeletonAnimation.state.SetAnimation(0, _name, _name == AnimationIndex.FindAnimationName(AnimationIndex.eAnimationIndex.IDLE));
     }
 
     public void Play(AnimationIndex.eAnimationIndex index, string customAniName = "")
