@@ -173,7 +173,7 @@ public class InGameManager : SingletonMono<InGameManager>
 
     IEnumerator StartFightCoroutine()
     {
-        // Timing below adds to about 5.2 seconds of intro plus any time spent waiting on dialogs
+        // Timing below adds to about 4.4 seconds of intro plus any time spent waiting on dialogs
         // or menus.
         SingletonMono<GameManager>.I.HavePlayGame = true;
         yield return new WaitForSeconds(.8f);
