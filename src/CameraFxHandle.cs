@@ -15,7 +15,7 @@ public class CameraFxHandle : SingletonMono<CameraFxHandle>
 	Transform transFighter2;
 	bool isRef;
 	float zoomTimer;
-	float worldSpaceWidth;
+	float worldSpaceHeight;
 	float targetSize;
 	float newSize;
 	MapInfo MapInfoRef;
@@ -62,7 +62,7 @@ public class CameraFxHandle : SingletonMono<CameraFxHandle>
 		mainCam = Camera.main;
 		cameraShake = GetComponentInChildren(typeof(CameraShake)) as CameraShake;
 		// Vertical separation threshold: at 1920x1080 this is 180*1080/1920 = 101.25 units.
-		worldSpaceWidth = defSize * Screen.height / Screen.width;
+		worldSpaceHeight = defSize * Screen.height / Screen.width;
 		transFighter1 = p1_;
 		transFighter2 = p2_;
 		bShow = false;
@@ -104,7 +104,7 @@ public class CameraFxHandle : SingletonMono<CameraFxHandle>
 		}
 		float dy = Mathf.Abs(pos1.y - pos2.y);
 		float dx = Mathf.Abs(pos1.x - pos2.x);
-		if (dy > worldSpaceWidth || dx > defSize)
+		if (dy > worldSpaceHeight || dx > defSize)
 		{
 			targetSize = 175.0f;
 		}

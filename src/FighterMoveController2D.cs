@@ -177,12 +177,12 @@ public class FighterMoveController2D : MonoBehaviour
     /// </summary>
     private void calculHorizontalDistance(ref Vector2 _deltaMovement)
     {
-        var collider = this.boxCollider.size / 2f * 1;
+        var halfSize = this.boxCollider.size / 2f * 1;
 
         var goingRight = _deltaMovement.x > 0;
         if (goingRight)
         {
-            var pointBoud = this._trans.position.x + collider.x;
+            var pointBoud = this._trans.position.x + halfSize.x;
             if (pointBoud + _deltaMovement.x > this.mapInfo.right)
             {
                 _deltaMovement.x = this.mapInfo.right - pointBoud;
@@ -190,7 +190,7 @@ public class FighterMoveController2D : MonoBehaviour
         }
         else
         {
-            var pointBoud = this._trans.position.x - collider.x;
+            var pointBoud = this._trans.position.x - halfSize.x;
             if (pointBoud + _deltaMovement.x < this.mapInfo.left)
             {
                 _deltaMovement.x = this.mapInfo.left - pointBoud;
@@ -203,11 +203,11 @@ public class FighterMoveController2D : MonoBehaviour
     /// </summary>
     private void calculVerticalDistance(ref Vector2 _deltaMovement)
     {
-        var collider = this.boxCollider.size / 2f * 1;
+        var halfSize = this.boxCollider.size / 2f * 1;
         var goingHigh = _deltaMovement.y > 0;
         if (goingHigh)
         {
-            var pointBoud = this._trans.position.y + collider.y;
+            var pointBoud = this._trans.position.y + halfSize.y;
             if (pointBoud + _deltaMovement.y > this.mapInfo.sky)
             {
                 _deltaMovement.y = this.mapInfo.sky - pointBoud;
@@ -215,7 +215,7 @@ public class FighterMoveController2D : MonoBehaviour
         }
         else
         {
-            var pointBoud = this._trans.position.y - collider.y;
+            var pointBoud = this._trans.position.y - halfSize.y;
             if (pointBoud + _deltaMovement.y < this.mapInfo.ground)
             {
                 _deltaMovement.y = this.mapInfo.ground - pointBoud;
@@ -228,23 +228,23 @@ public class FighterMoveController2D : MonoBehaviour
     /// </summary>
     public void CheckMapCollider()
     {
-        var collid = this.colliderSize / 2f * 1;
-        if (this._trans.position.y - collid.y - this.mapInfo.ground < skinWidth)
+        var halfSize = this.colliderSize / 2f * 1;
+        if (this._trans.position.y - halfSize.y - this.mapInfo.ground < skinWidth)
         {
             this.collisionState.below = true;
         }
 
-        if (this.mapInfo.sky - (this._trans.position.y + collid.y) < skinWidth)
+        if (this.mapInfo.sky - (this._trans.position.y + halfSize.y) < skinWidth)
         {
             this.collisionState.above = true;
         }
 
-        if (this._trans.position.x - collid.x - this.mapInfo.left < skinWidth)
+        if (this._trans.position.x - halfSize.x - this.mapInfo.left < skinWidth)
         {
             this.collisionState.left = true;
         }
 
-        if (this.mapInfo.right - (this._trans.position.x + collid.x) < skinWidth)
+        if (this.mapInfo.right - (this._trans.position.x + halfSize.x) < skinWidth)
         {
             this.collisionState.right = true;
         }
