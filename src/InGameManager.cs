@@ -58,7 +58,7 @@ public class InGameManager : SingletonMono<InGameManager>
     {
         // An out-of-range selection falls back to the first fighter record instead of throwing.
         ConfigFighterRecord fighter = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.player < ConfigDataManager.configFighter.records.Count ? SingletonMono<GameManager>.I.player : 0];
-        GameObject objPlayer = (GameObject)Instantiate((GameObject)Resources.Load("Characters/PLAYER"));
+        GameObject objPlayer = Instantiate((GameObject)Resources.Load("Characters/PLAYER"));
         player1 = objPlayer.GetComponent<BaseCharacter>();
         string[] levels = fighter.GetLevelData();
         int levelCount = levels.Length;
@@ -79,7 +79,7 @@ public class InGameManager : SingletonMono<InGameManager>
     private void SpawnAI()
     {
         ConfigFighterRecord fighter = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc < ConfigDataManager.configFighter.records.Count ? SingletonMono<GameManager>.I.npc : 0];
-        GameObject objAi = (GameObject)Instantiate((GameObject)Resources.Load("Characters/AI"));
+        GameObject objAi = Instantiate((GameObject)Resources.Load("Characters/AI"));
         player2 = objAi.GetComponent<BaseCharacter>();
 
         string[] levels = fighter.GetLevelData();

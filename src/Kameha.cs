@@ -210,7 +210,7 @@ public class Kameha : BaseSkill
 
     private void OnDrawGizmos()
     {
-        Vector2 castCenter = (Vector2)(startPoint.position + endPoint.position) / 2f;
+        Vector2 castCenter = (startPoint.position + endPoint.position) / 2f;
         float distance = Vector3.Distance(startPoint.position, endPoint.position);
 
         Vector2 castSize = new Vector2(distance, height);

@@ -120,7 +120,7 @@ public partial class UltimateMoveState : BasicState
         superSkill.StartSkill(_parent);
         if (superSkill is KiBlast)
         {
-            (superSkill as KiBlast).SetHitData(HitDataIndexName.ULTIMATE_MOVE_0, -691f);
+            superSkill.SetHitData(HitDataIndexName.ULTIMATE_MOVE_0, -691f);
         }
 
         // Auto-destroying projectiles are not tracked, so ExitState despawns only persistent ones.
