@@ -55,7 +55,7 @@ public class CounterKi : BaseSkill
         pool.Despawn(transform, lifeTime);
     }
 
-    void Calculate(Vector2 amount)
+    void CheckPathCollider(Vector2 amount)
     {
         // The ray covers only this frame's step, so a target inside that step is found before the
         // shot moves past it.
@@ -97,7 +97,7 @@ public class CounterKi : BaseSkill
         Vector3 amount = myTransform.right * moveSpeed * Time.deltaTime;
         // The hit test runs before the move, so the ray starts from the position that was already
         // checked.
-        Calculate(amount);
+        CheckPathCollider(amount);
         myTransform.position += amount;
     }
 
@@ -109,7 +109,7 @@ public class CounterKi : BaseSkill
     void Move()
     {
         Vector3 amount = myTransform.right * moveSpeed * Time.deltaTime;
-        Calculate(amount);
+        CheckPathCollider(amount);
         myTransform.position += amount;
     }
 
